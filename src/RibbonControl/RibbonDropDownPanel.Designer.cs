@@ -1,0 +1,66 @@
+using System.ComponentModel;
+using System.Windows.Forms;
+
+namespace GarreTix.Ribbon.RibbonControl
+{
+  public class RibbonDropDownPanel : UserControl, IDropDownPanel
+  {
+    /// <summary> 
+    /// Required designer variable.
+    /// </summary>
+    private System.ComponentModel.IContainer components = null;
+
+    /// <summary> 
+    /// Clean up any resources being used.
+    /// </summary>
+    /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
+    protected override void Dispose(bool disposing)
+    {
+      if (disposing && (components != null))
+      {
+        components.Dispose();
+      }
+      base.Dispose(disposing);
+    }
+
+    #region Component Designer generated code
+
+    /// <summary> 
+    /// Required method for Designer support - do not modify 
+    /// the contents of this method with the code editor.
+    /// </summary>
+    private void InitializeComponent()
+    {
+      this.components = new System.ComponentModel.Container();
+    }
+        public RibbonDropDownButton Button
+        {
+            get;
+            set;
+        }
+        public EnhancedDropDownControl Owner
+        {
+            get;
+            set;
+        }
+
+        public RibbonDropDownPanel()
+        {
+            InitializeComponent();
+            this.DoubleBuffered = true;
+        }
+        #endregion
+
+
+        public virtual void DoLayout()
+        {
+
+        }
+
+        public void SelectResult(object result)
+        {
+            this.Owner.Close(ToolStripDropDownCloseReason.ItemClicked);
+            this.Button.SetResult(result);
+        }
+  }
+}
