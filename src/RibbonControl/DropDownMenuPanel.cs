@@ -197,6 +197,7 @@ namespace GarreTix.Ribbon.RibbonControl
 				// menu gone.
 				owner.Close(ToolStripDropDownCloseReason.ItemClicked);
 				hoverItem.PerformClick();
+				Button.ClickItem(hoverItem);
 			}
 		}
 		#endregion

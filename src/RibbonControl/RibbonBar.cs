@@ -7,11 +7,9 @@ using System.Linq;
 using System.Windows.Forms;
 using GarreTix.Common.Gui.Resizing;
 using GarreTix.Common.Gui.Scrollable;
-using GarreTix.Common.Gui.Scrollable.TargetedScrollable;
 using GarreTix.Common.Gui.Utils;
 using GarreTix.Ribbon.RibbonControl.ShortcutKeys;
 using GarreTix.Ribbon.RibbonForms;
-using SvgFileRenderer.RenderingHelpers;
 using Timer = System.Windows.Forms.Timer;
 
 namespace GarreTix.Ribbon.RibbonControl {

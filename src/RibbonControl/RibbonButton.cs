@@ -5,7 +5,7 @@ using System.Windows.Forms;
 using GarreTix.Common.Drawing;
 using GarreTix.Common.Gui.Rendering;
 
-using GarreTixModeler.Svg;
+using ElleRen.Svg;
 
 namespace GarreTix.Ribbon.RibbonControl
 {

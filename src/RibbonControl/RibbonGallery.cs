@@ -1,6 +1,4 @@
 using GarreTix.Common;
-using GarreTix.Common.Concurrency;
-using GarreTix.Common.Documents;
 using GarreTix.Common.Drawing;
 using GarreTix.Ribbon.RibbonControl;
 using System;
@@ -129,7 +127,7 @@ namespace GarreTix.Ribbon.RibbonControl
         ribbonGalleryControl.ItemSize = new Size(availableWidth / (int) Math.Floor((double) ((float) availableWidth / (float) (this.DropDownItemWidth + 8))) - 8, this.DropDownItemHeight);
         this.dropDownControl = new EnhancedDropDownControl((Control) ribbonGalleryControl);
         this.dropDownControl.Closed += new ToolStripDropDownClosedEventHandler(this.DropDownControl_Closed);
-        ribbonGalleryControl.Owner = (Control) this.dropDownControl;
+        ribbonGalleryControl.Owner = this.dropDownControl;
         this.dropDownControl.Width = dropDownWidth;
         // The height fits every row, with 8 pixels of gap per row, but never exceeds two thirds of
         // the primary screen height.
@@ -466,6 +464,7 @@ namespace GarreTix.Ribbon.RibbonControl
 
     private void UpdateHoverInfo(MouseEventArgs e)
     {
+      this.hoverItem = (IRibbonHitControl) null;
       foreach (RibbonGalleryItemInfo itemInfo in this.itemInfos)
       {
         if (itemInfo.Contains(e.Location))

@@ -444,7 +444,7 @@ namespace GarreTix.Ribbon.RibbonControl
             invalidated = true;
             if (RibbonBar != null)
             {
-                RibbonBar.RegisterShortcutKeys(item);
+                RibbonBar.UnregisterShortcutKeys(item);
             }
         }
 
@@ -790,7 +790,7 @@ namespace GarreTix.Ribbon.RibbonControl
                                 gallery.ItemWidth = this.RibbonBar.SmallIconSize.Width * 2;
                             }
                         }
-                        else if (RibbonBar.RibbonType == RibbonType.Classic && item is RibbonGallery)
+                        else if (RibbonBar.RibbonType == RibbonType.Large && item is RibbonGallery)
                         {
                             RibbonGallery gallery = (RibbonGallery)item;
                             gallery.ItemOffset = new Size(1, 1);

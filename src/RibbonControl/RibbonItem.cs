@@ -156,7 +156,7 @@ namespace GarreTix.Ribbon.RibbonControl
 
 		/// <summary>
 		/// Assumes a group that has been placed on a tab, as it does not guard ParentGroup.Owner
-		/// against null.
+		/// against null. Items of a floating copy belong to the copy's own body.
 		/// </summary>
 		public RibbonBarBody RibbonBarBody
 		{
@@ -164,7 +164,7 @@ namespace GarreTix.Ribbon.RibbonControl
 			{
 				if (ParentGroup == null)
 					return null;
-				return ParentGroup.Owner.Owner;
+				return ParentGroup.FloatingOwner ?? ParentGroup.Owner.Owner;
 			}
 		}
 

@@ -411,13 +411,11 @@ namespace GarreTix.Ribbon.RibbonControl
 			return new RibbonNumericUpDown(this);
 		}
 
-		/// <summary>
-		/// labelBounds is not moved here, unlike the other rectangles.
-		/// </summary>
 		internal override void Offset(int x, int y)
 		{
 			base.Offset(x, y);
 			textBounds.Offset(x, y);
+			labelBounds.Offset(x, y);
 
 			editorBounds.Offset(x, y);
 			downButtonBounds.Offset(x, y);

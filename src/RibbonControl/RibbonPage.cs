@@ -88,6 +88,7 @@ namespace GarreTix.Ribbon.RibbonControl
             container.Controls.Clear();
             container.Controls.Add(control);
             control.Dock = DockStyle.Fill;
+            control.Owner = owner;
             control.UpdateContent();
         }
 

@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using GarreTix.Common.Drawing;
+using ElleRen.Svg;
 
 namespace GarreTix.Ribbon.RibbonControl
 {
@@ -23,7 +24,7 @@ namespace GarreTix.Ribbon.RibbonControl
         {
         }
 
-        public RibbonSplitButton(string text, GarreTixModeler.Svg.AnyImage image, GarreTixModeler.Svg.AnyImage simpleImage)
+        public RibbonSplitButton(string text, AnyImage image, AnyImage simpleImage)
             : base(text, image, simpleImage)
         {
         }

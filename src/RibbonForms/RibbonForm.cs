@@ -260,6 +260,7 @@ namespace GarreTix.Ribbon.RibbonForms
       if (Framework.IsRunningOnMono())
       {
         InitializeComponent();
+        KeyPreview = true;
         return;
       }
       
@@ -1019,6 +1020,7 @@ namespace GarreTix.Ribbon.RibbonForms
       if (e.Control is RibbonBar)
       {
         ribbonBar = (RibbonBar)e.Control;
+        if (ribbonTitle != null) ribbonTitle.AssociatedRibbon = ribbonBar;
       }
     }
 

@@ -1,0 +1,185 @@
+using System;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
+using GarreTix.Common.Utils;
+
+namespace GarreTix.Ribbon.RibbonControl.ShortcutKeys
+{
+	/// <summary>
+	/// A borderless form that shows its BackgroundImage with per-pixel alpha over whatever lies
+	/// beneath it. On Windows it is a layered window fed through UpdateLayeredWindow. Mono has no
+	/// layered windows, so there the image is painted normally and the form is cut down to the
+	/// image's visible pixels with a Region.
+	/// </summary>
+	public class AlphaBlendForm : Form
+	{
+		#region Private Fields
+
+		private const int WS_EX_LAYERED = 0x80000;
+		private const int ULW_ALPHA = 2;
+		private const byte AC_SRC_ALPHA = 1;
+
+		#endregion Private Fields
+
+		#region Public Constructors
+
+		public AlphaBlendForm()
+		{
+			BackgroundImageLayout = ImageLayout.None;
+		}
+
+		#endregion Public Constructors
+
+		#region Protected Properties
+
+		protected override CreateParams CreateParams
+		{
+			get
+			{
+				CreateParams cp = base.CreateParams;
+				if (!Framework.IsRunningOnMono())
+				{
+					cp.ExStyle |= WS_EX_LAYERED;
+				}
+				return cp;
+			}
+		}
+
+		#endregion Protected Properties
+
+		#region Protected Methods
+
+		protected override void OnBackgroundImageChanged(EventArgs e)
+		{
+			base.OnBackgroundImageChanged(e);
+			UpdateImage();
+		}
+
+		protected override void OnHandleCreated(EventArgs e)
+		{
+			base.OnHandleCreated(e);
+			UpdateImage();
+		}
+
+		#endregion Protected Methods
+
+		#region Private Methods
+
+		private void UpdateImage()
+		{
+			if (BackgroundImage == null)
+			{
+				return;
+			}
+			if (Framework.IsRunningOnMono())
+			{
+				Region old = Region;
+				Region = GetOpaqueRegion(BackgroundImage);
+				old?.Dispose();
+			}
+			else if (IsHandleCreated)
+			{
+				UpdateLayeredBitmap();
+			}
+		}
+
+		/// <summary>
+		/// The union of the horizontal runs of pixels whose alpha is above zero.
+		/// </summary>
+		private static Region GetOpaqueRegion(Image image)
+		{
+			Bitmap bitmap = image as Bitmap ?? new Bitmap(image);
+			Region region = new Region(Rectangle.Empty);
+			BitmapData data = bitmap.LockBits(new Rectangle(Point.Empty, bitmap.Size), ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
+			try
+			{
+				int[] row = new int[bitmap.Width];
+				for (int y = 0; y < bitmap.Height; y++)
+				{
+					Marshal.Copy(data.Scan0 + y * data.Stride, row, 0, row.Length);
+					for (int x = 0; x < row.Length; x++)
+					{
+						if ((row[x] >> 24) == 0)
+						{
+							continue;
+						}
+						int start = x;
+						while (x < row.Length && (row[x] >> 24) != 0)
+						{
+							x++;
+						}
+						region.Union(new Rectangle(start, y, x - start, 1));
+					}
+				}
+			}
+			finally
+			{
+				bitmap.UnlockBits(data);
+				if (bitmap != image)
+				{
+					bitmap.Dispose();
+				}
+			}
+			return region;
+		}
+
+		private void UpdateLayeredBitmap()
+		{
+			using (Bitmap bitmap = new Bitmap(BackgroundImage))
+			{
+				IntPtr screenDc = GetDC(IntPtr.Zero);
+				IntPtr memoryDc = CreateCompatibleDC(screenDc);
+				// A transparent background colour keeps the alpha channel in the GDI bitmap.
+				IntPtr hBitmap = bitmap.GetHbitmap(Color.FromArgb(0));
+				IntPtr oldBitmap = SelectObject(memoryDc, hBitmap);
+				Point location = Location;
+				Point source = Point.Empty;
+				Size size = bitmap.Size;
+				BLENDFUNCTION blend = new BLENDFUNCTION { SourceConstantAlpha = 255, AlphaFormat = AC_SRC_ALPHA };
+				UpdateLayeredWindow(Handle, screenDc, ref location, ref size, memoryDc, ref source, 0, ref blend, ULW_ALPHA);
+				SelectObject(memoryDc, oldBitmap);
+				DeleteObject(hBitmap);
+				DeleteDC(memoryDc);
+				ReleaseDC(IntPtr.Zero, screenDc);
+			}
+		}
+
+		#endregion Private Methods
+
+		#region Native Methods
+
+		[StructLayout(LayoutKind.Sequential, Pack = 1)]
+		private struct BLENDFUNCTION
+		{
+			public byte BlendOp;
+			public byte BlendFlags;
+			public byte SourceConstantAlpha;
+			public byte AlphaFormat;
+		}
+
+		[DllImport("user32.dll", SetLastError = true)]
+		private static extern bool UpdateLayeredWindow(IntPtr hwnd, IntPtr hdcDst, ref Point pptDst, ref Size psize, IntPtr hdcSrc, ref Point pptSrc, int crKey, ref BLENDFUNCTION pblend, int dwFlags);
+
+		[DllImport("user32.dll")]
+		private static extern IntPtr GetDC(IntPtr hWnd);
+
+		[DllImport("user32.dll")]
+		private static extern int ReleaseDC(IntPtr hWnd, IntPtr hDC);
+
+		[DllImport("gdi32.dll")]
+		private static extern IntPtr CreateCompatibleDC(IntPtr hdc);
+
+		[DllImport("gdi32.dll")]
+		private static extern bool DeleteDC(IntPtr hdc);
+
+		[DllImport("gdi32.dll")]
+		private static extern IntPtr SelectObject(IntPtr hdc, IntPtr obj);
+
+		[DllImport("gdi32.dll")]
+		private static extern bool DeleteObject(IntPtr obj);
+
+		#endregion Native Methods
+	}
+}
