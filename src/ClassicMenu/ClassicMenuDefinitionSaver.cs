@@ -62,6 +62,8 @@ namespace GarreTix.Ribbon.ClassicMenu
                 writer.WriteAttributeString("context", menu.Context);
             if (!String.IsNullOrWhiteSpace(menu.Command))
                 writer.WriteAttributeString("command", menu.Command);
+            if (!String.IsNullOrWhiteSpace(menu.Icon))
+                writer.WriteAttributeString("icon", menu.Icon);
             foreach (var item in menu.Items)
             {
                 // Null entries and any other item types produce no output.

@@ -231,7 +231,7 @@ namespace GarreTix.Ribbon.RibbonControl
             Rectangle bounds = textItem.TextBounds;
             bounds.Inflate(-2, 0);
             textBox.Bounds = new Rectangle(bounds.X, bounds.Y + (bounds.Height - textBox.Height) / 2, bounds.Width, textBox.Height);
-            if (textBox.Text != textItem.Text)
+            if (textBox.Text != (textItem.Text ?? string.Empty))
             {
                 textBox.Text = textItem.Text;
             }
