@@ -1,0 +1,280 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using GarreTix.Common.Gui.DynamicItems;
+using GarreTix.Ribbon.RibbonControl;
+using Xunit;
+
+public class DropDownTests
+{
+    private static void CmdKey(Control control, Keys key)
+    {
+        control.GetType().GetMethod("ProcessCmdKey", BindingFlags.Instance | BindingFlags.NonPublic)
+            .Invoke(control, new object[] { new Message(), key });
+    }
+
+    private static RibbonDropDownButton Colours(RibbonFixture f, List<string> log)
+    {
+        var colours = (RibbonDropDownButton)f.Group.AddItem(new RibbonDropDownButton("Colours"));
+        foreach (string name in new[] { "Red", "Blue" })
+            colours.AddItem(new RibbonButton(name)).Click += (s, e) => log.Add("click " + name);
+        colours.ItemClicked += (s, e) => log.Add("item " + e.Item.Label);
+        f.Bar.RibbonButtonClicked += (s, e) => log.Add("ribbon " + e.Button.Label);
+        return colours;
+    }
+
+    [Fact]
+    public void EntryIsChosenWithTheMouseAndWithTheKeys()
+    {
+        using (var f = new RibbonFixture())
+        {
+            var log = new List<string>();
+            RibbonDropDownButton colours = Colours(f, log);
+            f.Show();
+
+            f.Click(colours);
+            var panel = (DropDownMenuPanel)f.Bar.DropDown.Content;
+            Point blue = RibbonFixture.Center(colours.Items[1].Bounds);
+            RibbonFixture.Mouse(panel, "Move", blue);
+            RibbonFixture.Mouse(panel, "Up", blue);
+            Assert.Null(f.Bar.DropDown);
+            Assert.Equal(new[] { "click Blue", "ribbon Blue", "item Blue" }, log);
+            Assert.Same(colours.Items[1], colours.SelectedItem);
+
+            RibbonFixture.Events();
+            f.Click(colours);
+            panel = (DropDownMenuPanel)f.Bar.DropDown.Content;
+            CmdKey(panel, Keys.Down);
+            CmdKey(panel, Keys.Return);
+            Assert.Equal("item Red", log.Last());
+            Assert.Same(colours.Items[0], colours.SelectedItem);
+        }
+    }
+
+    private class Data : IDataItem
+    {
+        public string Name { get; set; }
+        public string Caption => Name;
+        public Image Image => null;
+    }
+
+    private class Provider : IDynamicItemsProvider
+    {
+        public int CurrentDataVersion { get; set; } = 1;
+        public List<IDataItem> Data = new List<IDataItem>();
+        public IEnumerable<IDataItem> GetData(ref int dataVersion)
+        {
+            dataVersion = CurrentDataVersion;
+            return Data;
+        }
+    }
+
+    [Fact]
+    public void DynamicEntriesFollowTheProvider()
+    {
+        using (var f = new RibbonFixture())
+        {
+            var log = new List<string>();
+            RibbonDropDownButton colours = Colours(f, log);
+            var provider = new Provider { Data = { new Data { Name = "Recent 1" } } };
+            colours.DynamicItemsProvider = provider;
+            Assert.Equal(new[] { "Red", "Blue", "Recent 1" }, colours.Items.Select(i => i.Label));
+            provider.Data = new List<IDataItem> { new Data { Name = "Recent 2" } };
+            Assert.Equal(3, colours.Items.Count);
+            provider.CurrentDataVersion = 2;
+            Assert.Equal(new[] { "Red", "Blue", "Recent 2" }, colours.Items.Select(i => i.Label));
+            f.Show();
+
+            f.Click(colours);
+            var panel = (DropDownMenuPanel)f.Bar.DropDown.Content;
+            Point recent = RibbonFixture.Center(colours.Items[2].Bounds);
+            RibbonFixture.Mouse(panel, "Move", recent);
+            RibbonFixture.Mouse(panel, "Up", recent);
+            Assert.Equal("item Recent 2", log.Last());
+        }
+    }
+
+    [Fact]
+    public void CustomPanelReturnsItsResult()
+    {
+        using (var f = new RibbonFixture())
+        {
+            var log = new List<string>();
+            var colours = (RibbonDropDownButton)f.Group.AddItem(new RibbonDropDownButton("Colours"));
+            var panel = new RibbonDropDownPanel { Size = new Size(100, 50) };
+            colours.CustomPanel = panel;
+            colours.DefaultAction = input => log.Add("action " + input.Argument);
+            colours.ResultSet += (s, e) => log.Add("result " + e.Result);
+            f.Bar.RibbonItemChoiceChanged += (s, e) => log.Add("choice " + e.Item.Label + " " + e.Choice);
+            f.Show();
+
+            f.Click(colours);
+            Assert.Same(panel, f.Bar.DropDown.Content);
+            panel.SelectResult(42);
+            Assert.Null(f.Bar.DropDown);
+            Assert.Equal(new[] { "choice Colours 42", "action 42", "result 42" }, log);
+            panel.Dispose();
+        }
+    }
+
+    [Fact]
+    public void SplitButtonClicksWithItsMainPartAndOpensWithItsArrow()
+    {
+        using (var f = new RibbonFixture())
+        {
+            var paste = (RibbonSplitButton)f.Group.AddItem(new RibbonSplitButton("Paste", RibbonFixture.Image(Color.Gold), null));
+            paste.AddItem(new RibbonButton("Paste special"));
+            int clicks = 0;
+            paste.Click += (s, e) => clicks++;
+            f.Show();
+
+            RibbonFixture.Click(f.Body, RibbonFixture.Center(paste.ButtonBounds));
+            Assert.Equal(1, clicks);
+            Assert.Null(f.Bar.DropDown);
+            RibbonFixture.Click(f.Body, RibbonFixture.Center(paste.DropDownButtonBounds));
+            Assert.Equal(1, clicks);
+            Assert.IsType<DropDownMenuPanel>(f.Bar.DropDown.Content);
+            f.Bar.DropDown.Close();
+        }
+    }
+
+    private static RibbonGallery Gallery(RibbonFixture f, List<string> log)
+    {
+        var shapes = new RibbonGalleryGroup("Shapes");
+        for (int i = 0; i < 9; i++)
+            shapes.Items.Add(new RibbonGalleryItem("Shape " + i));
+        var gallery = (RibbonGallery)f.Group.AddItem(new RibbonGallery(3) { Groups = new List<RibbonGalleryGroup> { shapes } });
+        f.Bar.RibbonGalleryItemSelected += (s, e) => log.Add(e.Gallery.Label + e.Item.Text);
+        f.Form.Width = 500;
+        f.Show();
+        return gallery;
+    }
+
+    [Fact]
+    public void GalleryTilesArePickedPageByPage()
+    {
+        using (var f = new RibbonFixture())
+        {
+            var log = new List<string>();
+            RibbonGallery gallery = Gallery(f, log);
+            Rectangle b = gallery.Bounds;
+            Point firstTile = new Point(b.X + 20, b.Y + 20);
+            Point down = new Point(b.Right - 7, b.Y + b.Height / 3 + 5);
+            Point up = new Point(b.Right - 7, b.Y + 5);
+
+            RibbonFixture.Click(f.Body, firstTile);
+            RibbonFixture.Click(f.Body, down);
+            Assert.Equal(1, gallery.CurrentPage);
+            RibbonFixture.Click(f.Body, firstTile);
+            RibbonFixture.Click(f.Body, up);
+            RibbonFixture.Click(f.Body, up);
+            Assert.Equal(0, gallery.CurrentPage);
+            Assert.Equal(new[] { "Shape 0", "Shape " + gallery.GalleryItemsCount }, log);
+        }
+    }
+
+    [Fact]
+    public void PressBetweenTilesAfterHoveringOneSelectsNothing()
+    {
+        using (var f = new RibbonFixture())
+        {
+            var log = new List<string>();
+            RibbonGallery gallery = Gallery(f, log);
+            Rectangle b = gallery.Bounds;
+            RibbonFixture.Mouse(f.Body, "Move", new Point(b.X + 20, b.Y + 20));
+            Point gap = new Point(b.X + gallery.Padding + gallery.ItemOffset.Width / 2 + gallery.ItemWidth, b.Y + 20);
+            RibbonFixture.Click(f.Body, gap);
+            Assert.Empty(log);
+        }
+    }
+
+    [Fact]
+    public void GalleryListShowsGroupsScrollsAndPicks()
+    {
+        using (var f = new RibbonFixture())
+        {
+            var log = new List<string>();
+            RibbonGallery gallery = Gallery(f, log);
+            Rectangle b = gallery.Bounds;
+            RibbonFixture.Click(f.Body, new Point(b.Right - 7, b.Bottom - 5));
+            var dropDown = (EnhancedDropDownControl)typeof(RibbonGallery).GetField("dropDownControl", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(gallery);
+            var list = (RibbonGalleryControl)dropDown.Content;
+            RibbonFixture.Events();
+            Assert.True(dropDown.Visible);
+
+            Point over = list.PointToScreen(new Point(40, 40));
+            RibbonBarTests.Xdotool("mousemove " + over.X + " " + over.Y);
+            RibbonBarTests.Xdotool("click 5");
+            var scrollBar = list.Controls.OfType<VScrollBar>().Single();
+            Assert.True(scrollBar.Visible && scrollBar.Value > 0);
+            RibbonBarTests.Xdotool("click 4");
+            Assert.Equal(0, scrollBar.Value);
+
+            Point tile = new Point(20, list.Font.Height + 6 + 20);
+            RibbonFixture.Mouse(list, "Move", tile);
+            RibbonFixture.Mouse(list, "Up", tile);
+            Assert.Equal(new[] { "Shape 0" }, log);
+            Assert.False(dropDown.Visible);
+            dropDown.Dispose();
+        }
+    }
+
+    [Fact]
+    public void CollapsedGroupOpensItsFloatingCopy()
+    {
+        using (var f = new RibbonFixture())
+        {
+            var log = new List<string>();
+            var second = new RibbonGroup("Second");
+            f.Tab.AddGroup(second);
+            foreach (RibbonGroup group in new[] { f.Group, second })
+                for (int i = 0; i < 6; i++)
+                    group.AddItem(new RibbonButton(group.Text + " " + i, RibbonFixture.Image(Color.Red), null)).Click += (s, e) => log.Add(((RibbonItem)s).Label);
+            f.Form.Width = 100;
+            f.Show();
+            Assert.True(f.Group.IsCollapsed);
+
+            RibbonFixture.Click(f.Body, RibbonFixture.Center(f.Group.Bounds));
+            var floating = (FloatingRibbonGroup)f.Bar.GroupDropDown.Content;
+            Assert.Same(f.Group, floating.OriginalRibbonGroup);
+            Assert.True(floating.Width > 100);
+            RibbonFixture.Events();
+            Assert.True(f.Bar.GroupDropDown.Visible);
+            RibbonFixture.Click(floating, new Point(10, 20));
+            Assert.Equal(new[] { "Group 0" }, log);
+            f.Bar.GroupDropDown.Close();
+        }
+    }
+
+    [Fact]
+    public void CollapsedRibbonShowsTheActiveTabFloating()
+    {
+        using (var f = new RibbonFixture())
+        {
+            int clicks = 0;
+            RibbonItem button = f.Group.AddItem(new RibbonButton("New"));
+            button.Click += (s, e) => clicks++;
+            f.Show();
+            Point tab = RibbonFixture.Center(f.Tab.Header.HeaderBounds);
+            RibbonFixture.Mouse(f.Bar.Header, "Move", tab);
+            typeof(Control).GetMethod("OnDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(f.Bar.Header, new object[] { EventArgs.Empty });
+            Assert.True(f.Bar.IsCollapsed);
+            Assert.Equal(f.Bar.TabHeaderSize, f.Bar.Height);
+
+            RibbonFixture.Click(f.Bar.Header, tab);
+            RibbonFixture.Events();
+            Assert.True(f.Bar.IsDisplayedFloatingRibbon);
+            var container = (FloatingRibbonContainer)f.Tab.Owner;
+            Assert.Equal(f.Bar.FullHeight - f.Bar.TabHeaderSize, container.Height);
+            RibbonFixture.Click(container, RibbonFixture.Center(button.Bounds));
+            Assert.Equal(1, clicks);
+
+            f.Bar.IsCollapsed = false;
+            Assert.Same(f.Body, f.Tab.Owner);
+            Assert.False(f.Bar.IsDisplayedFloatingRibbon);
+        }
+    }
+}
