@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
+using GarreTix.Common.Gui.Utils;
 using GarreTix.Common.Utils;
 
 namespace GarreTix.Ribbon.RibbonControl.ShortcutKeys
@@ -50,6 +51,17 @@ namespace GarreTix.Ribbon.RibbonControl.ShortcutKeys
 		#endregion Protected Properties
 
 		#region Protected Methods
+
+		/// <summary>
+		/// Mono gives every form it shows the focus, whatever ShowWithoutActivation says, so the
+		/// focus is handed back to the control of the owner that had it.
+		/// </summary>
+		protected override void SetVisibleCore(bool value)
+		{
+			Control focused = value && ShowWithoutActivation ? ControlUtils.FindFocusedControl(Owner) : null;
+			base.SetVisibleCore(value);
+			focused?.Focus();
+		}
 
 		protected override void OnBackgroundImageChanged(EventArgs e)
 		{

@@ -1,0 +1,136 @@
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using GarreTix.Ribbon.RibbonControl;
+using Xunit;
+
+public class ShortcutKeysTests
+{
+    private static string Keys(RibbonFixture f) => string.Join(",", f.Bar.ShortcutKeysManager.ActiveShortcutKeys.Select(k => k.Keys + "=" + k.Target.Name));
+
+    private static RibbonTextBox FocusATextBox(RibbonFixture f)
+    {
+        var box = (RibbonTextBox)f.Group.AddItem(new RibbonTextBox { Label = "Find" });
+        f.Show();
+        Point p = f.Body.PointToScreen(RibbonFixture.Center(box.Bounds));
+        RibbonBarTests.Xdotool("mousemove " + p.X + " " + p.Y + " click 1");
+        // Without a window manager, keys go to the window under the pointer.
+        p = f.Form.PointToScreen(new Point(600, 300));
+        RibbonBarTests.Xdotool("mousemove " + p.X + " " + p.Y);
+        return box;
+    }
+
+    [Fact]
+    public void AltShowsKeyTipsAndTypedLettersReachAButton()
+    {
+        using (var f = new RibbonFixture())
+        {
+            int clicks = 0;
+            f.Group.AddItem(new RibbonButton("New")).Click += (s, e) => clicks++;
+            FocusATextBox(f);
+            RibbonBarTests.Xdotool("key alt");
+            Assert.True(f.Bar.ShortcutKeysManager.ShortcutKeysDisplayed);
+            Assert.Equal("H=Home", Keys(f));
+            RibbonBarTests.Xdotool("key h");
+            Assert.Equal("G=Group", Keys(f));
+            RibbonBarTests.Xdotool("key g");
+            Assert.Equal("N=New,F=Find", Keys(f));
+            RibbonBarTests.Xdotool("key n");
+            Assert.Equal(1, clicks);
+            Assert.False(f.Bar.ShortcutKeysManager.ShortcutKeysDisplayed);
+        }
+    }
+
+    [Fact]
+    public void KeyTipsBadgesShowOverTheRibbon()
+    {
+        using (var f = new RibbonFixture())
+        {
+            f.Group.AddItem(new RibbonButton("New"));
+            f.Show();
+            f.Bar.ShowShortcutKeys();
+            RibbonFixture.Events(300);
+            Form preview = Application.OpenForms.OfType<GarreTix.Ribbon.RibbonControl.ShortcutKeys.ShortcutKeysPreviewForm>().Single();
+            Rectangle badge = f.Bar.RectangleToScreen(f.Tab.Header.HeaderBounds);
+            Point inside = preview.PointToClient(new Point(badge.X + badge.Width / 2, badge.Bottom));
+            Assert.True(preview.Region.IsVisible(inside));
+            Assert.False(preview.Region.IsVisible(preview.PointToClient(f.Bar.PointToScreen(new Point(600, 60)))));
+            f.Bar.ShortcutKeysManager.Hide();
+        }
+    }
+
+    [Fact]
+    public void SplitButtonPartsAndDropDownsHaveKeysOfTheirOwn()
+    {
+        using (var f = new RibbonFixture())
+        {
+            var log = new List<string>();
+            var paste = (RibbonSplitButton)f.Group.AddItem(new RibbonSplitButton("Paste"));
+            paste.AddItem(new RibbonButton("Special"));
+            paste.Click += (s, e) => log.Add("paste");
+            var colours = (RibbonDropDownButton)f.Group.AddItem(new RibbonDropDownButton("Colours"));
+            colours.AddItem(new RibbonButton("Red"));
+            f.Show();
+            var manager = f.Bar.ShortcutKeysManager;
+
+            f.Bar.ShowShortcutKeys();
+            foreach (char key in "HGP")
+                manager.ProcessKey(key);
+            Assert.Equal(new[] { "paste" }, log);
+            Assert.Null(f.Bar.DropDown);
+
+            f.Bar.ShowShortcutKeys();
+            manager.ProcessKey('H');
+            manager.ProcessKey('G');
+            Assert.Equal("P=Paste,A=Paste,C=Colours", Keys(f));
+            Rectangle arrow = manager.ActiveShortcutKeys[1].Target.Bounds;
+            Assert.Equal(paste.DropDownButtonBounds.Y + f.Body.Top, arrow.Y);
+            manager.ProcessKey('A');
+            Assert.Same(paste, ((IDropDownPanel)f.Bar.DropDown.Content).Button);
+            Assert.Single(log);
+            f.Bar.DropDown.Close();
+
+            RibbonFixture.Events();
+            f.Bar.ShowShortcutKeys();
+            foreach (char key in "HGC")
+                manager.ProcessKey(key);
+            Assert.Same(colours, ((IDropDownPanel)f.Bar.DropDown.Content).Button);
+            f.Bar.DropDown.Close();
+        }
+    }
+
+    [Fact]
+    public void EscapeHidesTheKeyTips()
+    {
+        using (var f = new RibbonFixture())
+        {
+            FocusATextBox(f);
+            RibbonBarTests.Xdotool("key alt");
+            Assert.True(f.Bar.ShortcutKeysManager.ShortcutKeysDisplayed);
+            RibbonBarTests.Xdotool("key Escape");
+            Assert.False(f.Bar.ShortcutKeysManager.ShortcutKeysDisplayed);
+        }
+    }
+
+    [Fact]
+    public void ShortcutKeyRunsItsItemUntilTheItemIsRemoved()
+    {
+        using (var f = new RibbonFixture())
+        {
+            int clicks = 0;
+            RibbonItem bold = f.Group.AddItem(new RibbonButton("Bold") { ShortcutKeys = System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.B });
+            bold.Click += (s, e) => clicks++;
+            f.Show();
+            // The message loop hands key presses to the form's ProcessCmdKey; DoEvents does not.
+            MethodInfo processCmdKey = f.Form.GetType().GetMethod("ProcessCmdKey", BindingFlags.Instance | BindingFlags.NonPublic);
+            object[] args = { new Message(), System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.B };
+            Assert.True((bool)processCmdKey.Invoke(f.Form, args));
+            Assert.Equal(1, clicks);
+            f.Group.RemoveItem(bold);
+            Assert.False((bool)processCmdKey.Invoke(f.Form, args));
+            Assert.Equal(1, clicks);
+        }
+    }
+}
