@@ -44,7 +44,7 @@ public class ShortcutKeysTests
     }
 
     [Fact]
-    public void KeyTipsBadgesShowOverTheRibbon()
+    public void KeyTipBadgesShowOverTheRibbonThatStaysVisibleAroundThem()
     {
         using (var f = new RibbonFixture())
         {
@@ -53,10 +53,18 @@ public class ShortcutKeysTests
             f.Bar.ShowShortcutKeys();
             RibbonFixture.Events(300);
             Form preview = Application.OpenForms.OfType<GarreTix.Ribbon.RibbonControl.ShortcutKeys.ShortcutKeysPreviewForm>().Single();
-            Rectangle badge = f.Bar.RectangleToScreen(f.Tab.Header.HeaderBounds);
-            Point inside = preview.PointToClient(new Point(badge.X + badge.Width / 2, badge.Bottom));
-            Assert.True(preview.Region.IsVisible(inside));
-            Assert.False(preview.Region.IsVisible(preview.PointToClient(f.Bar.PointToScreen(new Point(600, 60)))));
+            using (var shown = new Bitmap(preview.Width, preview.Height))
+            using (var header = new Bitmap(f.Bar.Header.Width, f.Bar.Header.Height))
+            {
+                preview.DrawToBitmap(shown, new Rectangle(Point.Empty, shown.Size));
+                f.Bar.Header.DrawToBitmap(header, new Rectangle(Point.Empty, header.Size));
+                Point offset = preview.PointToClient(f.Bar.Header.PointToScreen(Point.Empty));
+                Color Shown(int x, int y) => shown.GetPixel(x + offset.X, y + offset.Y);
+                Rectangle tab = f.Tab.Header.HeaderBounds;
+                Assert.Equal(header.GetPixel(400, 5), Shown(400, 5));
+                Assert.Equal(header.GetPixel(tab.X + 2, 5), Shown(tab.X + 2, 5));
+                Assert.NotEqual(header.GetPixel(tab.X + tab.Width / 2, tab.Bottom - 2), Shown(tab.X + tab.Width / 2, tab.Bottom - 2));
+            }
             f.Bar.ShortcutKeysManager.Hide();
         }
     }

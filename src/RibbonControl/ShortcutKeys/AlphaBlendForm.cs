@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using System.Drawing.Imaging;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using GarreTix.Common.Gui.Utils;
@@ -10,9 +9,7 @@ namespace GarreTix.Ribbon.RibbonControl.ShortcutKeys
 {
 	/// <summary>
 	/// A borderless form that shows its BackgroundImage with per-pixel alpha over whatever lies
-	/// beneath it. On Windows it is a layered window fed through UpdateLayeredWindow. Mono has no
-	/// layered windows, so there the image is painted normally and the form is cut down to the
-	/// image's visible pixels with a Region.
+	/// beneath it. On Windows it is a layered window fed through UpdateLayeredWindow.
 	/// </summary>
 	public class AlphaBlendForm : Form
 	{
@@ -81,60 +78,56 @@ namespace GarreTix.Ribbon.RibbonControl.ShortcutKeys
 
 		private void UpdateImage()
 		{
-			if (BackgroundImage == null)
-			{
-				return;
-			}
 			if (Framework.IsRunningOnMono())
 			{
-				Region old = Region;
-				Region = GetOpaqueRegion(BackgroundImage);
-				old?.Dispose();
+				Invalidate();
 			}
-			else if (IsHandleCreated)
+			else if (BackgroundImage != null && IsHandleCreated)
 			{
 				UpdateLayeredBitmap();
 			}
 		}
 
 		/// <summary>
-		/// The union of the horizontal runs of pixels whose alpha is above zero.
+		/// Mono has no layered windows, so the owner is drawn beneath the image instead: what lies
+		/// under the form shows around the image's visible pixels.
 		/// </summary>
-		private static Region GetOpaqueRegion(Image image)
+		protected override void OnPaintBackground(PaintEventArgs e)
 		{
-			Bitmap bitmap = image as Bitmap ?? new Bitmap(image);
-			Region region = new Region(Rectangle.Empty);
-			BitmapData data = bitmap.LockBits(new Rectangle(Point.Empty, bitmap.Size), ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
-			try
+			if (!Framework.IsRunningOnMono() || Owner == null)
 			{
-				int[] row = new int[bitmap.Width];
-				for (int y = 0; y < bitmap.Height; y++)
+				base.OnPaintBackground(e);
+				return;
+			}
+			using (Bitmap beneath = new Bitmap(Width, Height))
+			{
+				Point origin = Owner.PointToClient(Location);
+				DrawChildren(Owner, beneath, new Point(-origin.X, -origin.Y));
+				e.Graphics.Clear(Owner.BackColor);
+				e.Graphics.DrawImage(beneath, 0, 0);
+			}
+			if (BackgroundImage != null)
+			{
+				e.Graphics.DrawImage(BackgroundImage, 0, 0);
+			}
+		}
+
+		/// <summary>
+		/// Mono's DrawToBitmap paints a control without its children, so the visible children are
+		/// drawn one by one over their parent, back to front.
+		/// </summary>
+		private static void DrawChildren(Control parent, Bitmap bitmap, Point origin)
+		{
+			for (int i = parent.Controls.Count - 1; i >= 0; i--)
+			{
+				Control child = parent.Controls[i];
+				if (child.Visible)
 				{
-					Marshal.Copy(data.Scan0 + y * data.Stride, row, 0, row.Length);
-					for (int x = 0; x < row.Length; x++)
-					{
-						if ((row[x] >> 24) == 0)
-						{
-							continue;
-						}
-						int start = x;
-						while (x < row.Length && (row[x] >> 24) != 0)
-						{
-							x++;
-						}
-						region.Union(new Rectangle(start, y, x - start, 1));
-					}
+					Rectangle bounds = new Rectangle(origin.X + child.Left, origin.Y + child.Top, child.Width, child.Height);
+					child.DrawToBitmap(bitmap, bounds);
+					DrawChildren(child, bitmap, bounds.Location);
 				}
 			}
-			finally
-			{
-				bitmap.UnlockBits(data);
-				if (bitmap != image)
-				{
-					bitmap.Dispose();
-				}
-			}
-			return region;
 		}
 
 		private void UpdateLayeredBitmap()
