@@ -7,11 +7,11 @@ namespace GarreTix.Ribbon.RibbonControl
 {
 	/// <summary>
 	/// The command (main) part of a split button as a key-tip target of its own; using it
-	/// clicks the button.
+	/// clicks the button. The drop-down part derives from it.
 	/// </summary>
 	public class RibbonCommandButtonPartWrapper : IShortcutKeysTarget
 	{
-		private readonly RibbonSplitButton button;
+		protected readonly RibbonSplitButton button;
 
 		public RibbonCommandButtonPartWrapper(RibbonSplitButton button)
 		{
@@ -26,9 +26,11 @@ namespace GarreTix.Ribbon.RibbonControl
 		/// Part bounds are relative to the body, so they are shifted down by the body's Top, as
 		/// RibbonItem does for whole items.
 		/// </summary>
-		public Rectangle Bounds => DrawingUtils.OffsetRectangle(button.ButtonBounds, 0, button.RibbonBarBody.Top);
+		public virtual Rectangle Bounds => ToRibbonBounds(button.ButtonBounds);
 
-		public void Use()
+		protected Rectangle ToRibbonBounds(Rectangle partBounds) => DrawingUtils.OffsetRectangle(partBounds, 0, button.RibbonBarBody.Top);
+
+		public virtual void Use()
 		{
 			button.PerformClick();
 		}

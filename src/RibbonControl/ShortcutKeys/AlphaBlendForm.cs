@@ -4,6 +4,7 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using GarreTix.Common.Gui.Utils;
 using GarreTix.Common.Utils;
+using static GarreTix.Ribbon.API.NativeMethods;
 
 namespace GarreTix.Ribbon.RibbonControl.ShortcutKeys
 {
@@ -166,24 +167,6 @@ namespace GarreTix.Ribbon.RibbonControl.ShortcutKeys
 
 		[DllImport("user32.dll", SetLastError = true)]
 		private static extern bool UpdateLayeredWindow(IntPtr hwnd, IntPtr hdcDst, ref Point pptDst, ref Size psize, IntPtr hdcSrc, ref Point pptSrc, int crKey, ref BLENDFUNCTION pblend, int dwFlags);
-
-		[DllImport("user32.dll")]
-		private static extern IntPtr GetDC(IntPtr hWnd);
-
-		[DllImport("user32.dll")]
-		private static extern int ReleaseDC(IntPtr hWnd, IntPtr hDC);
-
-		[DllImport("gdi32.dll")]
-		private static extern IntPtr CreateCompatibleDC(IntPtr hdc);
-
-		[DllImport("gdi32.dll")]
-		private static extern bool DeleteDC(IntPtr hdc);
-
-		[DllImport("gdi32.dll")]
-		private static extern IntPtr SelectObject(IntPtr hdc, IntPtr obj);
-
-		[DllImport("gdi32.dll")]
-		private static extern bool DeleteObject(IntPtr obj);
 
 		#endregion Native Methods
 	}
