@@ -36,7 +36,7 @@ namespace GarreTix.Ribbon.RibbonControl
         }
 
         /// <summary>
-        /// Setting a tab makes this body its owner, then lays it out and shows it.
+        /// Setting a tab lays it out and shows it.
         /// </summary>
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         public RibbonTab Tab
@@ -48,10 +48,6 @@ namespace GarreTix.Ribbon.RibbonControl
                 tab = value;
                 hoverGroup = null;
                 hoverItem = null;
-                if (tab != null)
-                {
-                    tab.Owner = this;
-                }
                 UpdateLayout();
             }
         }
@@ -82,14 +78,17 @@ namespace GarreTix.Ribbon.RibbonControl
         }
 
         /// <summary>
-        /// Lays the tab out across the whole client area. A title-bar tab resizes the body to fit.
+        /// Lays the tab out across the whole client area and makes this body its owner. A body
+        /// with no height, as in a collapsed ribbon, leaves the tab to the body that shows it. A
+        /// title-bar tab resizes the body to fit.
         /// </summary>
         public virtual void UpdateLayout()
         {
-            if (tab == null || tab.Owner != this || Owner == null)
+            if (tab == null || Owner == null || Height == 0)
             {
                 return;
             }
+            tab.Owner = this;
             tab.BodyBounds = ClientRectangle;
             using (Graphics g = Graphics.FromHwnd(IntPtr.Zero))
             {

@@ -272,9 +272,10 @@ public class DropDownTests
             RibbonFixture.Click(container, RibbonFixture.Center(button.Bounds));
             Assert.Equal(1, clicks);
 
+            ((ToolStripDropDown)container.Parent).Close();
             f.Bar.IsCollapsed = false;
             Assert.Same(f.Body, f.Tab.Owner);
-            Assert.False(f.Bar.IsDisplayedFloatingRibbon);
+            Assert.Equal(f.Body.ClientRectangle, f.Tab.BodyBounds);
         }
     }
 }
