@@ -77,13 +77,13 @@ namespace GarreTix.Ribbon.RibbonControl.ShortcutKeys
 
 		#region Private Methods
 
+		/// <summary>
+		/// Under Mono the image is painted in OnPaintBackground, which a new image already
+		/// invalidates.
+		/// </summary>
 		private void UpdateImage()
 		{
-			if (Framework.IsRunningOnMono())
-			{
-				Invalidate();
-			}
-			else if (BackgroundImage != null && IsHandleCreated)
+			if (!Framework.IsRunningOnMono() && BackgroundImage != null && IsHandleCreated)
 			{
 				UpdateLayeredBitmap();
 			}
