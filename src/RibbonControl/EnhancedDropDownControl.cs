@@ -30,11 +30,12 @@ namespace GarreTix.Ribbon.RibbonControl
 
         /// <summary>
         /// Opens at the top-left of area, given in the parent's client coordinates, or in screen
-        /// coordinates when screenLocation is set.
+        /// coordinates when screenLocation is set. A pop-up opened from another one belongs to
+        /// that one's form.
         /// </summary>
         public void Show(Control parent, Rectangle area, bool screenLocation)
         {
-            ownerForm = parent.FindForm();
+            ownerForm = (parent as EnhancedDropDownControl)?.ownerForm ?? parent.FindForm();
             ActiveDropDownOwnerForm = ownerForm;
             Show(screenLocation ? area.Location : parent.PointToScreen(area.Location));
         }

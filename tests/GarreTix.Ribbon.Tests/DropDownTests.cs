@@ -233,6 +233,7 @@ public class DropDownTests
             foreach (RibbonGroup group in new[] { f.Group, second })
                 for (int i = 0; i < 6; i++)
                     group.AddItem(new RibbonButton(group.Text + " " + i, RibbonFixture.Image(Color.Red), null)).Click += (s, e) => log.Add(((RibbonItem)s).Label);
+            ((RibbonDropDownButton)f.Group.AddItem(new RibbonDropDownButton("Colours"))).AddItem(new RibbonButton("Red"));
             f.Form.Width = 100;
             f.Show();
             Assert.True(f.Group.IsCollapsed);
@@ -245,6 +246,13 @@ public class DropDownTests
             Assert.True(f.Bar.GroupDropDown.Visible);
             RibbonFixture.Click(floating, new Point(10, 20));
             Assert.Equal(new[] { "Group 0" }, log);
+
+            // A drop-down opened from the copy nests in the copy's pop-up and keeps the form active.
+            Point colours = Enumerable.Range(0, floating.Width).Select(x => new Point(x, 20))
+                .First(p => { RibbonFixture.Mouse(floating, "Move", p); return floating.HoverItem is RibbonDropDownButton; });
+            RibbonFixture.Mouse(floating, "Down", colours);
+            Assert.Same(f.Form, EnhancedDropDownControl.ActiveDropDownOwnerForm);
+            f.Bar.DropDown.Close();
             f.Bar.GroupDropDown.Close();
         }
     }
