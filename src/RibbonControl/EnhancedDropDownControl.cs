@@ -10,6 +10,7 @@ namespace GarreTix.Ribbon.RibbonControl
     {
         private readonly ToolStripControlHost host;
         private Form ownerForm;
+        private bool handingOnKey;
 
         public EnhancedDropDownControl(Control content)
         {
@@ -38,6 +39,27 @@ namespace GarreTix.Ribbon.RibbonControl
             ownerForm = (parent as EnhancedDropDownControl)?.ownerForm ?? parent.FindForm();
             ActiveDropDownOwnerForm = ownerForm;
             Show(screenLocation ? area.Location : parent.PointToScreen(area.Location));
+        }
+
+        /// <summary>
+        /// Key presses come to the pop-up; the content gets them first. A key it leaves climbs
+        /// back here through its parent chain and goes on to the pop-up's own handling.
+        /// </summary>
+        protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+        {
+            if (handingOnKey)
+            {
+                return false;
+            }
+            handingOnKey = true;
+            try
+            {
+                return Content.PreProcessMessage(ref msg) || base.ProcessCmdKey(ref msg, keyData);
+            }
+            finally
+            {
+                handingOnKey = false;
+            }
         }
 
         protected override void OnSizeChanged(System.EventArgs e)

@@ -10,10 +10,11 @@ using Xunit;
 
 public class DropDownTests
 {
-    private static void CmdKey(Control control, Keys key)
+    /// <summary>Presses a key the way the message loop hands it to the open pop-up.</summary>
+    private static void Key(Control popup, Keys key)
     {
-        control.GetType().GetMethod("ProcessCmdKey", BindingFlags.Instance | BindingFlags.NonPublic)
-            .Invoke(control, new object[] { new Message(), key });
+        Message msg = Message.Create(popup.Handle, 0x100, (IntPtr)key, IntPtr.Zero);
+        popup.PreProcessControlMessage(ref msg);
     }
 
     private static RibbonDropDownButton Colours(RibbonFixture f, List<string> log)
@@ -46,9 +47,9 @@ public class DropDownTests
 
             RibbonFixture.Events();
             f.Click(colours);
-            panel = (DropDownMenuPanel)f.Bar.DropDown.Content;
-            CmdKey(panel, Keys.Down);
-            CmdKey(panel, Keys.Return);
+            Key(f.Bar.DropDown, Keys.A);
+            Key(f.Bar.DropDown, Keys.Down);
+            Key(f.Bar.DropDown, Keys.Return);
             Assert.Equal("item Red", log.Last());
             Assert.Same(colours.Items[0], colours.SelectedItem);
         }
