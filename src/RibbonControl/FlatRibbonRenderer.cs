@@ -280,9 +280,10 @@ namespace GarreTix.Ribbon.RibbonControl
 
         public override void DrawDialogSymbol(Graphics g, Color color, Rectangle bounds)
         {
-            // The symbol is drawn 8 pixels in from each side. For 24×24 bounds at (0,0), the inner
-            // square is 8×8 at (8,8).
-            Rectangle innerBounds = NGraphics.DrawingUtils.InflateRectangle(bounds, -8);
+            // The symbol is drawn 8 pixels in from each side, but never more than a third of the
+            // width. For 24×24 bounds at (0,0), the inner square is 8×8 at (8,8); the 16-pixel
+            // dialog button of the default group header gets a 6×6 square at (5,5).
+            Rectangle innerBounds = NGraphics.DrawingUtils.InflateRectangle(bounds, -Math.Min(8, bounds.Width / 3));
             using (Pen lightPen = new Pen(color))
             {
                 using (SolidBrush solidLightBrush = new SolidBrush(color))

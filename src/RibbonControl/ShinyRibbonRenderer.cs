@@ -324,9 +324,9 @@ namespace GarreTix.Ribbon.RibbonControl
 
         public override void DrawDialogSymbol(Graphics g, System.Drawing.Color color, Rectangle bounds)
         {
-            // The symbol is drawn inside bounds shrunk by 8 on the sides, which leaves a margin
-            // around the glyph.
-            Rectangle rectangle = DrawingUtils.InflateRectangle(bounds, -8);
+            // The symbol is drawn inside bounds shrunk by 8 on the sides, or by a third of the width
+            // where that is less, which leaves a margin around the glyph at every size.
+            Rectangle rectangle = DrawingUtils.InflateRectangle(bounds, -System.Math.Min(8, bounds.Width / 3));
             using (Pen pen = new Pen(color))
             {
                 using (Brush brush = new SolidBrush(color))
@@ -366,9 +366,9 @@ namespace GarreTix.Ribbon.RibbonControl
 
         public override void DrawPermanentlyNotAvialable(Graphics g, Rectangle bounds)
         {
-            // The hatch is 60-alpha black drawn over the item, so the item stays visible but looks
-            // unavailable.
-            DrawingUtils.FillRoundRectangle(g, new HatchBrush(HatchStyle.DarkDownwardDiagonal, System.Drawing.Color.FromArgb(60, System.Drawing.Color.Black)), bounds, 2);
+            // The hatch is 60-alpha black lines on a transparent background drawn over the item, so
+            // the item stays visible but looks unavailable.
+            DrawingUtils.FillRoundRectangle(g, new HatchBrush(HatchStyle.DarkDownwardDiagonal, System.Drawing.Color.FromArgb(60, System.Drawing.Color.Black), System.Drawing.Color.Transparent), bounds, 2);
         }
 
         public override void DrawTabHeaderWithOpenMenu(Graphics g, Rectangle bounds)

@@ -174,7 +174,13 @@ public class RibbonBarTests
             var opened = new List<RibbonGroup>();
             f.Bar.DialogOpen += (s, e) => opened.Add(e.Group);
             f.Show();
-            RibbonFixture.Click(f.Body, RibbonFixture.Center(f.Group.DialogButtonBounds));
+            Rectangle symbol = f.Group.DialogButtonBounds;
+            using (var bitmap = new Bitmap(f.Body.Width, f.Body.Height))
+            {
+                f.Body.DrawToBitmap(bitmap, new Rectangle(Point.Empty, bitmap.Size));
+                Assert.Contains(Enumerable.Range(symbol.X, symbol.Width), x => bitmap.GetPixel(x, symbol.Y + symbol.Height / 3).ToArgb() == f.Bar.Style.GroupForeColor.ToArgb());
+            }
+            RibbonFixture.Click(f.Body, RibbonFixture.Center(symbol));
             Assert.Equal(new[] { f.Group }, opened);
         }
     }
@@ -379,14 +385,19 @@ public class RibbonBarTests
         using (var f = new RibbonFixture())
         {
             var button = (RibbonButton)f.Group.AddItem(new RibbonButton("New", RibbonFixture.Image(Color.Red), RibbonFixture.Image(Color.Lime)));
+            var unavailable = f.Group.AddItem(new RibbonButton("Cut", RibbonFixture.Image(Color.Red), null) { PermanentlyNotAvailable = true });
             f.Bar.Renderer = new ShinyRibbonRenderer();
             f.Bar.ShowSimpleIcons = true;
+            f.Bar.ShowPermanentlyNotAvailableFeatures = true;
             f.Show();
             using (var bitmap = new Bitmap(f.Body.Width, f.Body.Height))
             {
                 f.Body.DrawToBitmap(bitmap, new Rectangle(Point.Empty, bitmap.Size));
                 Color icon = bitmap.GetPixel(button.Bounds.X + button.Bounds.Width / 2, button.Bounds.Y + 16);
                 Assert.Equal(f.Bar.Style.ItemForeColor.ToArgb(), icon.ToArgb());
+                // The unavailable button's icon shows between the hatch lines.
+                int middle = unavailable.Bounds.X + unavailable.Bounds.Width / 2;
+                Assert.Contains(Enumerable.Range(middle - 4, 8), x => bitmap.GetPixel(x, unavailable.Bounds.Y + 16).ToArgb() == Color.Red.ToArgb());
             }
         }
     }
