@@ -259,15 +259,17 @@ namespace GarreTix.Ribbon.RibbonControl {
                     NotifyChangeEvent(null, DefaultContext);
                 }
 
-                // A hidden tab is never left active; the first visible tab takes its place. That
-                // fallback is not fed through the state-updater rebuild above.
-                if (!activeTab.Visible) {
+                // A hidden tab is never left active; the first visible tab, or none, takes its
+                // place, and the state updaters are rebuilt for it.
+                if (activeTab != null && !activeTab.Visible) {
                     activeTab = Content.Tabs.FirstOrDefault(x => x != null && x.Visible);
+                    UpdateActiveStateUpdaters();
+                    NotifyChangeEvent(null, DefaultContext);
                 }
 
                 // Page tabs show a full-window page over the form. lastNonPageTab remembers where
                 // ClosePage() should return to.
-                if (activeTab.IsPageTab) {
+                if (activeTab != null && activeTab.IsPageTab) {
                     ShowPage(activeTab);
                 } else {
                     lastNonPageTab = activeTab;

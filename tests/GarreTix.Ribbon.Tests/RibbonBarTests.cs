@@ -297,6 +297,15 @@ public class RibbonBarTests
             f.Bar.ToggleTabGroup(other);
             Assert.Same(f.Tab, f.Bar.ActiveTab);
             Assert.False(format.Visible);
+
+            // A ribbon whose first tab is a hidden context tab has no tab to show yet.
+            using (var bar = new RibbonBar())
+            {
+                var chart = new RibbonContextTabGroup("chart", "Chart", Color.Teal);
+                bar.AddContextGroup(chart);
+                chart.AddTab(new RibbonTab("Design"));
+                Assert.Null(bar.ActiveTab);
+            }
         }
     }
 
