@@ -281,8 +281,7 @@ namespace GarreTix.Ribbon.RibbonControl
       if (PressedHeaderButton != null)
       {
         PressedHeaderButton.Use();
-        // hoverTab can be null here if the pointer left the header while the button was held.
-        this.Invalidate(hoverTab.HeaderBounds);
+        this.Invalidate(PressedHeaderButton.HeaderBounds);
         this.Update();
       }
       PressedHeaderButton = null;
@@ -437,7 +436,7 @@ namespace GarreTix.Ribbon.RibbonControl
 
       // The excess is spread over the tabs wider than the minimum only. Example: total 700, width
       // 600 and 4 big tabs give 25 off each.
-      int eachWidth = (totalWidth - minimumTotalWidth) / visibleBigItemCount;
+      int eachWidth = visibleBigItemCount > 0 ? (totalWidth - minimumTotalWidth) / visibleBigItemCount : 0;
       int x = 0;
       foreach (RibbonHeaderItem item in items)
       {

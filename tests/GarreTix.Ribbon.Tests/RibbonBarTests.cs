@@ -327,6 +327,19 @@ public class RibbonBarTests
             Assert.True(button.HeaderBounds.Right > f.Bar.Width - 30);
             RibbonFixture.Click(f.Bar.Header, RibbonFixture.Center(button.HeaderBounds));
             Assert.Equal(1, button.Uses);
+
+            // Pressed, dragged off the header and released there.
+            RibbonFixture.Mouse(f.Bar.Header, "Down", RibbonFixture.Center(button.HeaderBounds));
+            RibbonFixture.Mouse(f.Bar.Header, "Leave", Point.Empty);
+            RibbonFixture.Mouse(f.Bar.Header, "Up", new Point(10, 200));
+            Assert.Null(f.Bar.Header.PressedHeaderButton);
+
+            // The window is narrowed below the header button and its gap.
+            f.Form.Text = "Narrowed";
+            RibbonFixture.Events();
+            Xdotool("search --name Narrowed windowsize %@ 20 400");
+            Assert.True(f.Bar.Header.Width < 25);
+            Assert.Equal(f.Bar.Header.Width - 5, button.HeaderBounds.Right);
         }
     }
 
