@@ -882,6 +882,8 @@ namespace GarreTix.Ribbon.RibbonControl {
             Content.Tabs.Clear();
             Content.TabHeaders.Clear();
             Content.TabGroups.Clear();
+            registeredShortcutKeys.Clear();
+            ActiveTab = null;
         }
 
         #endregion

@@ -259,6 +259,9 @@ public class RibbonBarTests
             f.Bar.ActiveTab = f.Bar.AddTab(new RibbonTab("Other"));
             f.Bar.ActiveTab = f.Tab;
             Assert.True(button.Enabled);
+            f.Bar.Clear();
+            f.Bar.NotifyChangeEvent(updater.Listened, false);
+            Assert.True(button.Enabled);
         }
     }
 

@@ -139,6 +139,10 @@ public class ShortcutKeysTests
             f.Group.RemoveItem(bold);
             Assert.False((bool)processCmdKey.Invoke(f.Form, args));
             Assert.Equal(1, clicks);
+            f.Group.AddItem(bold);
+            f.Bar.Clear();
+            Assert.False((bool)processCmdKey.Invoke(f.Form, args));
+            Assert.Equal(1, clicks);
         }
     }
 }
