@@ -467,7 +467,7 @@ namespace GarreTix.Ribbon.RibbonControl {
         }
 
         public RibbonHeaderItem RemoveHeaderItem(RibbonHeaderItem item) {
-            item.Owner = header;
+            item.Owner = null;
             Content.TabHeaders.Remove(item);
             if (Content.Tabs.Count == 0)
                 activeTab = null;
@@ -503,11 +503,11 @@ namespace GarreTix.Ribbon.RibbonControl {
         }
 
         /// <summary>
-        /// The key is removed whoever owns it, so unregistering a duplicate item also drops the
-        /// first item's binding.
+        /// The key is removed only when this item owns it, so unregistering a duplicate item keeps
+        /// the first item's binding.
         /// </summary>
         public void UnregisterShortcutKeys(RibbonItem item) {
-            if (item.ShortcutKeys != Keys.None && registeredShortcutKeys.ContainsKey(item.ShortcutKeys))
+            if (item.ShortcutKeys != Keys.None && registeredShortcutKeys.ContainsKey(item.ShortcutKeys) && registeredShortcutKeys[item.ShortcutKeys] == item)
                 registeredShortcutKeys.Remove(item.ShortcutKeys);
         }
 
