@@ -347,8 +347,10 @@ namespace GarreTix.Ribbon.RibbonControl
       }
       // A screen graphics is used only for measuring text, since layout can run before the handle
       // exists.
-      Graphics g = Graphics.FromHwnd(IntPtr.Zero);
-      CalculateLayout(g);
+      using (Graphics g = Graphics.FromHwnd(IntPtr.Zero))
+      {
+        CalculateLayout(g);
+      }
       Owner.NotifyLayoutChange();
     }
 
@@ -472,6 +474,10 @@ namespace GarreTix.Ribbon.RibbonControl
       if (disposing && (components != null))
       {
         components.Dispose();
+      }
+      if (disposing)
+      {
+        openMenuTimer.Dispose();
       }
       base.Dispose(disposing);
     }

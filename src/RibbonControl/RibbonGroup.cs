@@ -474,7 +474,10 @@ namespace GarreTix.Ribbon.RibbonControl
 
             Rectangle imageInfateRect = DrawingUtils.InflateRectangle(imageRect, -10);
 
-            DrawingUtils.DrawRoundRectangle(g, new Pen(RibbonBar.Style.GroupBorderColor, 1f), collapsedBounds, 2);
+            using (Pen borderPen = new Pen(RibbonBar.Style.GroupBorderColor, 1f))
+            {
+                DrawingUtils.DrawRoundRectangle(g, borderPen, collapsedBounds, 2);
+            }
 
             if (icon != null)
             {
@@ -485,11 +488,14 @@ namespace GarreTix.Ribbon.RibbonControl
             // drawn last.
             RectangleF labelRect = new RectangleF(collapsedBounds.X, imageRect.Bottom + 2, collapsedBounds.Width, collapsedBounds.Height - imageRect.Height - 10);
 
-            StringFormat labelFormat = new StringFormat();
-            labelFormat.LineAlignment = StringAlignment.Near;
-            labelFormat.Alignment = StringAlignment.Center;
-            
-            g.DrawString(Text, RibbonBar.Style.ItemFont, new SolidBrush(RibbonBar.Style.ItemForeColor), labelRect, labelFormat);
+            using (StringFormat labelFormat = new StringFormat())
+            using (SolidBrush labelBrush = new SolidBrush(RibbonBar.Style.ItemForeColor))
+            {
+                labelFormat.LineAlignment = StringAlignment.Near;
+                labelFormat.Alignment = StringAlignment.Center;
+
+                g.DrawString(Text, RibbonBar.Style.ItemFont, labelBrush, labelRect, labelFormat);
+            }
 
             CommonShapes.DrawDownArrow(g, RibbonBar.Style.ItemForeColor, new Rectangle(collapsedBounds.X, collapsedBounds.Bottom - 10, collapsedBounds.Width, 10));
         }

@@ -160,7 +160,8 @@ namespace GarreTix.Ribbon.RibbonControl
             int lineY = Bounds.Y + Bounds.Height / 2;
 
             // Draws a faint line (alpha 50 of the menu text color) inset 5 pixels at each side.
-            g.DrawLine(new Pen(Color.FromArgb(50, Owner.ForeColor)), Bounds.X + 5, lineY, Bounds.Right - 5, lineY);
+            using (Pen linePen = new Pen(Color.FromArgb(50, Owner.ForeColor)))
+                g.DrawLine(linePen, Bounds.X + 5, lineY, Bounds.Right - 5, lineY);
         }
 
         internal override int CalculateLayout(Graphics g, int y, bool reserveImageSpace)

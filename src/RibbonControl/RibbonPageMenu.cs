@@ -252,7 +252,8 @@ namespace GarreTix.Ribbon.RibbonControl
             base.OnResize(e);
 
             // Resizing recomputes item widths at once, as they follow the menu width.
-            CalculateLayout(Graphics.FromHwnd(Handle));
+            using (Graphics g = Graphics.FromHwnd(Handle))
+                CalculateLayout(g);
         }
 
         public RibbonPageMenuItem AddSeparator()

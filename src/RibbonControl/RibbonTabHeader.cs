@@ -188,6 +188,8 @@ namespace GarreTix.Ribbon.RibbonControl
             {
                 g.DrawString(Caption, RibbonBar.Style.TabFont, b, textBounds, sf);
             }
+            b.Dispose();
+            sf.Dispose();
         }
 
         public override void Use()
