@@ -136,9 +136,9 @@ namespace GarreTix.Ribbon.RibbonControl
 
         public override void DrawMenuHover(Graphics g, Rectangle bounds)
         {
-            // LinearGradientBrush throws on a rectangle with zero width or height, so empty bounds
+            // LinearGradientBrush throws on a rectangle with zero width or height, so such bounds
             // must return before the brush is built.
-            if(bounds.IsEmpty)
+            if(bounds.Width == 0 || bounds.Height == 0)
                 return;
             g.FillRectangle(new LinearGradientBrush(bounds, Style.HoverBackgroundColor1, Style.HoverBackgroundColor2, LinearGradientMode.Vertical), bounds);
             g.DrawRectangle(new Pen(Style.HoverBorderColor), bounds);

@@ -165,6 +165,19 @@ public class RibbonBarTests
     }
 
     [Fact]
+    public void HoveredMenuItemPaintsWithZeroWidth()
+    {
+        using (var f = new RibbonFixture())
+        {
+            var paste = (RibbonSplitButton)f.Group.AddItem(new RibbonSplitButton("Paste", RibbonFixture.Image(Color.Gold), null));
+            var entry = new RibbonMenuItem("Paste special") { Owner = paste, Item = paste, Bounds = new Rectangle(10, 10, 0, 20) };
+            using (var bitmap = new Bitmap(100, 40))
+            using (Graphics g = Graphics.FromImage(bitmap))
+                entry.Draw(new PaintEventArgs(g, new Rectangle(0, 0, 100, 40)), true);
+        }
+    }
+
+    [Fact]
     public void DialogLauncherOpensTheGroupDialog()
     {
         using (var f = new RibbonFixture())
