@@ -158,9 +158,9 @@ namespace GarreTix.Ribbon.RibbonControl
 			// Shown text is rounded to DecimalPlaces, e.g. 2.345 with 2 places becomes 2.34 under
 			// banker's rounding.
 			get { return Math.Round(value, decimalPlaces).ToString(); }
-			// Raises no event; on a parse failure TryParse sets the value to 0. ConfirmText raises
+			// Raises no event; on a parse failure the value stays as it was. ConfirmText raises
 			// the event afterwards.
-			set { decimal.TryParse(value, out this.value); }
+			set { decimal parsed; if (decimal.TryParse(value, out parsed)) this.value = parsed; }
 		}
 		#endregion
 

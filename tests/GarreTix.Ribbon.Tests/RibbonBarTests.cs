@@ -148,7 +148,10 @@ public class RibbonBarTests
             RibbonFixture.Click(f.Body, RibbonFixture.Center(box.DownButtonBounds));
             Editor(f).Text = "2.5";
             Key(Editor(f), Keys.Enter);
-            Assert.Equal(new[] { 3m, 3m, 2m, 1m, 1m, 2.5m }, values);
+            f.Click(box);
+            Editor(f).Text = "abc";
+            Key(Editor(f), Keys.Enter);
+            Assert.Equal(new[] { 3m, 3m, 2m, 1m, 1m, 2.5m, 2.5m }, values);
         }
     }
 
