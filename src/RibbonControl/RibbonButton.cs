@@ -100,6 +100,7 @@ namespace GarreTix.Ribbon.RibbonControl
 		{
 			this.isChecked = ribbonButton.isChecked;
 			this.checkOnClick = ribbonButton.checkOnClick;
+			this.autoDisplayType = ribbonButton.autoDisplayType;
 			this.currentDisplayType = ribbonButton.currentDisplayType;
 			this.defaultDisplayType = ribbonButton.defaultDisplayType;
 		}

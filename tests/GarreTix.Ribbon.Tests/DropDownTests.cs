@@ -235,6 +235,7 @@ public class DropDownTests
                 for (int i = 0; i < 6; i++)
                     group.AddItem(new RibbonButton(group.Text + " " + i, RibbonFixture.Image(Color.Red), null)).Click += (s, e) => log.Add(((RibbonItem)s).Label);
             ((RibbonDropDownButton)f.Group.AddItem(new RibbonDropDownButton("Colours"))).AddItem(new RibbonButton("Red"));
+            ((RibbonDropDownButton)f.Group.Items.Last()).AddItem(new RibbonButton("Blue") { AutoDisplayType = false, DefaultDisplayType = ButtonDisplayType.SmallIcon });
             f.Form.Width = 100;
             f.Show();
             Assert.True(f.Group.IsCollapsed);
@@ -253,6 +254,7 @@ public class DropDownTests
                 .First(p => { RibbonFixture.Mouse(floating, "Move", p); return floating.HoverItem is RibbonDropDownButton; });
             RibbonFixture.Mouse(floating, "Down", colours);
             Assert.Same(f.Form, EnhancedDropDownControl.ActiveDropDownOwnerForm);
+            Assert.Equal(ButtonDisplayType.SmallIcon, ((RibbonButton)((RibbonDropDownButton)floating.HoverItem).Items[1]).CurrentDisplayType);
             f.Bar.DropDown.Close();
             f.Bar.GroupDropDown.Close();
         }
