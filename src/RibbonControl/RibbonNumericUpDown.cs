@@ -246,7 +246,7 @@ namespace GarreTix.Ribbon.RibbonControl
 			// Repaints only when the hovered part changes, to avoid redrawing on every mouse move.
 			if (oldHoverButton != hoverButton)
 			{
-				RibbonBar.Invalidate(textBounds);
+				Invalidate();
 			}
 		}
 
