@@ -201,7 +201,11 @@ namespace GarreTix.Ribbon.RibbonControl
 				|| this.CurrentDisplayType == ButtonDisplayType.LargeMenuItem || this.CurrentDisplayType == ButtonDisplayType.ThumbnailMenuItem)
 			{
 				Color foreColor = context.IsDropDown ? this.RibbonBar.Style.DropDownItemForeColor : this.RibbonBar.Style.ItemForeColor;
-				g.DrawString(this.Label, this.RibbonBar.Style.ItemFont, new SolidBrush(foreColor), textRect, sf);
+				using (sf)
+				using (SolidBrush textBrush = new SolidBrush(foreColor))
+				{
+					g.DrawString(this.Label, this.RibbonBar.Style.ItemFont, textBrush, textRect, sf);
+				}
 			}
 
 			if (this.PermanentlyNotAvailable)

@@ -76,10 +76,13 @@ namespace GarreTix.Ribbon.RibbonControl
 
             CheckBoxRenderer.DrawCheckBox(e.Graphics, checkRectangle.Location, GetState(context));
 
-            gfx.DrawString(Label,
-                RibbonBar.Style.ItemFont,
-                new SolidBrush(RibbonBar.Style.ItemForeColor),
-                textRectangle, RibbonRenderer.CenterSf);
+            using (SolidBrush textBrush = new SolidBrush(RibbonBar.Style.ItemForeColor))
+            {
+                gfx.DrawString(Label,
+                    RibbonBar.Style.ItemFont,
+                    textBrush,
+                    textRectangle, RibbonRenderer.CenterSf);
+            }
             
         }
 

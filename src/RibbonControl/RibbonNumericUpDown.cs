@@ -279,8 +279,11 @@ namespace GarreTix.Ribbon.RibbonControl
 			}
 			else
 			{
-				g.DrawString(Label, RibbonBar.Style.ItemFont, new SolidBrush(RibbonBar.Style.ItemForeColor),
-					labelBounds, format);
+				using (SolidBrush labelBrush = new SolidBrush(RibbonBar.Style.ItemForeColor))
+				{
+					g.DrawString(Label, RibbonBar.Style.ItemFont, labelBrush,
+						labelBounds, format);
+				}
 			}
 			#endregion
 
@@ -288,20 +291,30 @@ namespace GarreTix.Ribbon.RibbonControl
 			if (RibbonBarBody.HoverItem == this)
 			{
 				//Draw the background for the text box
-				g.FillRectangle(new SolidBrush(RibbonBar.Style.HoverTextBoxBackgroundColor),
-					editorBounds);
+				using (SolidBrush backgroundBrush = new SolidBrush(RibbonBar.Style.HoverTextBoxBackgroundColor))
+				{
+					g.FillRectangle(backgroundBrush,
+						editorBounds);
+				}
 
-				g.DrawRectangle(new Pen(RibbonBar.Style.HoverTextBoxBorderColor, 1.0f),
-					downButtonBounds);
-				g.DrawRectangle(new Pen(RibbonBar.Style.HoverTextBoxBorderColor, 1.0f),
-					upButtonBounds);
+				using (Pen buttonPen = new Pen(RibbonBar.Style.HoverTextBoxBorderColor, 1.0f))
+				{
+					g.DrawRectangle(buttonPen,
+						downButtonBounds);
+					g.DrawRectangle(buttonPen,
+						upButtonBounds);
+				}
 
 				#region Draw downButtonBounds/Lower buttons
 				if (hoverButton == RibbonNumericUpDownButton.Down)
 				{
-					g.FillRectangle(new LinearGradientBrush(downButtonBounds, RibbonBar.Style.HoverBackgroundColor1,
-						RibbonBar.Style.HoverBackgroundColor2, LinearGradientMode.Vertical), downButtonBounds);
-					g.DrawRectangle(new Pen(RibbonBar.Style.HoverBorderColor), downButtonBounds);
+					using (LinearGradientBrush hoverBrush = new LinearGradientBrush(downButtonBounds, RibbonBar.Style.HoverBackgroundColor1,
+						RibbonBar.Style.HoverBackgroundColor2, LinearGradientMode.Vertical))
+					using (Pen hoverPen = new Pen(RibbonBar.Style.HoverBorderColor))
+					{
+						g.FillRectangle(hoverBrush, downButtonBounds);
+						g.DrawRectangle(hoverPen, downButtonBounds);
+					}
 
 					CommonShapes.DrawDownArrow(g, RibbonBar.Style.ItemForeColor, downButtonBounds);
 				}
@@ -314,9 +327,13 @@ namespace GarreTix.Ribbon.RibbonControl
 				#region Draw upButtonBounds/Higher buttons
 				if (hoverButton == RibbonNumericUpDownButton.Up)
 				{
-					g.FillRectangle(new LinearGradientBrush(upButtonBounds, RibbonBar.Style.HoverBackgroundColor1,
-						RibbonBar.Style.HoverBackgroundColor2, LinearGradientMode.Vertical), upButtonBounds);
-					g.DrawRectangle(new Pen(RibbonBar.Style.HoverBorderColor), upButtonBounds);
+					using (LinearGradientBrush hoverBrush = new LinearGradientBrush(upButtonBounds, RibbonBar.Style.HoverBackgroundColor1,
+						RibbonBar.Style.HoverBackgroundColor2, LinearGradientMode.Vertical))
+					using (Pen hoverPen = new Pen(RibbonBar.Style.HoverBorderColor))
+					{
+						g.FillRectangle(hoverBrush, upButtonBounds);
+						g.DrawRectangle(hoverPen, upButtonBounds);
+					}
 
 					CommonShapes.DrawUpArrow(g, RibbonBar.Style.ItemForeColor, upButtonBounds);
 				}
@@ -327,25 +344,38 @@ namespace GarreTix.Ribbon.RibbonControl
 				#endregion
 
 				//Draw the line around the edge of the text box
-				g.DrawRectangle(new Pen(RibbonBar.Style.HoverTextBoxBorderColor, 1.0f),
-					editorBounds);
+				using (Pen borderPen = new Pen(RibbonBar.Style.HoverTextBoxBorderColor, 1.0f))
+				{
+					g.DrawRectangle(borderPen,
+						editorBounds);
+				}
 			}
 			else
 			{
 				//Draw the background for the text box
-				g.FillRectangle(new SolidBrush(RibbonBar.Style.TextBoxBackgroundColor),
-					editorBounds);
+				using (SolidBrush backgroundBrush = new SolidBrush(RibbonBar.Style.TextBoxBackgroundColor))
+				{
+					g.FillRectangle(backgroundBrush,
+						editorBounds);
+				}
 
 				//Draw the line around the edge of the text box
-				g.DrawRectangle(new Pen(RibbonBar.Style.TextBoxBorderColor, 1.0f),
-					editorBounds);
+				using (Pen borderPen = new Pen(RibbonBar.Style.TextBoxBorderColor, 1.0f))
+				{
+					g.DrawRectangle(borderPen,
+						editorBounds);
+				}
 				//Draw the arrows for the up/down buttons
 				CommonShapes.DrawUpArrow(g, RibbonBar.Style.TextBoxBorderColor, upButtonBounds);
 				CommonShapes.DrawDownArrow(g, RibbonBar.Style.TextBoxBorderColor, downButtonBounds);
 			}
 			//Draw the string in the text box
-				g.DrawString(Text, RibbonBar.Style.ItemFont, new SolidBrush(RibbonBar.Style.ItemForeColor),
-					textBounds, format);
+				using (format)
+				using (SolidBrush textBrush = new SolidBrush(RibbonBar.Style.ItemForeColor))
+				{
+					g.DrawString(Text, RibbonBar.Style.ItemFont, textBrush,
+						textBounds, format);
+				}
 			#endregion
 		}
 

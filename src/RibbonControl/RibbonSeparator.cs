@@ -28,17 +28,20 @@ namespace GarreTix.Ribbon.RibbonControl
 				return;
 			Graphics g = e.Graphics;
 
-			if (IsHorizontal)
+			using (Pen pen = new Pen(RibbonBar.Style.GroupBorderColor))
 			{
-				g.DrawLine(new Pen(RibbonBar.Style.GroupBorderColor),
-				new Point(bounds.X, bounds.Y + bounds.Height / 2),
-				new Point(bounds.Right, bounds.Y + bounds.Height / 2));
-			}
-			else
-			{
-				g.DrawLine(new Pen(RibbonBar.Style.GroupBorderColor),
-				new Point(bounds.X + bounds.Width / 2, bounds.Y),
-				new Point(bounds.X + bounds.Width / 2, bounds.Bottom));
+				if (IsHorizontal)
+				{
+					g.DrawLine(pen,
+					new Point(bounds.X, bounds.Y + bounds.Height / 2),
+					new Point(bounds.Right, bounds.Y + bounds.Height / 2));
+				}
+				else
+				{
+					g.DrawLine(pen,
+					new Point(bounds.X + bounds.Width / 2, bounds.Y),
+					new Point(bounds.X + bounds.Width / 2, bounds.Bottom));
+				}
 			}
 		}
 

@@ -55,12 +55,18 @@ namespace GarreTix.Ribbon.RibbonControl
                 else
                 {
                     g.FillRectangle(Brushes.WhiteSmoke, Bounds);
-                    g.DrawRectangle(new Pen(Color.FromArgb(175, 175, 175)), Bounds);
+                    using (Pen pen = new Pen(Color.FromArgb(175, 175, 175)))
+                    {
+                        g.DrawRectangle(pen, Bounds);
+                    }
                 }
             }
             else
             {
-                g.FillRectangle(new SolidBrush(Color.FromArgb(175, 175, 175)), Bounds);
+                using (SolidBrush brush = new SolidBrush(Color.FromArgb(175, 175, 175)))
+                {
+                    g.FillRectangle(brush, Bounds);
+                }
             }
 
             // The custom Paint callback runs after the background, so it draws on top and is

@@ -115,13 +115,21 @@ namespace GarreTix.Ribbon.RibbonControl
             if (RibbonBarBody.HoverItem == this)
             {
 
-                gfx.FillRectangle(new SolidBrush(RibbonBar.Style.HoverTextBoxBackgroundColor), textBounds);
-                gfx.DrawRectangle(new Pen(RibbonBar.Style.HoverTextBoxBorderColor, 1f), textBounds);
+                using (SolidBrush brush = new SolidBrush(RibbonBar.Style.HoverTextBoxBackgroundColor))
+                using (Pen pen = new Pen(RibbonBar.Style.HoverTextBoxBorderColor, 1f))
+                {
+                    gfx.FillRectangle(brush, textBounds);
+                    gfx.DrawRectangle(pen, textBounds);
+                }
             }
             else
             {
-                gfx.FillRectangle(new SolidBrush(RibbonBar.Style.TextBoxBackgroundColor), textBounds);
-                gfx.DrawRectangle(new Pen(RibbonBar.Style.TextBoxBorderColor, 1f), textBounds);
+                using (SolidBrush brush = new SolidBrush(RibbonBar.Style.TextBoxBackgroundColor))
+                using (Pen pen = new Pen(RibbonBar.Style.TextBoxBorderColor, 1f))
+                {
+                    gfx.FillRectangle(brush, textBounds);
+                    gfx.DrawRectangle(pen, textBounds);
+                }
             }
 
 
@@ -130,7 +138,11 @@ namespace GarreTix.Ribbon.RibbonControl
             formatter.Alignment = StringAlignment.Near;
             // NoWrap keeps long text on one line, clipped to the text bounds.
             formatter.FormatFlags = StringFormatFlags.NoWrap;
-            gfx.DrawString(Text, RibbonBar.Style.ItemFont, new SolidBrush(RibbonBar.Style.ItemForeColor), textBounds, formatter);
+            using (formatter)
+            using (SolidBrush textBrush = new SolidBrush(RibbonBar.Style.ItemForeColor))
+            {
+                gfx.DrawString(Text, RibbonBar.Style.ItemFont, textBrush, textBounds, formatter);
+            }
         }
 
 
