@@ -16,122 +16,184 @@ namespace GarreTix.Ribbon.RibbonControl
 
         public override void DrawHoverHeaderButton(Graphics g, Rectangle bounds)
         {
-            g.FillRectangle(new SolidBrush(Style.HeaderHoverBackgroundColor1), bounds);
-            g.DrawRectangle(new Pen(Style.HeaderHoverBorderColor), bounds);
+            using (SolidBrush brush = new SolidBrush(Style.HeaderHoverBackgroundColor1))
+            using (Pen pen = new Pen(Style.HeaderHoverBorderColor))
+            {
+                g.FillRectangle(brush, bounds);
+                g.DrawRectangle(pen, bounds);
+            }
         }
 
         public override void DrawPressedHeaderButton(Graphics g, Rectangle bounds)
         {
             Region saveRegion = g.Clip;
-            g.FillRectangle(new SolidBrush(Style.HeaderPressedBackgroundColor1), bounds);
-            g.DrawRectangle(new Pen(Style.HeaderPressedBorderColor), bounds);
+            using (SolidBrush brush = new SolidBrush(Style.HeaderPressedBackgroundColor1))
+            using (Pen pen = new Pen(Style.HeaderPressedBorderColor))
+            {
+                g.FillRectangle(brush, bounds);
+                g.DrawRectangle(pen, bounds);
+            }
         }
 
         public override void DrawHoverButton(Graphics g, Rectangle bounds)
         {
-            g.FillRectangle(new SolidBrush(Style.HoverBackgroundColor1), bounds);
-            g.DrawRectangle(new Pen(Style.HoverBorderColor), bounds);
+            using (SolidBrush brush = new SolidBrush(Style.HoverBackgroundColor1))
+            using (Pen pen = new Pen(Style.HoverBorderColor))
+            {
+                g.FillRectangle(brush, bounds);
+                g.DrawRectangle(pen, bounds);
+            }
         }
 
         public override void DrawPressedButton(Graphics g, Rectangle bounds)
         {
             Region saveRegion = g.Clip;
-            g.FillRectangle(new SolidBrush(Style.PressedBackgroundColor1), bounds);
-            // Clip to the button so that only the parts of the two dark outlines that fall inside
-            // the button show. This gives the pressed look an inner shadow along its edges.
-            g.SetClip(bounds);
-            // Both outlines use a 2-pixel pen at alpha 40 of 255. Where the two overlap, the
-            // shadow is darker, so it fades inward.
-            g.DrawRectangle(new Pen(Color.FromArgb(40, Color.Black), 2), NGraphics.DrawingUtils.OffsetRectangle(bounds, 2, 2));
-            g.DrawRectangle(new Pen(Color.FromArgb(40, Color.Black), 2), NGraphics.DrawingUtils.OffsetRectangle(bounds, 1, 1));
-            // Restore the clip before drawing the border. DrawRectangle puts the right and bottom
-            // edges at bounds.Right and bounds.Bottom, which lie outside a clip of exactly bounds
-            // and would otherwise be cut off.
-            g.Clip = saveRegion;
-            g.DrawRectangle(new Pen(Style.PressedBorderColor), bounds);
+            using (SolidBrush brush = new SolidBrush(Style.PressedBackgroundColor1))
+            using (Pen shadowPen = new Pen(Color.FromArgb(40, Color.Black), 2))
+            using (Pen borderPen = new Pen(Style.PressedBorderColor))
+            {
+                g.FillRectangle(brush, bounds);
+                // Clip to the button so that only the parts of the two dark outlines that fall
+                // inside the button show. This gives the pressed look an inner shadow along its
+                // edges.
+                g.SetClip(bounds);
+                // Both outlines use a 2-pixel pen at alpha 40 of 255. Where the two overlap, the
+                // shadow is darker, so it fades inward.
+                g.DrawRectangle(shadowPen, NGraphics.DrawingUtils.OffsetRectangle(bounds, 2, 2));
+                g.DrawRectangle(shadowPen, NGraphics.DrawingUtils.OffsetRectangle(bounds, 1, 1));
+                // Restore the clip before drawing the border. DrawRectangle puts the right and
+                // bottom edges at bounds.Right and bounds.Bottom, which lie outside a clip of
+                // exactly bounds and would otherwise be cut off.
+                g.Clip = saveRegion;
+                g.DrawRectangle(borderPen, bounds);
+            }
         }
         public override void DrawCheckedButton(Graphics g, Rectangle bounds)
         {
-            g.FillRectangle(new SolidBrush(Style.CheckedBackgroundColor1), bounds);
-            g.DrawRectangle(new Pen(Style.CheckedBorderColor), bounds);
+            using (SolidBrush brush = new SolidBrush(Style.CheckedBackgroundColor1))
+            using (Pen pen = new Pen(Style.CheckedBorderColor))
+            {
+                g.FillRectangle(brush, bounds);
+                g.DrawRectangle(pen, bounds);
+            }
         }
         public override void DrawLightHoverButton(Graphics g, Rectangle bounds)
         {
-            g.FillRectangle(new SolidBrush(Style.LightHoverBackgroundColor), bounds);
-            g.DrawRectangle(new Pen(Style.LightHoverBorderColor), bounds);
+            using (SolidBrush brush = new SolidBrush(Style.LightHoverBackgroundColor))
+            using (Pen pen = new Pen(Style.LightHoverBorderColor))
+            {
+                g.FillRectangle(brush, bounds);
+                g.DrawRectangle(pen, bounds);
+            }
         }
 
         public override void DrawHoverLeftButton(Graphics g, Rectangle bounds)
         {
-            g.FillRectangle(new LinearGradientBrush(bounds, Style.HoverBackgroundColor1, Style.HoverBackgroundColor2, LinearGradientMode.Vertical), bounds);
-            g.DrawRectangle(new Pen(Style.HoverBorderColor), bounds);
+            using (LinearGradientBrush brush = new LinearGradientBrush(bounds, Style.HoverBackgroundColor1, Style.HoverBackgroundColor2, LinearGradientMode.Vertical))
+            using (Pen pen = new Pen(Style.HoverBorderColor))
+            {
+                g.FillRectangle(brush, bounds);
+                g.DrawRectangle(pen, bounds);
+            }
         }
 
         public override void DrawPressedLeftButton(Graphics g, Rectangle bounds)
         {
             Region saveRegion = g.Clip;
-            g.FillRectangle(new LinearGradientBrush(bounds, Style.PressedBackgroundColor1, Style.PressedBackgroundColor2, LinearGradientMode.Vertical), bounds);
-            // Same clipped inner-shadow sequence as DrawPressedButton. Here it sits on a vertical
-            // gradient instead of a solid fill.
-            g.SetClip(bounds);
-            g.DrawRectangle(new Pen(Color.FromArgb(40, Color.Black), 2), NGraphics.DrawingUtils.OffsetRectangle(bounds, 2, 2));
-            g.DrawRectangle(new Pen(Color.FromArgb(40, Color.Black), 2), NGraphics.DrawingUtils.OffsetRectangle(bounds, 1, 1));
-            g.Clip = saveRegion;
-            g.DrawRectangle(new Pen(Style.PressedBorderColor), bounds);
+            using (LinearGradientBrush brush = new LinearGradientBrush(bounds, Style.PressedBackgroundColor1, Style.PressedBackgroundColor2, LinearGradientMode.Vertical))
+            using (Pen shadowPen = new Pen(Color.FromArgb(40, Color.Black), 2))
+            using (Pen borderPen = new Pen(Style.PressedBorderColor))
+            {
+                g.FillRectangle(brush, bounds);
+                // Same clipped inner-shadow sequence as DrawPressedButton. Here it sits on a
+                // vertical gradient instead of a solid fill.
+                g.SetClip(bounds);
+                g.DrawRectangle(shadowPen, NGraphics.DrawingUtils.OffsetRectangle(bounds, 2, 2));
+                g.DrawRectangle(shadowPen, NGraphics.DrawingUtils.OffsetRectangle(bounds, 1, 1));
+                g.Clip = saveRegion;
+                g.DrawRectangle(borderPen, bounds);
+            }
         }
 
         public override void DrawHoverRightButton(Graphics g, Rectangle bounds)
         {
-            g.FillRectangle(new SolidBrush(Style.HoverBackgroundColor1), bounds);
-            g.DrawRectangle(new Pen(Style.HoverBorderColor), bounds);
+            using (SolidBrush brush = new SolidBrush(Style.HoverBackgroundColor1))
+            using (Pen pen = new Pen(Style.HoverBorderColor))
+            {
+                g.FillRectangle(brush, bounds);
+                g.DrawRectangle(pen, bounds);
+            }
         }
 
         public override void DrawPressedRightButton(Graphics g, Rectangle bounds)
         {
             Region saveRegion = g.Clip;
-            g.FillRectangle(new LinearGradientBrush(bounds, Style.PressedBackgroundColor1, Style.PressedBackgroundColor2, LinearGradientMode.Vertical), bounds);
-            // Same clipped inner-shadow sequence as DrawPressedButton.
-            g.SetClip(bounds);
-            g.DrawRectangle(new Pen(Color.FromArgb(40, Color.Black), 2), NGraphics.DrawingUtils.OffsetRectangle(bounds, 2, 2));
-            g.DrawRectangle(new Pen(Color.FromArgb(40, Color.Black), 2), NGraphics.DrawingUtils.OffsetRectangle(bounds, 1, 1));
-            g.Clip = saveRegion;
-            g.DrawRectangle(new Pen(Style.PressedBorderColor), bounds);
+            using (LinearGradientBrush brush = new LinearGradientBrush(bounds, Style.PressedBackgroundColor1, Style.PressedBackgroundColor2, LinearGradientMode.Vertical))
+            using (Pen shadowPen = new Pen(Color.FromArgb(40, Color.Black), 2))
+            using (Pen borderPen = new Pen(Style.PressedBorderColor))
+            {
+                g.FillRectangle(brush, bounds);
+                // Same clipped inner-shadow sequence as DrawPressedButton.
+                g.SetClip(bounds);
+                g.DrawRectangle(shadowPen, NGraphics.DrawingUtils.OffsetRectangle(bounds, 2, 2));
+                g.DrawRectangle(shadowPen, NGraphics.DrawingUtils.OffsetRectangle(bounds, 1, 1));
+                g.Clip = saveRegion;
+                g.DrawRectangle(borderPen, bounds);
+            }
         }
 
         public override void DrawHoverTopButton(Graphics g, Rectangle bounds)
         {
-            g.FillRectangle(new LinearGradientBrush(bounds, Style.HoverBackgroundColor1, Style.HoverBackgroundColor2, LinearGradientMode.Vertical), bounds);
-            g.DrawRectangle(new Pen(Style.HoverBorderColor), bounds);
+            using (LinearGradientBrush brush = new LinearGradientBrush(bounds, Style.HoverBackgroundColor1, Style.HoverBackgroundColor2, LinearGradientMode.Vertical))
+            using (Pen pen = new Pen(Style.HoverBorderColor))
+            {
+                g.FillRectangle(brush, bounds);
+                g.DrawRectangle(pen, bounds);
+            }
         }
 
         public override void DrawPressedTopButton(Graphics g, Rectangle bounds)
         {
             Region saveRegion = g.Clip;
-            g.FillRectangle(new LinearGradientBrush(bounds, Style.PressedBackgroundColor1, Style.PressedBackgroundColor2, LinearGradientMode.Vertical), bounds);
-            // Same clipped inner-shadow sequence as DrawPressedButton.
-            g.SetClip(bounds);
-            g.DrawRectangle(new Pen(Color.FromArgb(40, Color.Black), 2), NGraphics.DrawingUtils.OffsetRectangle(bounds, 2, 2));
-            g.DrawRectangle(new Pen(Color.FromArgb(40, Color.Black), 2), NGraphics.DrawingUtils.OffsetRectangle(bounds, 1, 1));
-            g.Clip = saveRegion;
-            g.DrawRectangle(new Pen(Style.PressedBorderColor), bounds);
+            using (LinearGradientBrush brush = new LinearGradientBrush(bounds, Style.PressedBackgroundColor1, Style.PressedBackgroundColor2, LinearGradientMode.Vertical))
+            using (Pen shadowPen = new Pen(Color.FromArgb(40, Color.Black), 2))
+            using (Pen borderPen = new Pen(Style.PressedBorderColor))
+            {
+                g.FillRectangle(brush, bounds);
+                // Same clipped inner-shadow sequence as DrawPressedButton.
+                g.SetClip(bounds);
+                g.DrawRectangle(shadowPen, NGraphics.DrawingUtils.OffsetRectangle(bounds, 2, 2));
+                g.DrawRectangle(shadowPen, NGraphics.DrawingUtils.OffsetRectangle(bounds, 1, 1));
+                g.Clip = saveRegion;
+                g.DrawRectangle(borderPen, bounds);
+            }
         }
 
         public override void DrawHoverBottomButton(Graphics g, Rectangle bounds)
         {
-            g.FillRectangle(new LinearGradientBrush(bounds, Style.HoverBackgroundColor1, Style.HoverBackgroundColor2, LinearGradientMode.Vertical), bounds);
-            g.DrawRectangle(new Pen(Style.HoverBorderColor), bounds);
+            using (LinearGradientBrush brush = new LinearGradientBrush(bounds, Style.HoverBackgroundColor1, Style.HoverBackgroundColor2, LinearGradientMode.Vertical))
+            using (Pen pen = new Pen(Style.HoverBorderColor))
+            {
+                g.FillRectangle(brush, bounds);
+                g.DrawRectangle(pen, bounds);
+            }
         }
 
         public override void DrawPressedBottomButton(Graphics g, Rectangle bounds)
         {
             Region saveRegion = g.Clip;
-            g.FillRectangle(new LinearGradientBrush(bounds, Style.PressedBackgroundColor1, Style.PressedBackgroundColor2, LinearGradientMode.Vertical), bounds);
-            // Same clipped inner-shadow sequence as DrawPressedButton.
-            g.SetClip(bounds);
-            g.DrawRectangle(new Pen(Color.FromArgb(40, Color.Black), 2), NGraphics.DrawingUtils.OffsetRectangle(bounds, 2, 2));
-            g.DrawRectangle(new Pen(Color.FromArgb(40, Color.Black), 2), NGraphics.DrawingUtils.OffsetRectangle(bounds, 1, 1));
-            g.Clip = saveRegion;
-            g.DrawRectangle(new Pen(Style.PressedBorderColor), bounds);
+            using (LinearGradientBrush brush = new LinearGradientBrush(bounds, Style.PressedBackgroundColor1, Style.PressedBackgroundColor2, LinearGradientMode.Vertical))
+            using (Pen shadowPen = new Pen(Color.FromArgb(40, Color.Black), 2))
+            using (Pen borderPen = new Pen(Style.PressedBorderColor))
+            {
+                g.FillRectangle(brush, bounds);
+                // Same clipped inner-shadow sequence as DrawPressedButton.
+                g.SetClip(bounds);
+                g.DrawRectangle(shadowPen, NGraphics.DrawingUtils.OffsetRectangle(bounds, 2, 2));
+                g.DrawRectangle(shadowPen, NGraphics.DrawingUtils.OffsetRectangle(bounds, 1, 1));
+                g.Clip = saveRegion;
+                g.DrawRectangle(borderPen, bounds);
+            }
         }
 
         public override void DrawMenuHover(Graphics g, Rectangle bounds)
@@ -140,8 +202,12 @@ namespace GarreTix.Ribbon.RibbonControl
             // must return before the brush is built.
             if(bounds.Width == 0 || bounds.Height == 0)
                 return;
-            g.FillRectangle(new LinearGradientBrush(bounds, Style.HoverBackgroundColor1, Style.HoverBackgroundColor2, LinearGradientMode.Vertical), bounds);
-            g.DrawRectangle(new Pen(Style.HoverBorderColor), bounds);
+            using (LinearGradientBrush brush = new LinearGradientBrush(bounds, Style.HoverBackgroundColor1, Style.HoverBackgroundColor2, LinearGradientMode.Vertical))
+            using (Pen pen = new Pen(Style.HoverBorderColor))
+            {
+                g.FillRectangle(brush, bounds);
+                g.DrawRectangle(pen, bounds);
+            }
         }
 
         public override void DrawBodyBackground(Graphics g, RectangleF bounds)
@@ -151,10 +217,14 @@ namespace GarreTix.Ribbon.RibbonControl
             // gradient brush.
             if (bounds.Right <= 0 || (bounds.Bottom - 1) <= 0)
                 return;
-            g.FillRectangle(new LinearGradientBrush(bounds, Style.BackgroundColor1, Style.BackgroundColor2, LinearGradientMode.Vertical), bounds);
-            // The border is a single line on the last pixel row. For bounds with Y = 0 and Height
-            // = 100, it is drawn at y = 99.
-            g.DrawLine(new Pen(Style.BorderColor), bounds.X, bounds.Bottom - 1, bounds.Right, bounds.Bottom - 1);
+            using (LinearGradientBrush brush = new LinearGradientBrush(bounds, Style.BackgroundColor1, Style.BackgroundColor2, LinearGradientMode.Vertical))
+            using (Pen pen = new Pen(Style.BorderColor))
+            {
+                g.FillRectangle(brush, bounds);
+                // The border is a single line on the last pixel row. For bounds with Y = 0 and
+                // Height = 100, it is drawn at y = 99.
+                g.DrawLine(pen, bounds.X, bounds.Bottom - 1, bounds.Right, bounds.Bottom - 1);
+            }
         }
 
         public override void DrawRibbonHeader(Graphics g, Rectangle headerBounds, Rectangle activeTabBounds)
@@ -172,9 +242,14 @@ namespace GarreTix.Ribbon.RibbonControl
 
                 // Fill the active tab with the body's top colour before outlining it, so the tab
                 // appears joined to the body below.
-                g.FillRectangle(new SolidBrush(Style.BackgroundColor1), activeTabBounds);
-                GraphicsPath path = GetTabsOutlinePath(headerBounds,activeTabBounds);
-                g.DrawPath(pen, path);
+                using (SolidBrush brush = new SolidBrush(Style.BackgroundColor1))
+                {
+                    g.FillRectangle(brush, activeTabBounds);
+                }
+                using (GraphicsPath path = GetTabsOutlinePath(headerBounds,activeTabBounds))
+                {
+                    g.DrawPath(pen, path);
+                }
             }
         }
 
@@ -260,8 +335,10 @@ namespace GarreTix.Ribbon.RibbonControl
             // skipped.
             if (bounds.Width == 0 || bounds.Height == 0)
                 return;
-                Brush groupBrush = new LinearGradientBrush(bounds, Style.GroupBackgroundColor1, Style.GroupBackgroundColor2, LinearGradientMode.Vertical);
+            using (Brush groupBrush = new LinearGradientBrush(bounds, Style.GroupBackgroundColor1, Style.GroupBackgroundColor2, LinearGradientMode.Vertical))
+            {
                 g.FillRectangle(groupBrush, Rectangle.Round(bounds));
+            }
             using (Pen groupPen = new Pen(Style.GroupBorderColor))
             {
                 // A vertical separator on the group's right edge, inset 2 pixels at the top and
@@ -274,8 +351,10 @@ namespace GarreTix.Ribbon.RibbonControl
             // Same zero-size guard as DrawGroupBackground. The hover variant draws no separator.
             if (bounds.Width == 0 || bounds.Height == 0)
                 return;
-                Brush hoverBrush = new LinearGradientBrush(bounds, Style.HoverGroupBackgroundColor1, Style.HoverGroupBackgroundColor2, LinearGradientMode.Vertical);
+            using (Brush hoverBrush = new LinearGradientBrush(bounds, Style.HoverGroupBackgroundColor1, Style.HoverGroupBackgroundColor2, LinearGradientMode.Vertical))
+            {
                 g.FillRectangle(hoverBrush, Rectangle.Round(bounds));
+            }
         }
 
         public override void DrawDialogSymbol(Graphics g, Color color, Rectangle bounds)
@@ -309,37 +388,56 @@ namespace GarreTix.Ribbon.RibbonControl
 
         public override void DrawGroupHeader(Graphics g, Rectangle bounds, String text)
         {
-            NGraphics.DrawingUtils.FillRoundRectangle(g, new LinearGradientBrush(bounds, Style.GroupHeaderBackgroundColor1, Style.GroupHeaderBackgroundColor2, LinearGradientMode.Vertical), bounds, 2);
-            // OneLineCenterSf comes from the base renderer and centres the caption within the
-            // header bounds.
-            g.DrawString(text, Style.GroupFont, new SolidBrush(Style.GroupForeColor), bounds, OneLineCenterSf);
+            using (LinearGradientBrush brush = new LinearGradientBrush(bounds, Style.GroupHeaderBackgroundColor1, Style.GroupHeaderBackgroundColor2, LinearGradientMode.Vertical))
+            using (SolidBrush textBrush = new SolidBrush(Style.GroupForeColor))
+            {
+                NGraphics.DrawingUtils.FillRoundRectangle(g, brush, bounds, 2);
+                // OneLineCenterSf comes from the base renderer and centres the caption within the
+                // header bounds.
+                g.DrawString(text, Style.GroupFont, textBrush, bounds, OneLineCenterSf);
+            }
         }
 
         public override void DrawHoverItem(Graphics g, Rectangle bounds)
         {
-            g.FillRectangle(new LinearGradientBrush(bounds, Style.HoverBackgroundColor1, Style.HoverBackgroundColor2, LinearGradientMode.Vertical), bounds);
-            g.DrawRectangle(new Pen(Style.HoverBorderColor), bounds);
+            using (LinearGradientBrush brush = new LinearGradientBrush(bounds, Style.HoverBackgroundColor1, Style.HoverBackgroundColor2, LinearGradientMode.Vertical))
+            using (Pen pen = new Pen(Style.HoverBorderColor))
+            {
+                g.FillRectangle(brush, bounds);
+                g.DrawRectangle(pen, bounds);
+            }
         }
 
         public override void DrawGalleryBody(Graphics g, Rectangle bounds)
         {
             // A white wash at alpha 60 lightens whatever is behind the gallery without hiding it.
-            g.FillRectangle(new SolidBrush(Color.FromArgb(60, Color.White)), bounds);
-            g.DrawRectangle(new Pen(Color.FromArgb(80, Color.Black), 1), bounds);
+            using (SolidBrush brush = new SolidBrush(Color.FromArgb(60, Color.White)))
+            using (Pen pen = new Pen(Color.FromArgb(80, Color.Black), 1))
+            {
+                g.FillRectangle(brush, bounds);
+                g.DrawRectangle(pen, bounds);
+            }
         }
         public override void DrawPermanentlyNotAvialable(Graphics g, Rectangle bounds)
         {
             // The transparent background colour means only the hatch lines are painted, so the
             // item beneath stays visible through the gaps.
-            g.FillRectangle(new HatchBrush(HatchStyle.DarkDownwardDiagonal, Color.FromArgb(60, Color.Black), Color.Transparent), bounds);
+            using (HatchBrush brush = new HatchBrush(HatchStyle.DarkDownwardDiagonal, Color.FromArgb(60, Color.Black), Color.Transparent))
+            {
+                g.FillRectangle(brush, bounds);
+            }
         }
 
         public override void DrawTabHeaderWithOpenMenu(Graphics g, Rectangle bounds)
         {
             Region saveRegion = g.Clip;
             // A tab whose menu is open is painted like a checked button.
-            g.FillRectangle(new SolidBrush(Style.CheckedBackgroundColor1), bounds);
-            g.DrawRectangle(new Pen(Style.CheckedBorderColor), bounds);
+            using (SolidBrush brush = new SolidBrush(Style.CheckedBackgroundColor1))
+            using (Pen pen = new Pen(Style.CheckedBorderColor))
+            {
+                g.FillRectangle(brush, bounds);
+                g.DrawRectangle(pen, bounds);
+            }
 
         }
     }

@@ -18,25 +18,34 @@ namespace GarreTix.Ribbon.RibbonControl
         {
             // Pressed look: gradient fill, then a dark inset shadow, then the border. The old clip
             // is saved because the shadow needs its own clip.
-            Region clip = g.Clip;
-            DrawingUtils.FillRoundRectangle(g, new LinearGradientBrush(bounds, base.Style.HeaderPressedBackgroundColor1, base.Style.HeaderPressedBackgroundColor2, LinearGradientMode.Vertical), bounds, 2);
-            GraphicsPath roundRectPath = DrawingUtils.GetRoundRectPath(bounds, 2f);
-            // The shadow strokes are offset down and right by 1 and 2 pixels. Clipping to the
-            // rounded shape hides the parts that spill out, so only a shadow along the inner top
-            // and left edges stays.
-            g.SetClip(roundRectPath);
-            DrawingUtils.DrawRoundRectangle(g, new Pen(System.Drawing.Color.FromArgb(40, System.Drawing.Color.Black), 2f), DrawingUtils.OffsetRectangle(bounds, 2, 2), 2);
-            DrawingUtils.DrawRoundRectangle(g, new Pen(System.Drawing.Color.FromArgb(40, System.Drawing.Color.Black), 2f), DrawingUtils.OffsetRectangle(bounds, 1, 1), 2);
-            // The clip is restored before the border is drawn. If this step moved after the
-            // border, the outline's outer half would be clipped away.
-            g.Clip = clip;
-            DrawingUtils.DrawRoundRectangle(g, new Pen(base.Style.HeaderPressedBorderColor), bounds, 2);
+            using (Region clip = g.Clip)
+            using (LinearGradientBrush brush = new LinearGradientBrush(bounds, base.Style.HeaderPressedBackgroundColor1, base.Style.HeaderPressedBackgroundColor2, LinearGradientMode.Vertical))
+            using (GraphicsPath roundRectPath = DrawingUtils.GetRoundRectPath(bounds, 2f))
+            using (Pen shadowPen = new Pen(System.Drawing.Color.FromArgb(40, System.Drawing.Color.Black), 2f))
+            using (Pen borderPen = new Pen(base.Style.HeaderPressedBorderColor))
+            {
+                DrawingUtils.FillRoundRectangle(g, brush, bounds, 2);
+                // The shadow strokes are offset down and right by 1 and 2 pixels. Clipping to the
+                // rounded shape hides the parts that spill out, so only a shadow along the inner
+                // top and left edges stays.
+                g.SetClip(roundRectPath);
+                DrawingUtils.DrawRoundRectangle(g, shadowPen, DrawingUtils.OffsetRectangle(bounds, 2, 2), 2);
+                DrawingUtils.DrawRoundRectangle(g, shadowPen, DrawingUtils.OffsetRectangle(bounds, 1, 1), 2);
+                // The clip is restored before the border is drawn. If this step moved after the
+                // border, the outline's outer half would be clipped away.
+                g.Clip = clip;
+                DrawingUtils.DrawRoundRectangle(g, borderPen, bounds, 2);
+            }
         }
 
         public override void DrawHoverButton(Graphics g, Rectangle bounds)
         {
-            DrawingUtils.FillGlossRoundRectangle(g, new LinearGradientBrush(bounds, base.Style.HoverBackgroundColor1, base.Style.HoverBackgroundColor2, LinearGradientMode.Vertical), bounds, 2);
-            DrawingUtils.DrawRoundRectangle(g, new Pen(base.Style.HoverBorderColor), bounds, 2);
+            using (LinearGradientBrush brush = new LinearGradientBrush(bounds, base.Style.HoverBackgroundColor1, base.Style.HoverBackgroundColor2, LinearGradientMode.Vertical))
+            using (Pen pen = new Pen(base.Style.HoverBorderColor))
+            {
+                DrawingUtils.FillGlossRoundRectangle(g, brush, bounds, 2);
+                DrawingUtils.DrawRoundRectangle(g, pen, bounds, 2);
+            }
         }
 
         public override void DrawCheckedButton(Graphics g, Rectangle bounds)
@@ -61,16 +70,24 @@ namespace GarreTix.Ribbon.RibbonControl
         {
             // The light hover state is a flat fill with no gloss or gradient, for a lighter
             // highlight than DrawHoverButton.
-            DrawingUtils.FillRoundRectangle(g, new SolidBrush(base.Style.LightHoverBackgroundColor), bounds, 2);
-            DrawingUtils.DrawRoundRectangle(g, new Pen(base.Style.LightHoverBorderColor), bounds, 2);
+            using (SolidBrush brush = new SolidBrush(base.Style.LightHoverBackgroundColor))
+            using (Pen pen = new Pen(base.Style.LightHoverBorderColor))
+            {
+                DrawingUtils.FillRoundRectangle(g, brush, bounds, 2);
+                DrawingUtils.DrawRoundRectangle(g, pen, bounds, 2);
+            }
         }
 
         public override void DrawHoverLeftButton(Graphics g, Rectangle bounds)
         {
             // The four radii give this button rounded corners on one side only, so it can sit
             // flush against a neighbour in a split or grouped control.
-            DrawingUtils.FillGlossRoundRectangle(g, new LinearGradientBrush(bounds, base.Style.HoverBackgroundColor1, base.Style.HoverBackgroundColor2, LinearGradientMode.Vertical), bounds, 2f, 0f, 2f, 0f);
-            DrawingUtils.DrawRoundRectangle(g, new Pen(base.Style.HoverBorderColor), bounds, 2f, 0f, 2f, 0f);
+            using (LinearGradientBrush brush = new LinearGradientBrush(bounds, base.Style.HoverBackgroundColor1, base.Style.HoverBackgroundColor2, LinearGradientMode.Vertical))
+            using (Pen pen = new Pen(base.Style.HoverBorderColor))
+            {
+                DrawingUtils.FillGlossRoundRectangle(g, brush, bounds, 2f, 0f, 2f, 0f);
+                DrawingUtils.DrawRoundRectangle(g, pen, bounds, 2f, 0f, 2f, 0f);
+            }
         }
 
         public override void DrawPressedLeftButton(Graphics g, Rectangle bounds)
@@ -89,8 +106,12 @@ namespace GarreTix.Ribbon.RibbonControl
 
         public override void DrawHoverRightButton(Graphics g, Rectangle bounds)
         {
-            DrawingUtils.FillGlossRoundRectangle(g, new LinearGradientBrush(bounds, base.Style.HoverBackgroundColor1, base.Style.HoverBackgroundColor2, LinearGradientMode.Vertical), bounds, 0f, 2f, 0f, 2f);
-            DrawingUtils.DrawRoundRectangle(g, new Pen(base.Style.HoverBorderColor), bounds, 0f, 2f, 0f, 2f);
+            using (LinearGradientBrush brush = new LinearGradientBrush(bounds, base.Style.HoverBackgroundColor1, base.Style.HoverBackgroundColor2, LinearGradientMode.Vertical))
+            using (Pen pen = new Pen(base.Style.HoverBorderColor))
+            {
+                DrawingUtils.FillGlossRoundRectangle(g, brush, bounds, 0f, 2f, 0f, 2f);
+                DrawingUtils.DrawRoundRectangle(g, pen, bounds, 0f, 2f, 0f, 2f);
+            }
         }
 
         public override void DrawPressedRightButton(Graphics g, Rectangle bounds)
@@ -107,8 +128,12 @@ namespace GarreTix.Ribbon.RibbonControl
 
         public override void DrawHoverTopButton(Graphics g, Rectangle bounds)
         {
-            DrawingUtils.FillGlossRoundRectangle(g, new LinearGradientBrush(bounds, base.Style.HoverBackgroundColor1, base.Style.HoverBackgroundColor2, LinearGradientMode.Vertical), bounds, 2f, 2f, 0f, 0f);
-            DrawingUtils.DrawRoundRectangle(g, new Pen(base.Style.HoverBorderColor), bounds, 2f, 2f, 0f, 0f);
+            using (LinearGradientBrush brush = new LinearGradientBrush(bounds, base.Style.HoverBackgroundColor1, base.Style.HoverBackgroundColor2, LinearGradientMode.Vertical))
+            using (Pen pen = new Pen(base.Style.HoverBorderColor))
+            {
+                DrawingUtils.FillGlossRoundRectangle(g, brush, bounds, 2f, 2f, 0f, 0f);
+                DrawingUtils.DrawRoundRectangle(g, pen, bounds, 2f, 2f, 0f, 0f);
+            }
         }
 
         public override void DrawPressedTopButton(Graphics g, Rectangle bounds)
@@ -125,8 +150,12 @@ namespace GarreTix.Ribbon.RibbonControl
 
         public override void DrawHoverBottomButton(Graphics g, Rectangle bounds)
         {
-            DrawingUtils.FillGlossRoundRectangle(g, new LinearGradientBrush(bounds, base.Style.HoverBackgroundColor1, base.Style.HoverBackgroundColor2, LinearGradientMode.Vertical), bounds, 0f, 0f, 2f, 2f);
-            DrawingUtils.DrawRoundRectangle(g, new Pen(base.Style.HoverBorderColor), bounds, 0f, 0f, 2f, 2f);
+            using (LinearGradientBrush brush = new LinearGradientBrush(bounds, base.Style.HoverBackgroundColor1, base.Style.HoverBackgroundColor2, LinearGradientMode.Vertical))
+            using (Pen pen = new Pen(base.Style.HoverBorderColor))
+            {
+                DrawingUtils.FillGlossRoundRectangle(g, brush, bounds, 0f, 0f, 2f, 2f);
+                DrawingUtils.DrawRoundRectangle(g, pen, bounds, 0f, 0f, 2f, 2f);
+            }
         }
 
         public override void DrawPressedBottomButton(Graphics g, Rectangle bounds)
@@ -171,8 +200,10 @@ namespace GarreTix.Ribbon.RibbonControl
                 {
                     // The corner size of 5 must match GetTabPath's, so the header outline and the
                     // tab fills share the same shape.
-                    GraphicsPath tabsOutlinePath = this.GetTabsOutlinePath(headerBounds, activeTabBounds, 5);
-                    g.DrawPath(pen2, tabsOutlinePath);
+                    using (GraphicsPath tabsOutlinePath = this.GetTabsOutlinePath(headerBounds, activeTabBounds, 5))
+                    {
+                        g.DrawPath(pen2, tabsOutlinePath);
+                    }
                 }
             }
         }
@@ -242,11 +273,13 @@ namespace GarreTix.Ribbon.RibbonControl
 
         public override void DrawTabPageHeader(Graphics g, Rectangle bounds)
         {
-            Pen pen = new Pen(base.Style.TabPageBorderColor, 2f);
-            LinearGradientBrush brush = new LinearGradientBrush(bounds, base.Style.TabPageBackgroundColor, base.Style.TabPageBackgroundColor2, LinearGradientMode.Vertical);
-            GraphicsPath tabPath = this.GetTabPath(bounds, 5);
-            g.FillPath(brush, tabPath);
-            g.DrawPath(pen, tabPath);
+            using (Pen pen = new Pen(base.Style.TabPageBorderColor, 2f))
+            using (LinearGradientBrush brush = new LinearGradientBrush(bounds, base.Style.TabPageBackgroundColor, base.Style.TabPageBackgroundColor2, LinearGradientMode.Vertical))
+            using (GraphicsPath tabPath = this.GetTabPath(bounds, 5))
+            {
+                g.FillPath(brush, tabPath);
+                g.DrawPath(pen, tabPath);
+            }
         }
 
         public override void DrawHoverTabPageHeader(Graphics g, Rectangle bounds)
@@ -302,8 +335,10 @@ namespace GarreTix.Ribbon.RibbonControl
         {
             // The gradient is built from the integer bounds. The fill and border use the same
             // rectangle, so they line up exactly.
-            Brush brush = new LinearGradientBrush(bounds, base.Style.GroupBackgroundColor1, base.Style.GroupBackgroundColor2, LinearGradientMode.Vertical);
-            DrawingUtils.FillRoundRectangle(g, brush, Rectangle.Round(bounds), 2);
+            using (Brush brush = new LinearGradientBrush(bounds, base.Style.GroupBackgroundColor1, base.Style.GroupBackgroundColor2, LinearGradientMode.Vertical))
+            {
+                DrawingUtils.FillRoundRectangle(g, brush, Rectangle.Round(bounds), 2);
+            }
             using (Pen pen = new Pen(base.Style.GroupBorderColor, 1f))
             {
                 DrawingUtils.DrawRoundRectangle(g, pen, Rectangle.Round(bounds), 2);
@@ -312,8 +347,10 @@ namespace GarreTix.Ribbon.RibbonControl
 
         public override void DrawHoverGroupBackground(Graphics g, Rectangle bounds)
         {
-            Brush brush = new LinearGradientBrush(bounds, base.Style.HoverGroupBackgroundColor1, base.Style.HoverGroupBackgroundColor2, LinearGradientMode.Vertical);
-            DrawingUtils.FillRoundRectangle(g, brush, Rectangle.Round(bounds), 2);
+            using (Brush brush = new LinearGradientBrush(bounds, base.Style.HoverGroupBackgroundColor1, base.Style.HoverGroupBackgroundColor2, LinearGradientMode.Vertical))
+            {
+                DrawingUtils.FillRoundRectangle(g, brush, Rectangle.Round(bounds), 2);
+            }
             // The hover variant changes only the fill colours. The border keeps the normal group
             // border colour.
             using (Pen pen = new Pen(base.Style.GroupBorderColor, 1f))
@@ -344,10 +381,14 @@ namespace GarreTix.Ribbon.RibbonControl
 
         public override void DrawGroupHeader(Graphics g, Rectangle bounds, string text)
         {
-            DrawingUtils.FillRoundRectangle(g, new LinearGradientBrush(bounds, base.Style.GroupHeaderBackgroundColor1, base.Style.GroupHeaderBackgroundColor2, LinearGradientMode.Vertical), bounds, 2);
-            // The caption uses the base class's one-line centred format, so long group names stay
-            // on one line and are not wrapped.
-            g.DrawString(text, base.Style.GroupFont, new SolidBrush(base.Style.GroupForeColor), bounds, OneLineCenterSf);
+            using (LinearGradientBrush brush = new LinearGradientBrush(bounds, base.Style.GroupHeaderBackgroundColor1, base.Style.GroupHeaderBackgroundColor2, LinearGradientMode.Vertical))
+            using (SolidBrush textBrush = new SolidBrush(base.Style.GroupForeColor))
+            {
+                DrawingUtils.FillRoundRectangle(g, brush, bounds, 2);
+                // The caption uses the base class's one-line centred format, so long group names
+                // stay on one line and are not wrapped.
+                g.DrawString(text, base.Style.GroupFont, textBrush, bounds, OneLineCenterSf);
+            }
         }
 
         public override void DrawHoverItem(Graphics g, Rectangle bounds)
