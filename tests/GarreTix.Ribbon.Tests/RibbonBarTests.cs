@@ -148,7 +148,10 @@ public class RibbonBarTests
             RibbonFixture.Click(f.Body, RibbonFixture.Center(box.DownButtonBounds));
             Editor(f).Text = "2.5";
             Key(Editor(f), Keys.Enter);
-            Assert.Equal(new[] { 3m, 3m, 2m, 1m, 1m, 2.5m }, values);
+            f.Click(box);
+            Editor(f).Text = "abc";
+            Key(Editor(f), Keys.Enter);
+            Assert.Equal(new[] { 3m, 3m, 2m, 1m, 1m, 2.5m, 2.5m }, values);
         }
     }
 
@@ -161,6 +164,19 @@ public class RibbonBarTests
             var box = (RibbonNumericUpDown)f.Group.AddItem(new RibbonNumericUpDown { Label = "Size", Size = new Size(100, 20) });
             f.Show();
             Assert.Equal(box.TextBounds.Y, box.LabelBounds.Y);
+        }
+    }
+
+    [Fact]
+    public void HoveredMenuItemPaintsWithZeroWidth()
+    {
+        using (var f = new RibbonFixture())
+        {
+            var paste = (RibbonSplitButton)f.Group.AddItem(new RibbonSplitButton("Paste", RibbonFixture.Image(Color.Gold), null));
+            var entry = new RibbonMenuItem("Paste special") { Owner = paste, Item = paste, Bounds = new Rectangle(10, 10, 0, 20) };
+            using (var bitmap = new Bitmap(100, 40))
+            using (Graphics g = Graphics.FromImage(bitmap))
+                entry.Draw(new PaintEventArgs(g, new Rectangle(0, 0, 100, 40)), true);
         }
     }
 
