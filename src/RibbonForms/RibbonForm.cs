@@ -130,9 +130,8 @@ namespace GarreTix.Ribbon.RibbonForms
         if (titleBarVisible != value)
         {
           titleBarVisible = value;
-          // ribbonTitle is null on designer-hosted forms, so a changed value reaches this line
-          // only at run time.
-          ribbonTitle.Visible = value;
+          // ribbonTitle is null under Mono and on designer-hosted forms, which only keep the value.
+          if (ribbonTitle != null) ribbonTitle.Visible = value;
         }
       }
     }

@@ -16,6 +16,8 @@ public class TitleTests
             Assert.Null(f.Form.RibbonTitle);
             Assert.Equal(FormBorderStyle.Sizable, f.Form.FormBorderStyle);
             Assert.Equal(0, f.Bar.Top);
+            f.Form.TitleBarVisible = false;
+            Assert.False(f.Form.TitleBarVisible);
         }
     }
 
