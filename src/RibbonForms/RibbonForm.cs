@@ -295,8 +295,9 @@ namespace GarreTix.Ribbon.RibbonForms
 
 			if (!IsDesignMode && !Framework.IsRunningOnMono())
 			{
-				// The title control is created only at run time, so designer-hosted forms have no
-				// ribbonTitle; the members that use it without a null check rely on this.
+				// The title control is created only at run time and not under Mono, so designer-hosted
+				// forms and Mono have no ribbonTitle; the members that use it without a null check run
+				// only on Windows at run time.
 				ribbonTitle = new RibbonTitle();
 				ribbonTitle.BackColor = titleBarColor;
 				ribbonTitle.Dock = DockStyle.Top;
@@ -803,7 +804,7 @@ namespace GarreTix.Ribbon.RibbonForms
     /// </summary>
     public void ClearTitleButtons()
     {
-      ribbonTitle.ClearCommandButtons();
+      if (ribbonTitle != null) ribbonTitle.ClearCommandButtons();
     }
 
     /// <summary>
@@ -812,7 +813,7 @@ namespace GarreTix.Ribbon.RibbonForms
     /// <param name="item"></param>
     public void AddTitleButton(RibbonItem item)
     {
-      ribbonTitle.AddCommandButton(item);
+      if (ribbonTitle != null) ribbonTitle.AddCommandButton(item);
     }
 
     /// <summary>
@@ -821,7 +822,7 @@ namespace GarreTix.Ribbon.RibbonForms
     /// <param name="item"></param>
     public void RemoveTitleButton(RibbonItem item)
     {
-      ribbonTitle.RemoveCommandButton(item);
+      if (ribbonTitle != null) ribbonTitle.RemoveCommandButton(item);
     }
 
     /// <summary>

@@ -18,6 +18,7 @@ public class TitleTests
             Assert.Equal(0, f.Bar.Top);
             f.Form.TitleBarVisible = false;
             Assert.False(f.Form.TitleBarVisible);
+            f.Form.AddTitleButton(new RibbonButton("Save"));
         }
     }
 
