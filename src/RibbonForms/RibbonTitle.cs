@@ -267,8 +267,11 @@ public class RibbonTitle : UserControl, IZoomable
             var collapsedGroup2 = associatedRibbon.Content.TabGroups.Where(x => x.Visible).LastOrDefault();
             if (collapsedGroup1 != null)
             {
-                var num1 = collapsedGroup1.Bounds.Left - 10;
-                var num2 = collapsedGroup2.Bounds.Right + 10;
+                // Group bounds are relative to the ribbon header. headerX moves them to where
+                // DrawContextTabGroupHeaders draws the headers.
+                var headerX = associatedRibbon.Bounds.X + associatedRibbon.Header.Bounds.X - Bounds.X;
+                var num1 = collapsedGroup1.Bounds.Left + headerX - 10;
+                var num2 = collapsedGroup2.Bounds.Right + headerX + 10;
                 var num3 = num1 - x1;
                 var num4 = x2 - num2;
                 // The caption goes in whichever free gap is wider. That is either the gap between

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using GarreTix.Ribbon.RibbonControl;
 using GarreTix.Ribbon.RibbonForms;
@@ -29,6 +30,7 @@ public class TitleTests
         {
             var title = new RibbonTitle { Dock = DockStyle.Top };
             f.Form.Text = "Document";
+            f.Form.Controls.Add(new Panel { Dock = DockStyle.Left, Width = 40 });
             f.Form.Controls.Add(title);
             title.AssociatedRibbon = f.Bar;
             var tools = new RibbonContextTabGroup("tools", "Tools", Color.Lime);
@@ -52,6 +54,8 @@ public class TitleTests
                 title.DrawToBitmap(bitmap, new Rectangle(Point.Empty, bitmap.Size));
                 int headerX = f.Bar.Left + f.Bar.Header.Left - title.Left;
                 Assert.Equal(Color.Lime.ToArgb(), bitmap.GetPixel(tools.Bounds.X + headerX + 5, 1).ToArgb());
+                var caption = (Rectangle)typeof(RibbonTitle).GetField("captionBounds", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(title);
+                Assert.False(caption.IntersectsWith(new Rectangle(tools.Bounds.X + headerX - 10, 0, tools.Bounds.Width + 20, title.Height)));
                 Assert.Equal(Color.Black.ToArgb(), bitmap.GetPixel(title.Width - title.ButtonWidth / 2, title.Height / 2).ToArgb());
             }
 
