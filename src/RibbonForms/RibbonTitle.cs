@@ -331,7 +331,7 @@ public class RibbonTitle : UserControl, IZoomable
         var num = button.Bounds.Height / 3;
         var rectangle = Rectangle.Round(DrawingUtils.GetBoundsWithinBounds(new SizeF(num, num), button.Bounds, false,
             ContentAlignment.MiddleCenter));
-        var path = symbolFunc(rectangle);
+        using var path = symbolFunc(rectangle);
         // The button shows as hovered when the pointer is over it and nothing is pressed. It also
         // shows that way when it is the pressed button and the pointer has left it. On glass the
         // alpha is only 2 out of 255, so the fill is almost invisible.
@@ -339,11 +339,13 @@ public class RibbonTitle : UserControl, IZoomable
         {
             if (GarreTix.Common.Gui.Utils.Win32.IsTransparentAeroEnabled)
             {
-                g.FillRectangle(new SolidBrush(Color.FromArgb(2, Color.White)), button.Bounds);
+                using var brush = new SolidBrush(Color.FromArgb(2, Color.White));
+                g.FillRectangle(brush, button.Bounds);
             }
             else
             {
-                g.FillRectangle(new SolidBrush(Color.FromArgb(30, Color.White)), button.Bounds);
+                using var brush = new SolidBrush(Color.FromArgb(30, Color.White));
+                g.FillRectangle(brush, button.Bounds);
             }
         }
         else if (button == pressedButton)
@@ -352,7 +354,8 @@ public class RibbonTitle : UserControl, IZoomable
         }
         else if (GarreTix.Common.Gui.Utils.Win32.IsTransparentAeroEnabled && OwnerForm != null && OwnerForm.IsActive)
         {
-            g.DrawPath(new Pen(Color.Black, 2f), path);
+            using var pen = new Pen(Color.Black, 2f);
+            g.DrawPath(pen, path);
         }
 
         // The symbol turns black while hovered and also whenever the owner form is inactive, to
@@ -363,7 +366,8 @@ public class RibbonTitle : UserControl, IZoomable
         }
         else
         {
-            g.FillPath(new SolidBrush(TitleBarForeColor), path);
+            using var brush = new SolidBrush(TitleBarForeColor);
+            g.FillPath(brush, path);
         }
     }
 
@@ -375,14 +379,15 @@ public class RibbonTitle : UserControl, IZoomable
     private void maximizeButton_Paint(object sender, PaintEventArgs e)
     {
         var graphics = e.Graphics;
+        using var activeBrush = new SolidBrush(Color.FromArgb(128, Color.Black));
         if (OwnerForm != null && OwnerForm.WindowState == FormWindowState.Maximized)
         {
-            DrawButton(graphics, maximizeButton, new SolidBrush(Color.FromArgb(128, Color.Black)),
+            DrawButton(graphics, maximizeButton, activeBrush,
                 x => GetRestoreSymbol(x));
         }
         else
         {
-            DrawButton(graphics, maximizeButton, new SolidBrush(Color.FromArgb(128, Color.Black)),
+            DrawButton(graphics, maximizeButton, activeBrush,
                 x => GetMaximizeSymbol(x));
         }
     }
@@ -396,7 +401,8 @@ public class RibbonTitle : UserControl, IZoomable
 
     private void minimizeButton_Paint(object sender, PaintEventArgs e)
     {
-        DrawButton(e.Graphics, minimizeButton, new SolidBrush(Color.FromArgb(128, Color.Black)), x => GetMinimizeSymbol(x));
+        using var activeBrush = new SolidBrush(Color.FromArgb(128, Color.Black));
+        DrawButton(e.Graphics, minimizeButton, activeBrush, x => GetMinimizeSymbol(x));
     }
 
     private void minimizeButton_Click(object sender, EventArgs e)
@@ -599,7 +605,8 @@ public class RibbonTitle : UserControl, IZoomable
         var graphics = e.Graphics;
         if (OwnerForm != null && OwnerForm.IsActive)
         {
-            graphics.FillRectangle(new SolidBrush(TitleBarColor), 0, 0, Width, Height);
+            using var brush = new SolidBrush(TitleBarColor);
+            graphics.FillRectangle(brush, 0, 0, Width, Height);
         }
         else
         {
@@ -649,7 +656,8 @@ public class RibbonTitle : UserControl, IZoomable
             }
             else if (OwnerForm.IsActive)
             {
-                graphics.DrawString(OwnerForm.Text, Font, new SolidBrush(TitleBarForeColor),
+                using var brush = new SolidBrush(TitleBarForeColor);
+                graphics.DrawString(OwnerForm.Text, Font, brush,
                     captionBounds, sf);
             }
             else
@@ -690,7 +698,8 @@ public class RibbonTitle : UserControl, IZoomable
                     g.FillRectangle(solidBrush2, r);
                     // A 4 pixel strip in the group's own context color marks the top of each
                     // header.
-                    g.FillRectangle(new SolidBrush(ctg.ContextColor),
+                    using var contextBrush = new SolidBrush(ctg.ContextColor);
+                    g.FillRectangle(contextBrush,
                         new Rectangle(r.X, r.Y, r.Width, 4));
                     g.TextRenderingHint = TextRenderingHint.AntiAliasGridFit;
                     g.DrawString(ctg.Caption, Font, solidBrush1, r, RibbonRenderer.CenterSf);
