@@ -731,8 +731,7 @@ public class RibbonTitle : UserControl, IZoomable
             new PointF(bounds.X, bounds.Bottom),
             new PointF(xMid - lineOffset, yMid)
         };
-        array.AsParallel().ForAll(x=> { x.X += 0.5f;
-            x.Y += 0.5f; });
+        array = array.Select(x => new PointF(x.X + 0.5f, x.Y + 0.5f)).ToArray();
         var graphicsPath = new GraphicsPath();
         graphicsPath.AddPolygon(array);
         return graphicsPath;
@@ -750,8 +749,7 @@ public class RibbonTitle : UserControl, IZoomable
             new PointF(bounds.Right, num + x1),
             new PointF(bounds.X, num + x1)
         };
-        array.AsParallel().ForAll(x=> { x.X += 0.5f;
-            x.Y += 0.5f; });
+        array = array.Select(x => new PointF(x.X + 0.5f, x.Y + 0.5f)).ToArray();
         var graphicsPath = new GraphicsPath();
         graphicsPath.AddPolygon(array);
         return graphicsPath;
