@@ -44,6 +44,7 @@ public class RibbonTitle : UserControl, IZoomable
     private bool isInDesignMode;
     private IContainer components;
     private RibbonBarBody ribbonBarBody;
+    private RibbonForm resizeOwner;
 
     public int ButtonWidth
     {
@@ -445,8 +446,14 @@ public class RibbonTitle : UserControl, IZoomable
     {
         base.OnParentChanged(e);
         UpdateAnchorAndBounds();
-        // The Resize handler is attached every time the parent changes, and it is never removed
-        // here. Each reparenting adds one more subscription.
+        // The Resize handler is removed from the form it was attached to before it is attached to
+        // the new owner form, so reparenting or removing the title leaves no subscription behind.
+        if (resizeOwner != null)
+        {
+            resizeOwner.Resize -= OwnerForm_Resize;
+        }
+
+        resizeOwner = OwnerForm;
         if (OwnerForm == null || DesignMode)
         {
             return;
