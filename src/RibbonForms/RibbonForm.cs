@@ -931,11 +931,17 @@ namespace GarreTix.Ribbon.RibbonForms
       // active and white otherwise.
       if (IsActive)
       {
-        g.FillRectangle(new SolidBrush(this.TitleBarColor), -borderWidth, -borderWidth, ClientSize.Width + (borderWidth * 2), ClientSize.Height + (borderWidth * 2));
+        using (SolidBrush brush = new SolidBrush(this.TitleBarColor))
+        {
+          g.FillRectangle(brush, -borderWidth, -borderWidth, ClientSize.Width + (borderWidth * 2), ClientSize.Height + (borderWidth * 2));
+        }
       }
       else
       {
-        g.FillRectangle(new SolidBrush(Color.White), -borderWidth, -borderWidth, ClientSize.Width + (borderWidth * 2), ClientSize.Height + (borderWidth * 2));
+        using (SolidBrush brush = new SolidBrush(Color.White))
+        {
+          g.FillRectangle(brush, -borderWidth, -borderWidth, ClientSize.Width + (borderWidth * 2), ClientSize.Height + (borderWidth * 2));
+        }
       }
     }
 
