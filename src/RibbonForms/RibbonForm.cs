@@ -1095,11 +1095,12 @@ namespace GarreTix.Ribbon.RibbonForms
         return;
       }
       // The maximized bounds are pushed out by the border on every side so the border falls
-      // off-screen. For example, a 1920x1040 working area with a border of 8 becomes -8,-8 at
-      // 1936x1056.
+      // off-screen. Their position is relative to the screen, so a taskbar at the top or left
+      // keeps its space. For example, a 1920x1040 working area at the screen's corner with a
+      // border of 8 becomes -8,-8 at 1936x1056.
       Rectangle screen = Screen.GetWorkingArea(this);
-      screen.X =  -borderWidth;
-      screen.Y = -borderWidth;
+      screen.X -= Screen.GetBounds(this).X + borderWidth;
+      screen.Y -= Screen.GetBounds(this).Y + borderWidth;
       screen.Width += borderWidth * 2;
       screen.Height += borderWidth * 2;
       this.MaximizedBounds = screen;
