@@ -663,7 +663,7 @@ namespace GarreTix.Ribbon.RibbonForms
 				// if the mouse is over a non-client area (e.g.: when it's over
 				// the text area of our fake titlebar
 
-				Point screenPoint = new Point(m.LParam.ToInt32() & 0x0000FFFF, m.LParam.ToInt32() >> 16);
+				Point screenPoint = new Point((short)(m.LParam.ToInt32() & 0x0000FFFF), m.LParam.ToInt32() >> 16);
 				Point clientPoint = this.PointToClient(screenPoint);
 
 				// Client coordinates at or above 65529 are brought back down by that amount before
