@@ -61,23 +61,26 @@ namespace GarreTix.Ribbon.RibbonControl.ShortcutKeys
 		public void UpdateBackground()
 		{
 			var image = new Bitmap(Width, Height);
-			var g = Graphics.FromImage(image);
-			g.Clear(Color.Transparent);
-			g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
-
-			foreach (var key in manager.ActiveShortcutKeys)
+			using (var g = Graphics.FromImage(image))
 			{
-				var bounds = key.Target.Bounds;
-				SizeF size = g.MeasureString(key.Keys, Font);
+				g.Clear(Color.Transparent);
+				g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
 
-				// The badge is centred horizontally and straddles the bottom edge of the target.
-				Rectangle r = Rectangle.Round(new RectangleF(bounds.X + (bounds.Width - size.Width) / 2, bounds.Bottom - size.Height / 2, size.Width, size.Height));
-				r.Inflate(2, 1);
-				// The pale blue halo is 8 px wider than the badge.
-				g.FillRectangle(new SolidBrush(Color.FromArgb(100, Color.DodgerBlue)), Common.Drawing.DrawingUtils.InflateRectangle(r, 8));
-				g.FillRectangle(Brushes.White, r);
-				g.DrawRectangle(Pens.DodgerBlue, r);
-				g.DrawString(key.Keys.ToUpper(), Font, Brushes.Black, r, RibbonRenderer.CenterSf);
+				foreach (var key in manager.ActiveShortcutKeys)
+				{
+					var bounds = key.Target.Bounds;
+					SizeF size = g.MeasureString(key.Keys, Font);
+
+					// The badge is centred horizontally and straddles the bottom edge of the target.
+					Rectangle r = Rectangle.Round(new RectangleF(bounds.X + (bounds.Width - size.Width) / 2, bounds.Bottom - size.Height / 2, size.Width, size.Height));
+					r.Inflate(2, 1);
+					// The pale blue halo is 8 px wider than the badge.
+					using (var halo = new SolidBrush(Color.FromArgb(100, Color.DodgerBlue)))
+						g.FillRectangle(halo, Common.Drawing.DrawingUtils.InflateRectangle(r, 8));
+					g.FillRectangle(Brushes.White, r);
+					g.DrawRectangle(Pens.DodgerBlue, r);
+					g.DrawString(key.Keys.ToUpper(), Font, Brushes.Black, r, RibbonRenderer.CenterSf);
+				}
 			}
 			BackgroundImage = image;
 		}
