@@ -82,7 +82,10 @@ namespace GarreTix.Ribbon.RibbonControl.ShortcutKeys
 					g.DrawString(key.Keys.ToUpper(), Font, Brushes.Black, r, RibbonRenderer.CenterSf);
 				}
 			}
+			// The previous badges were drawn here too, so their bitmap is disposed once replaced.
+			var previousImage = BackgroundImage;
 			BackgroundImage = image;
+			previousImage?.Dispose();
 		}
 
 		#endregion Public Methods
