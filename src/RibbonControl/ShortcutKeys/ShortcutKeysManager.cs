@@ -98,6 +98,12 @@ namespace GarreTix.Ribbon.RibbonControl.ShortcutKeys
 			{
 				components.Dispose();
 			}
+			// The owner outlives this form, so the handlers added in OnLoad are removed.
+			if (disposing && Owner != null)
+			{
+				Owner.Move -= new EventHandler(Owner_Move);
+				Owner.Deactivate -= new EventHandler(Owner_Deactivate);
+			}
 			base.Dispose(disposing);
 		}
 
