@@ -130,9 +130,8 @@ namespace GarreTix.Ribbon.RibbonForms
         if (titleBarVisible != value)
         {
           titleBarVisible = value;
-          // ribbonTitle is null on designer-hosted forms, so a changed value reaches this line
-          // only at run time.
-          ribbonTitle.Visible = value;
+          // ribbonTitle is null under Mono and on designer-hosted forms, which only keep the value.
+          if (ribbonTitle != null) ribbonTitle.Visible = value;
         }
       }
     }
@@ -296,8 +295,9 @@ namespace GarreTix.Ribbon.RibbonForms
 
 			if (!IsDesignMode && !Framework.IsRunningOnMono())
 			{
-				// The title control is created only at run time, so designer-hosted forms have no
-				// ribbonTitle; the members that use it without a null check rely on this.
+				// The title control is created only at run time and not under Mono, so designer-hosted
+				// forms and Mono have no ribbonTitle; the members that use it without a null check run
+				// only on Windows at run time.
 				ribbonTitle = new RibbonTitle();
 				ribbonTitle.BackColor = titleBarColor;
 				ribbonTitle.Dock = DockStyle.Top;
@@ -663,7 +663,7 @@ namespace GarreTix.Ribbon.RibbonForms
 				// if the mouse is over a non-client area (e.g.: when it's over
 				// the text area of our fake titlebar
 
-				Point screenPoint = new Point(m.LParam.ToInt32() & 0x0000FFFF, m.LParam.ToInt32() >> 16);
+				Point screenPoint = new Point((short)(m.LParam.ToInt32() & 0x0000FFFF), m.LParam.ToInt32() >> 16);
 				Point clientPoint = this.PointToClient(screenPoint);
 
 				// Client coordinates at or above 65529 are brought back down by that amount before
@@ -804,7 +804,7 @@ namespace GarreTix.Ribbon.RibbonForms
     /// </summary>
     public void ClearTitleButtons()
     {
-      ribbonTitle.ClearCommandButtons();
+      if (ribbonTitle != null) ribbonTitle.ClearCommandButtons();
     }
 
     /// <summary>
@@ -813,7 +813,7 @@ namespace GarreTix.Ribbon.RibbonForms
     /// <param name="item"></param>
     public void AddTitleButton(RibbonItem item)
     {
-      ribbonTitle.AddCommandButton(item);
+      if (ribbonTitle != null) ribbonTitle.AddCommandButton(item);
     }
 
     /// <summary>
@@ -822,7 +822,7 @@ namespace GarreTix.Ribbon.RibbonForms
     /// <param name="item"></param>
     public void RemoveTitleButton(RibbonItem item)
     {
-      ribbonTitle.RemoveCommandButton(item);
+      if (ribbonTitle != null) ribbonTitle.RemoveCommandButton(item);
     }
 
     /// <summary>
@@ -931,11 +931,17 @@ namespace GarreTix.Ribbon.RibbonForms
       // active and white otherwise.
       if (IsActive)
       {
-        g.FillRectangle(new SolidBrush(this.TitleBarColor), -borderWidth, -borderWidth, ClientSize.Width + (borderWidth * 2), ClientSize.Height + (borderWidth * 2));
+        using (SolidBrush brush = new SolidBrush(this.TitleBarColor))
+        {
+          g.FillRectangle(brush, -borderWidth, -borderWidth, ClientSize.Width + (borderWidth * 2), ClientSize.Height + (borderWidth * 2));
+        }
       }
       else
       {
-        g.FillRectangle(new SolidBrush(Color.White), -borderWidth, -borderWidth, ClientSize.Width + (borderWidth * 2), ClientSize.Height + (borderWidth * 2));
+        using (SolidBrush brush = new SolidBrush(Color.White))
+        {
+          g.FillRectangle(brush, -borderWidth, -borderWidth, ClientSize.Width + (borderWidth * 2), ClientSize.Height + (borderWidth * 2));
+        }
       }
     }
 
@@ -1089,11 +1095,12 @@ namespace GarreTix.Ribbon.RibbonForms
         return;
       }
       // The maximized bounds are pushed out by the border on every side so the border falls
-      // off-screen. For example, a 1920x1040 working area with a border of 8 becomes -8,-8 at
-      // 1936x1056.
+      // off-screen. Their position is relative to the screen, so a taskbar at the top or left
+      // keeps its space. For example, a 1920x1040 working area at the screen's corner with a
+      // border of 8 becomes -8,-8 at 1936x1056.
       Rectangle screen = Screen.GetWorkingArea(this);
-      screen.X =  -borderWidth;
-      screen.Y = -borderWidth;
+      screen.X -= Screen.GetBounds(this).X + borderWidth;
+      screen.Y -= Screen.GetBounds(this).Y + borderWidth;
       screen.Width += borderWidth * 2;
       screen.Height += borderWidth * 2;
       this.MaximizedBounds = screen;

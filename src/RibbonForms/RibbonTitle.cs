@@ -44,6 +44,7 @@ public class RibbonTitle : UserControl, IZoomable
     private bool isInDesignMode;
     private IContainer components;
     private RibbonBarBody ribbonBarBody;
+    private RibbonForm resizeOwner;
 
     public int ButtonWidth
     {
@@ -267,8 +268,11 @@ public class RibbonTitle : UserControl, IZoomable
             var collapsedGroup2 = associatedRibbon.Content.TabGroups.Where(x => x.Visible).LastOrDefault();
             if (collapsedGroup1 != null)
             {
-                var num1 = collapsedGroup1.Bounds.Left - 10;
-                var num2 = collapsedGroup2.Bounds.Right + 10;
+                // Group bounds are relative to the ribbon header. headerX moves them to where
+                // DrawContextTabGroupHeaders draws the headers.
+                var headerX = associatedRibbon.Bounds.X + associatedRibbon.Header.Bounds.X - Bounds.X;
+                var num1 = collapsedGroup1.Bounds.Left + headerX - 10;
+                var num2 = collapsedGroup2.Bounds.Right + headerX + 10;
                 var num3 = num1 - x1;
                 var num4 = x2 - num2;
                 // The caption goes in whichever free gap is wider. That is either the gap between
@@ -328,7 +332,7 @@ public class RibbonTitle : UserControl, IZoomable
         var num = button.Bounds.Height / 3;
         var rectangle = Rectangle.Round(DrawingUtils.GetBoundsWithinBounds(new SizeF(num, num), button.Bounds, false,
             ContentAlignment.MiddleCenter));
-        var path = symbolFunc(rectangle);
+        using var path = symbolFunc(rectangle);
         // The button shows as hovered when the pointer is over it and nothing is pressed. It also
         // shows that way when it is the pressed button and the pointer has left it. On glass the
         // alpha is only 2 out of 255, so the fill is almost invisible.
@@ -336,11 +340,13 @@ public class RibbonTitle : UserControl, IZoomable
         {
             if (GarreTix.Common.Gui.Utils.Win32.IsTransparentAeroEnabled)
             {
-                g.FillRectangle(new SolidBrush(Color.FromArgb(2, Color.White)), button.Bounds);
+                using var brush = new SolidBrush(Color.FromArgb(2, Color.White));
+                g.FillRectangle(brush, button.Bounds);
             }
             else
             {
-                g.FillRectangle(new SolidBrush(Color.FromArgb(30, Color.White)), button.Bounds);
+                using var brush = new SolidBrush(Color.FromArgb(30, Color.White));
+                g.FillRectangle(brush, button.Bounds);
             }
         }
         else if (button == pressedButton)
@@ -349,7 +355,8 @@ public class RibbonTitle : UserControl, IZoomable
         }
         else if (GarreTix.Common.Gui.Utils.Win32.IsTransparentAeroEnabled && OwnerForm != null && OwnerForm.IsActive)
         {
-            g.DrawPath(new Pen(Color.Black, 2f), path);
+            using var pen = new Pen(Color.Black, 2f);
+            g.DrawPath(pen, path);
         }
 
         // The symbol turns black while hovered and also whenever the owner form is inactive, to
@@ -360,7 +367,8 @@ public class RibbonTitle : UserControl, IZoomable
         }
         else
         {
-            g.FillPath(new SolidBrush(TitleBarForeColor), path);
+            using var brush = new SolidBrush(TitleBarForeColor);
+            g.FillPath(brush, path);
         }
     }
 
@@ -372,14 +380,15 @@ public class RibbonTitle : UserControl, IZoomable
     private void maximizeButton_Paint(object sender, PaintEventArgs e)
     {
         var graphics = e.Graphics;
+        using var activeBrush = new SolidBrush(Color.FromArgb(128, Color.Black));
         if (OwnerForm != null && OwnerForm.WindowState == FormWindowState.Maximized)
         {
-            DrawButton(graphics, maximizeButton, new SolidBrush(Color.FromArgb(128, Color.Black)),
+            DrawButton(graphics, maximizeButton, activeBrush,
                 x => GetRestoreSymbol(x));
         }
         else
         {
-            DrawButton(graphics, maximizeButton, new SolidBrush(Color.FromArgb(128, Color.Black)),
+            DrawButton(graphics, maximizeButton, activeBrush,
                 x => GetMaximizeSymbol(x));
         }
     }
@@ -393,7 +402,8 @@ public class RibbonTitle : UserControl, IZoomable
 
     private void minimizeButton_Paint(object sender, PaintEventArgs e)
     {
-        DrawButton(e.Graphics, minimizeButton, new SolidBrush(Color.FromArgb(128, Color.Black)), x => GetMinimizeSymbol(x));
+        using var activeBrush = new SolidBrush(Color.FromArgb(128, Color.Black));
+        DrawButton(e.Graphics, minimizeButton, activeBrush, x => GetMinimizeSymbol(x));
     }
 
     private void minimizeButton_Click(object sender, EventArgs e)
@@ -436,8 +446,14 @@ public class RibbonTitle : UserControl, IZoomable
     {
         base.OnParentChanged(e);
         UpdateAnchorAndBounds();
-        // The Resize handler is attached every time the parent changes, and it is never removed
-        // here. Each reparenting adds one more subscription.
+        // The Resize handler is removed from the form it was attached to before it is attached to
+        // the new owner form, so reparenting or removing the title leaves no subscription behind.
+        if (resizeOwner != null)
+        {
+            resizeOwner.Resize -= OwnerForm_Resize;
+        }
+
+        resizeOwner = OwnerForm;
         if (OwnerForm == null || DesignMode)
         {
             return;
@@ -596,7 +612,8 @@ public class RibbonTitle : UserControl, IZoomable
         var graphics = e.Graphics;
         if (OwnerForm != null && OwnerForm.IsActive)
         {
-            graphics.FillRectangle(new SolidBrush(TitleBarColor), 0, 0, Width, Height);
+            using var brush = new SolidBrush(TitleBarColor);
+            graphics.FillRectangle(brush, 0, 0, Width, Height);
         }
         else
         {
@@ -646,7 +663,8 @@ public class RibbonTitle : UserControl, IZoomable
             }
             else if (OwnerForm.IsActive)
             {
-                graphics.DrawString(OwnerForm.Text, Font, new SolidBrush(TitleBarForeColor),
+                using var brush = new SolidBrush(TitleBarForeColor);
+                graphics.DrawString(OwnerForm.Text, Font, brush,
                     captionBounds, sf);
             }
             else
@@ -687,7 +705,8 @@ public class RibbonTitle : UserControl, IZoomable
                     g.FillRectangle(solidBrush2, r);
                     // A 4 pixel strip in the group's own context color marks the top of each
                     // header.
-                    g.FillRectangle(new SolidBrush(ctg.ContextColor),
+                    using var contextBrush = new SolidBrush(ctg.ContextColor);
+                    g.FillRectangle(contextBrush,
                         new Rectangle(r.X, r.Y, r.Width, 4));
                     g.TextRenderingHint = TextRenderingHint.AntiAliasGridFit;
                     g.DrawString(ctg.Caption, Font, solidBrush1, r, RibbonRenderer.CenterSf);
@@ -719,8 +738,7 @@ public class RibbonTitle : UserControl, IZoomable
             new PointF(bounds.X, bounds.Bottom),
             new PointF(xMid - lineOffset, yMid)
         };
-        array.AsParallel().ForAll(x=> { x.X += 0.5f;
-            x.Y += 0.5f; });
+        array = array.Select(x => new PointF(x.X + 0.5f, x.Y + 0.5f)).ToArray();
         var graphicsPath = new GraphicsPath();
         graphicsPath.AddPolygon(array);
         return graphicsPath;
@@ -738,8 +756,7 @@ public class RibbonTitle : UserControl, IZoomable
             new PointF(bounds.Right, num + x1),
             new PointF(bounds.X, num + x1)
         };
-        array.AsParallel().ForAll(x=> { x.X += 0.5f;
-            x.Y += 0.5f; });
+        array = array.Select(x => new PointF(x.X + 0.5f, x.Y + 0.5f)).ToArray();
         var graphicsPath = new GraphicsPath();
         graphicsPath.AddPolygon(array);
         return graphicsPath;

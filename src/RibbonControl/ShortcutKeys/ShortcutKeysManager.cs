@@ -61,25 +61,31 @@ namespace GarreTix.Ribbon.RibbonControl.ShortcutKeys
 		public void UpdateBackground()
 		{
 			var image = new Bitmap(Width, Height);
-			var g = Graphics.FromImage(image);
-			g.Clear(Color.Transparent);
-			g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
-
-			foreach (var key in manager.ActiveShortcutKeys)
+			using (var g = Graphics.FromImage(image))
 			{
-				var bounds = key.Target.Bounds;
-				SizeF size = g.MeasureString(key.Keys, Font);
+				g.Clear(Color.Transparent);
+				g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
 
-				// The badge is centred horizontally and straddles the bottom edge of the target.
-				Rectangle r = Rectangle.Round(new RectangleF(bounds.X + (bounds.Width - size.Width) / 2, bounds.Bottom - size.Height / 2, size.Width, size.Height));
-				r.Inflate(2, 1);
-				// The pale blue halo is 8 px wider than the badge.
-				g.FillRectangle(new SolidBrush(Color.FromArgb(100, Color.DodgerBlue)), Common.Drawing.DrawingUtils.InflateRectangle(r, 8));
-				g.FillRectangle(Brushes.White, r);
-				g.DrawRectangle(Pens.DodgerBlue, r);
-				g.DrawString(key.Keys.ToUpper(), Font, Brushes.Black, r, RibbonRenderer.CenterSf);
+				foreach (var key in manager.ActiveShortcutKeys)
+				{
+					var bounds = key.Target.Bounds;
+					SizeF size = g.MeasureString(key.Keys, Font);
+
+					// The badge is centred horizontally and straddles the bottom edge of the target.
+					Rectangle r = Rectangle.Round(new RectangleF(bounds.X + (bounds.Width - size.Width) / 2, bounds.Bottom - size.Height / 2, size.Width, size.Height));
+					r.Inflate(2, 1);
+					// The pale blue halo is 8 px wider than the badge.
+					using (var halo = new SolidBrush(Color.FromArgb(100, Color.DodgerBlue)))
+						g.FillRectangle(halo, Common.Drawing.DrawingUtils.InflateRectangle(r, 8));
+					g.FillRectangle(Brushes.White, r);
+					g.DrawRectangle(Pens.DodgerBlue, r);
+					g.DrawString(key.Keys.ToUpper(), Font, Brushes.Black, r, RibbonRenderer.CenterSf);
+				}
 			}
+			// The previous badges were drawn here too, so their bitmap is disposed once replaced.
+			var previousImage = BackgroundImage;
 			BackgroundImage = image;
+			previousImage?.Dispose();
 		}
 
 		#endregion Public Methods
@@ -91,6 +97,12 @@ namespace GarreTix.Ribbon.RibbonControl.ShortcutKeys
 			if (disposing && (components != null))
 			{
 				components.Dispose();
+			}
+			// The owner outlives this form, so the handlers added in OnLoad are removed.
+			if (disposing && Owner != null)
+			{
+				Owner.Move -= new EventHandler(Owner_Move);
+				Owner.Deactivate -= new EventHandler(Owner_Deactivate);
 			}
 			base.Dispose(disposing);
 		}
