@@ -123,8 +123,9 @@ namespace GarreTix.Ribbon.RibbonControl
         // The pop-up column count is how many DropDownItemWidth+8 slots fit into the width left
         // after 20 pixels are taken off. That width is shared out evenly, less the 8-pixel gap.
         // Example: a 200-wide gallery gives a 300-wide pop-up and 280 usable pixels. With width
-        // 80, floor(280/88)=3 columns, so each item is 280/3-8=85 wide.
-        ribbonGalleryControl.ItemSize = new Size(availableWidth / (int) Math.Floor((double) ((float) availableWidth / (float) (this.DropDownItemWidth + 8))) - 8, this.DropDownItemHeight);
+        // 80, floor(280/88)=3 columns, so each item is 280/3-8=85 wide. A wider item still gets
+        // one column, the usable width less the gap.
+        ribbonGalleryControl.ItemSize = new Size(availableWidth / Math.Max((int) Math.Floor((double) ((float) availableWidth / (float) (this.DropDownItemWidth + 8))), 1) - 8, this.DropDownItemHeight);
         this.dropDownControl = new EnhancedDropDownControl((Control) ribbonGalleryControl);
         this.dropDownControl.Closed += new ToolStripDropDownClosedEventHandler(this.DropDownControl_Closed);
         ribbonGalleryControl.Owner = this.dropDownControl;

@@ -220,6 +220,14 @@ public class DropDownTests
             Assert.Equal(new[] { "Shape 0" }, log);
             Assert.False(dropDown.Visible);
             dropDown.Dispose();
+
+            // Tiles wider than the pop-up's usable width open in one column.
+            gallery.DropDownItemWidth = 500;
+            RibbonFixture.Events();
+            RibbonFixture.Click(f.Body, new Point(b.Right - 7, b.Bottom - 5));
+            dropDown = (EnhancedDropDownControl)typeof(RibbonGallery).GetField("dropDownControl", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(gallery);
+            Assert.Equal(dropDown.Width - 28, ((RibbonGalleryControl)dropDown.Content).ItemSize.Width);
+            dropDown.Dispose();
         }
     }
 
