@@ -216,8 +216,9 @@ namespace GarreTix.Ribbon.RibbonControl
 		{
 			foreach(RibbonItem item in items)
 			{
-				// maxItemWidth only grows; it starts at 50 and never shrinks on re-layout.
-				maxItemWidth = Math.Max(maxItemWidth, item.Bounds.Width);
+				// maxItemWidth only grows; it starts at 50 and never shrinks on re-layout. Items
+				// widened for a shown scroll bar are measured without it.
+				maxItemWidth = Math.Max(maxItemWidth, item.Bounds.Width - (scrollBar.Visible ? scrollBar.Width : 0));
 			}
 
 			//update scrollbar

@@ -52,6 +52,15 @@ public class DropDownTests
             Key(f.Bar.DropDown, Keys.Return);
             Assert.Equal("item Red", log.Last());
             Assert.Same(colours.Items[0], colours.SelectedItem);
+
+            // A menu taller than the panel's first size is laid out again without growing wider
+            // than its pop-up.
+            for (int i = 0; i < 10; i++)
+                colours.AddItem(new RibbonButton("Colour " + i));
+            RibbonFixture.Events();
+            f.Click(colours);
+            Assert.Equal(f.Bar.DropDown.Width, f.Bar.DropDown.Content.Width);
+            f.Bar.DropDown.Close();
         }
     }
 
