@@ -270,14 +270,13 @@ namespace GarreTix.Ribbon.RibbonControl
 
             if (CurrentDisplayType == ButtonDisplayType.LargeIcon)
             {
-                // Uses the image bounds from the previous pass, since imageBounds is only
-                // recomputed below.
+                imageBounds = new Rectangle(bounds.X + (bounds.Width - ImageSize.Width) / 2, bounds.Y, ImageSize.Width,
+                    ImageSize.Height);
+
+                // The button part ends 2 pixels below the image placed above.
                 buttonBounds.Height = imageBounds.Bottom - buttonBounds.Top + 2;
                 dropDownButtonBounds.Y = buttonBounds.Bottom;
                 dropDownButtonBounds.Height = bounds.Bottom - dropDownButtonBounds.Y;
-
-                imageBounds = new Rectangle(bounds.X + (bounds.Width - ImageSize.Width) / 2, bounds.Y, ImageSize.Width,
-                    ImageSize.Height);
 
                 if (HasMultiLineLabel)
                 {

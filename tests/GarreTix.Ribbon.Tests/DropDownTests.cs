@@ -148,6 +148,11 @@ public class DropDownTests
             Assert.Equal(1, clicks);
             Assert.IsType<DropDownMenuPanel>(f.Bar.DropDown.Content);
             f.Bar.DropDown.Close();
+
+            // Moved by its bounds, the main part still ends just below the image.
+            Rectangle b = paste.Bounds;
+            paste.Bounds = new Rectangle(b.X, b.Y + 10, b.Width, b.Height);
+            Assert.Equal(paste.ImageBounds.Bottom + 2, paste.ButtonBounds.Bottom);
         }
     }
 
