@@ -56,9 +56,13 @@ namespace GarreTix.Ribbon.RibbonControl
         {
             get => base.Bounds;
             // Inner rectangles depend on the outer bounds, so every bounds change recomputes them.
+            // The recalculation adds the arrow width to side-by-side layouts, so it starts from the
+            // bounds without it.
             set
             {
-                base.Bounds = value;
+                base.Bounds = CurrentDisplayType == ButtonDisplayType.LargeIcon
+                    ? value
+                    : new Rectangle(value.X, value.Y, value.Width - RibbonBar.DropDownButtonSize, value.Height);
                 RecalculateInnerBounds();
             }
         }

@@ -139,6 +139,7 @@ public class DropDownTests
             paste.AddItem(new RibbonButton("Paste special"));
             int clicks = 0;
             paste.Click += (s, e) => clicks++;
+            var cut = (RibbonSplitButton)f.Group.AddItem(new RibbonSplitButton("Cut", RibbonFixture.Image(Color.Gray), null) { DefaultDisplayType = ButtonDisplayType.SmallIconWithLabel });
             f.Show();
 
             RibbonFixture.Click(f.Body, RibbonFixture.Center(paste.ButtonBounds));
@@ -153,6 +154,11 @@ public class DropDownTests
             Rectangle b = paste.Bounds;
             paste.Bounds = new Rectangle(b.X, b.Y + 10, b.Width, b.Height);
             Assert.Equal(paste.ImageBounds.Bottom + 2, paste.ButtonBounds.Bottom);
+
+            // Bounds written back unchanged keep a small button as wide as it was.
+            Rectangle cutBounds = cut.Bounds;
+            cut.Bounds = cutBounds;
+            Assert.Equal(cutBounds, cut.Bounds);
         }
     }
 
