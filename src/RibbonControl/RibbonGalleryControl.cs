@@ -156,6 +156,8 @@ namespace GarreTix.Ribbon.RibbonControl
                 return;
             }
 
+            bool scrollBarVisible = this.verticalScrollBar.Visible;
+
             // The list is rebuilt with new info objects on every pass. hoverItem is not cleared,
             // so afterwards it can refer to an entry that is no longer in the list. MoveBy then
             // finds index -1.
@@ -176,6 +178,13 @@ namespace GarreTix.Ribbon.RibbonControl
             }
 
             this.UpdateScrollBars();
+
+            // The flow layout wraps at ClientWidth, which the scroll bar narrows, so the items
+            // are laid out again when the scroll bar has just appeared or gone.
+            if (this.verticalScrollBar.Visible != scrollBarVisible)
+            {
+                this.CalculateLayout();
+            }
         }
 
         /// <summary>
@@ -268,7 +277,8 @@ namespace GarreTix.Ribbon.RibbonControl
                     // and the scroll bar shown, ClientWidth is 131. Tiles start at x 0 and 58, and
                     // the next at 116 would end at 166, so two tiles fit per row. ClientWidth uses
                     // the scroll bar visibility left by the previous pass, because
-                    // UpdateScrollBars runs after layout.
+                    // UpdateScrollBars runs after layout; CalculateLayout lays out again when that
+                    // visibility changes.
                     if (x + this.itemSize.Width > this.ClientWidth)
                     {
                         x = this.Padding.Left;

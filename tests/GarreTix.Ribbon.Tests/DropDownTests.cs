@@ -234,6 +234,14 @@ public class DropDownTests
             RibbonBarTests.Xdotool("click 4");
             Assert.Equal(0, scrollBar.Value);
 
+            // Five tiles of this width fit in a row only without the scroll bar; once it shows,
+            // the rows are laid out again so that no tile runs under it.
+            list.ItemSize = new Size((list.Width - 32) / 5, 10);
+            list.ItemSize = new Size((list.Width - 32) / 5, 60);
+            var tiles = ((List<IRibbonGalleryComponent>)typeof(RibbonGalleryControl).GetField("items", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(list)).OfType<RibbonGalleryItemInfo>();
+            Assert.True(scrollBar.Visible);
+            Assert.All(tiles, t => Assert.True(t.Bounds.Right <= list.ClientWidth));
+
             Point tile = new Point(20, list.Font.Height + 6 + 20);
             RibbonFixture.Mouse(list, "Move", tile);
             RibbonFixture.Mouse(list, "Up", tile);
