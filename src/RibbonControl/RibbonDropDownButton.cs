@@ -389,7 +389,9 @@ namespace GarreTix.Ribbon.RibbonControl
             {
                 UpdateItems(Items);
                 UpdateLayout();
-                panel = new DropDownMenuPanel(Items.Where(x => x.Visible)) { ItemHeight = RibbonBar.MenuItemHeight };
+                // Lists the entries just refreshed; reading Items again would rebuild the
+                // entries of a provider that reports -1.
+                panel = new DropDownMenuPanel(items.Where(x => x.Visible)) { ItemHeight = RibbonBar.MenuItemHeight };
             }
             else
             {
