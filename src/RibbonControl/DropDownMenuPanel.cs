@@ -94,7 +94,10 @@ namespace GarreTix.Ribbon.RibbonControl
 		{
 			// A 1x1 bitmap supplies a Graphics for measuring when no paint is in progress.
 			Bitmap b = new Bitmap(1, 1);
-			Calculate(Graphics.FromImage(b));
+			using (Graphics g = Graphics.FromImage(b))
+			{
+				Calculate(g);
+			}
 			b.Dispose();
 		}
 		#endregion

@@ -251,14 +251,16 @@ namespace GarreTix.Ribbon.RibbonControl
 
             // Only large-icon and small-icon-with-label layouts draw text; other display types
             // show just the image and arrow.
-            if (CurrentDisplayType == ButtonDisplayType.LargeIcon ||
-                CurrentDisplayType == ButtonDisplayType.SmallIconWithLabel)
-                if (HasMultiLineLabel)
-                    g.DrawString(Label + "  ", RibbonBar.Style.ItemFont, new SolidBrush(RibbonBar.Style.ItemForeColor),
-                        textBounds, format);
-                else
-                    g.DrawString(Label, RibbonBar.Style.ItemFont, new SolidBrush(RibbonBar.Style.ItemForeColor),
-                        textBounds, format);
+            using (format)
+            using (var foreBrush = new SolidBrush(RibbonBar.Style.ItemForeColor))
+                if (CurrentDisplayType == ButtonDisplayType.LargeIcon ||
+                    CurrentDisplayType == ButtonDisplayType.SmallIconWithLabel)
+                    if (HasMultiLineLabel)
+                        g.DrawString(Label + "  ", RibbonBar.Style.ItemFont, foreBrush,
+                            textBounds, format);
+                    else
+                        g.DrawString(Label, RibbonBar.Style.ItemFont, foreBrush,
+                            textBounds, format);
 
             CommonShapes.DrawDownArrow(g, RibbonBar.Style.ItemForeColor, dropDownArrowBounds);
         }

@@ -369,9 +369,12 @@ namespace GarreTix.Ribbon.RibbonControl
                     // control width.
                     if (y > clipRect.Y && currentRowPosition < clipRect.Bottom && rowIndex % 2 == 1)
                     {
-                        g.FillRectangle(
-                            new SolidBrush(ApplicationRenderer.ListAlternateRowColor),
-                            new RectangleF(0, currentRowPosition, this.Width, y - currentRowPosition));
+                        using (SolidBrush brush = new SolidBrush(ApplicationRenderer.ListAlternateRowColor))
+                        {
+                            g.FillRectangle(
+                                brush,
+                                new RectangleF(0, currentRowPosition, this.Width, y - currentRowPosition));
+                        }
                     }
 
                     currentRowPosition = y;

@@ -28,12 +28,11 @@ namespace GarreTix.Ribbon.RibbonControl
         {
             Graphics g = e.Graphics;
 
-            var format = new StringFormat
+            using (var format = new StringFormat
             {
                 LineAlignment = StringAlignment.Center,
                 Alignment = StringAlignment.Near
-            };
-
+            })
             using (var newFont = new Font(font, FontStyle.Bold))
             using (var foreBrush = new SolidBrush(ribbon.Style.GalleryItemForeColor))
             {

@@ -83,13 +83,15 @@ namespace GarreTix.Ribbon.RibbonControl
                     // The caption band sits at the tile bottom, with text centred across and
                     // pushed to the band's lower edge.
                     RectangleF captionRect = new RectangleF(this.Bounds.X, this.Bounds.Bottom - lineHeight, this.Bounds.Width, lineHeight);
-                    StringFormat sf = new StringFormat
+                    using (StringFormat sf = new StringFormat
                     {
                         LineAlignment = StringAlignment.Far,
                         Alignment = StringAlignment.Center
-                    };
-
-                    g.DrawString(this.Item.Text, font, new SolidBrush(ribbon.Style.GalleryItemForeColor), captionRect, sf);
+                    })
+                    using (SolidBrush brush = new SolidBrush(ribbon.Style.GalleryItemForeColor))
+                    {
+                        g.DrawString(this.Item.Text, font, brush, captionRect, sf);
+                    }
                 }
                 else
                 {

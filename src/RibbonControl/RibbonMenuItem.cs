@@ -187,8 +187,12 @@ namespace GarreTix.Ribbon.RibbonControl
                 Alignment = StringAlignment.Near
             };
 
-            g.DrawString(Text, RibbonBar.Style.ItemFont, new SolidBrush(RibbonBar.Style.ItemForeColor),
-                labelBounds, format);
+            using (format)
+            using (SolidBrush brush = new SolidBrush(RibbonBar.Style.ItemForeColor))
+            {
+                g.DrawString(Text, RibbonBar.Style.ItemFont, brush,
+                    labelBounds, format);
+            }
 
 			// The unavailable overlay is drawn after the text so it covers it.
 			if (item.PermanentlyNotAvailable)
