@@ -357,10 +357,11 @@ namespace GarreTix.Ribbon.RibbonControl
                 }
             }
 
-            // Bands lie between consecutive tops, and every second band is filled. The last
-            // recorded top has no following top, so the band below it is never filled.
+            // Bands lie between consecutive tops, and every second band is filled. The last band
+            // ends half a gap below the last entry.
             if (rowPositions.Count > 0)
             {
+                rowPositions.Add(this.items.Last().Bounds.Bottom + this.itemOffset.Height / 2);
                 currentRowPosition = rowPositions[0];
                 int rowIndex = 1;
                 foreach (int y in rowPositions.Skip(1))
@@ -526,9 +527,9 @@ namespace GarreTix.Ribbon.RibbonControl
 
             if (height > this.Height)
             {
-                // Value is clamped against the Maximum still in effect, before the new Maximum is
-                // assigned.
-                this.verticalScrollBar.Value = Math.Min(this.verticalScrollBar.Value, this.verticalScrollBar.Maximum);
+                // Value is clamped to the new content before the new Maximum is assigned, so the
+                // view never stays scrolled past the last row.
+                this.verticalScrollBar.Value = Math.Min(this.verticalScrollBar.Value, height - this.Height);
                 this.verticalScrollBar.Maximum = height;
                 // With LargeChange equal to the visible height, the scroll bar lets the user reach
                 // Maximum - LargeChange + 1, which shows the last content pixel at the bottom.
