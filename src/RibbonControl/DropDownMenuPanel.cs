@@ -94,7 +94,10 @@ namespace GarreTix.Ribbon.RibbonControl
 		{
 			// A 1x1 bitmap supplies a Graphics for measuring when no paint is in progress.
 			Bitmap b = new Bitmap(1, 1);
-			Calculate(Graphics.FromImage(b));
+			using (Graphics g = Graphics.FromImage(b))
+			{
+				Calculate(g);
+			}
 			b.Dispose();
 		}
 		#endregion
@@ -216,8 +219,9 @@ namespace GarreTix.Ribbon.RibbonControl
 		{
 			foreach(RibbonItem item in items)
 			{
-				// maxItemWidth only grows; it starts at 50 and never shrinks on re-layout.
-				maxItemWidth = Math.Max(maxItemWidth, item.Bounds.Width);
+				// maxItemWidth only grows; it starts at 50 and never shrinks on re-layout. Items
+				// widened for a shown scroll bar are measured without it.
+				maxItemWidth = Math.Max(maxItemWidth, item.Bounds.Width - (scrollBar.Visible ? scrollBar.Width : 0));
 			}
 
 			//update scrollbar

@@ -56,9 +56,13 @@ namespace GarreTix.Ribbon.RibbonControl
         {
             get => base.Bounds;
             // Inner rectangles depend on the outer bounds, so every bounds change recomputes them.
+            // The recalculation adds the arrow width to side-by-side layouts, so it starts from the
+            // bounds without it.
             set
             {
-                base.Bounds = value;
+                base.Bounds = CurrentDisplayType == ButtonDisplayType.LargeIcon
+                    ? value
+                    : new Rectangle(value.X, value.Y, value.Width - RibbonBar.DropDownButtonSize, value.Height);
                 RecalculateInnerBounds();
             }
         }
@@ -247,14 +251,16 @@ namespace GarreTix.Ribbon.RibbonControl
 
             // Only large-icon and small-icon-with-label layouts draw text; other display types
             // show just the image and arrow.
-            if (CurrentDisplayType == ButtonDisplayType.LargeIcon ||
-                CurrentDisplayType == ButtonDisplayType.SmallIconWithLabel)
-                if (HasMultiLineLabel)
-                    g.DrawString(Label + "  ", RibbonBar.Style.ItemFont, new SolidBrush(RibbonBar.Style.ItemForeColor),
-                        textBounds, format);
-                else
-                    g.DrawString(Label, RibbonBar.Style.ItemFont, new SolidBrush(RibbonBar.Style.ItemForeColor),
-                        textBounds, format);
+            using (format)
+            using (var foreBrush = new SolidBrush(RibbonBar.Style.ItemForeColor))
+                if (CurrentDisplayType == ButtonDisplayType.LargeIcon ||
+                    CurrentDisplayType == ButtonDisplayType.SmallIconWithLabel)
+                    if (HasMultiLineLabel)
+                        g.DrawString(Label + "  ", RibbonBar.Style.ItemFont, foreBrush,
+                            textBounds, format);
+                    else
+                        g.DrawString(Label, RibbonBar.Style.ItemFont, foreBrush,
+                            textBounds, format);
 
             CommonShapes.DrawDownArrow(g, RibbonBar.Style.ItemForeColor, dropDownArrowBounds);
         }
@@ -270,14 +276,13 @@ namespace GarreTix.Ribbon.RibbonControl
 
             if (CurrentDisplayType == ButtonDisplayType.LargeIcon)
             {
-                // Uses the image bounds from the previous pass, since imageBounds is only
-                // recomputed below.
+                imageBounds = new Rectangle(bounds.X + (bounds.Width - ImageSize.Width) / 2, bounds.Y, ImageSize.Width,
+                    ImageSize.Height);
+
+                // The button part ends 2 pixels below the image placed above.
                 buttonBounds.Height = imageBounds.Bottom - buttonBounds.Top + 2;
                 dropDownButtonBounds.Y = buttonBounds.Bottom;
                 dropDownButtonBounds.Height = bounds.Bottom - dropDownButtonBounds.Y;
-
-                imageBounds = new Rectangle(bounds.X + (bounds.Width - ImageSize.Width) / 2, bounds.Y, ImageSize.Width,
-                    ImageSize.Height);
 
                 if (HasMultiLineLabel)
                 {
@@ -386,7 +391,9 @@ namespace GarreTix.Ribbon.RibbonControl
             {
                 UpdateItems(Items);
                 UpdateLayout();
-                panel = new DropDownMenuPanel(Items.Where(x => x.Visible)) { ItemHeight = RibbonBar.MenuItemHeight };
+                // Lists the entries just refreshed; reading Items again would rebuild the
+                // entries of a provider that reports -1.
+                panel = new DropDownMenuPanel(items.Where(x => x.Visible)) { ItemHeight = RibbonBar.MenuItemHeight };
             }
             else
             {

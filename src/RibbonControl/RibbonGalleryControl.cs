@@ -156,6 +156,8 @@ namespace GarreTix.Ribbon.RibbonControl
                 return;
             }
 
+            bool scrollBarVisible = this.verticalScrollBar.Visible;
+
             // The list is rebuilt with new info objects on every pass. hoverItem is not cleared,
             // so afterwards it can refer to an entry that is no longer in the list. MoveBy then
             // finds index -1.
@@ -176,6 +178,13 @@ namespace GarreTix.Ribbon.RibbonControl
             }
 
             this.UpdateScrollBars();
+
+            // The flow layout wraps at ClientWidth, which the scroll bar narrows, so the items
+            // are laid out again when the scroll bar has just appeared or gone.
+            if (this.verticalScrollBar.Visible != scrollBarVisible)
+            {
+                this.CalculateLayout();
+            }
         }
 
         /// <summary>
@@ -268,7 +277,8 @@ namespace GarreTix.Ribbon.RibbonControl
                     // and the scroll bar shown, ClientWidth is 131. Tiles start at x 0 and 58, and
                     // the next at 116 would end at 166, so two tiles fit per row. ClientWidth uses
                     // the scroll bar visibility left by the previous pass, because
-                    // UpdateScrollBars runs after layout.
+                    // UpdateScrollBars runs after layout; CalculateLayout lays out again when that
+                    // visibility changes.
                     if (x + this.itemSize.Width > this.ClientWidth)
                     {
                         x = this.Padding.Left;
@@ -347,10 +357,11 @@ namespace GarreTix.Ribbon.RibbonControl
                 }
             }
 
-            // Bands lie between consecutive tops, and every second band is filled. The last
-            // recorded top has no following top, so the band below it is never filled.
+            // Bands lie between consecutive tops, and every second band is filled. The last band
+            // ends half a gap below the last entry.
             if (rowPositions.Count > 0)
             {
+                rowPositions.Add(this.items.Last().Bounds.Bottom + this.itemOffset.Height / 2);
                 currentRowPosition = rowPositions[0];
                 int rowIndex = 1;
                 foreach (int y in rowPositions.Skip(1))
@@ -359,9 +370,12 @@ namespace GarreTix.Ribbon.RibbonControl
                     // control width.
                     if (y > clipRect.Y && currentRowPosition < clipRect.Bottom && rowIndex % 2 == 1)
                     {
-                        g.FillRectangle(
-                            new SolidBrush(ApplicationRenderer.ListAlternateRowColor),
-                            new RectangleF(0, currentRowPosition, this.Width, y - currentRowPosition));
+                        using (SolidBrush brush = new SolidBrush(ApplicationRenderer.ListAlternateRowColor))
+                        {
+                            g.FillRectangle(
+                                brush,
+                                new RectangleF(0, currentRowPosition, this.Width, y - currentRowPosition));
+                        }
                     }
 
                     currentRowPosition = y;
@@ -513,9 +527,9 @@ namespace GarreTix.Ribbon.RibbonControl
 
             if (height > this.Height)
             {
-                // Value is clamped against the Maximum still in effect, before the new Maximum is
-                // assigned.
-                this.verticalScrollBar.Value = Math.Min(this.verticalScrollBar.Value, this.verticalScrollBar.Maximum);
+                // Value is clamped to the new content before the new Maximum is assigned, so the
+                // view never stays scrolled past the last row.
+                this.verticalScrollBar.Value = Math.Min(this.verticalScrollBar.Value, height - this.Height);
                 this.verticalScrollBar.Maximum = height;
                 // With LargeChange equal to the visible height, the scroll bar lets the user reach
                 // Maximum - LargeChange + 1, which shows the last content pixel at the bottom.

@@ -52,6 +52,15 @@ public class DropDownTests
             Key(f.Bar.DropDown, Keys.Return);
             Assert.Equal("item Red", log.Last());
             Assert.Same(colours.Items[0], colours.SelectedItem);
+
+            // A menu taller than the panel's first size is laid out again without growing wider
+            // than its pop-up.
+            for (int i = 0; i < 10; i++)
+                colours.AddItem(new RibbonButton("Colour " + i));
+            RibbonFixture.Events();
+            f.Click(colours);
+            Assert.Equal(f.Bar.DropDown.Width, f.Bar.DropDown.Content.Width);
+            f.Bar.DropDown.Close();
         }
     }
 
@@ -130,6 +139,7 @@ public class DropDownTests
             paste.AddItem(new RibbonButton("Paste special"));
             int clicks = 0;
             paste.Click += (s, e) => clicks++;
+            var cut = (RibbonSplitButton)f.Group.AddItem(new RibbonSplitButton("Cut", RibbonFixture.Image(Color.Gray), null) { DefaultDisplayType = ButtonDisplayType.SmallIconWithLabel });
             f.Show();
 
             RibbonFixture.Click(f.Body, RibbonFixture.Center(paste.ButtonBounds));
@@ -139,6 +149,16 @@ public class DropDownTests
             Assert.Equal(1, clicks);
             Assert.IsType<DropDownMenuPanel>(f.Bar.DropDown.Content);
             f.Bar.DropDown.Close();
+
+            // Moved by its bounds, the main part still ends just below the image.
+            Rectangle b = paste.Bounds;
+            paste.Bounds = new Rectangle(b.X, b.Y + 10, b.Width, b.Height);
+            Assert.Equal(paste.ImageBounds.Bottom + 2, paste.ButtonBounds.Bottom);
+
+            // Bounds written back unchanged keep a small button as wide as it was.
+            Rectangle cutBounds = cut.Bounds;
+            cut.Bounds = cutBounds;
+            Assert.Equal(cutBounds, cut.Bounds);
         }
     }
 
@@ -214,11 +234,27 @@ public class DropDownTests
             RibbonBarTests.Xdotool("click 4");
             Assert.Equal(0, scrollBar.Value);
 
+            // Five tiles of this width fit in a row only without the scroll bar; once it shows,
+            // the rows are laid out again so that no tile runs under it.
+            list.ItemSize = new Size((list.Width - 32) / 5, 10);
+            list.ItemSize = new Size((list.Width - 32) / 5, 60);
+            var tiles = ((List<IRibbonGalleryComponent>)typeof(RibbonGalleryControl).GetField("items", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(list)).OfType<RibbonGalleryItemInfo>();
+            Assert.True(scrollBar.Visible);
+            Assert.All(tiles, t => Assert.True(t.Bounds.Right <= list.ClientWidth));
+
             Point tile = new Point(20, list.Font.Height + 6 + 20);
             RibbonFixture.Mouse(list, "Move", tile);
             RibbonFixture.Mouse(list, "Up", tile);
             Assert.Equal(new[] { "Shape 0" }, log);
             Assert.False(dropDown.Visible);
+            dropDown.Dispose();
+
+            // Tiles wider than the pop-up's usable width open in one column.
+            gallery.DropDownItemWidth = 500;
+            RibbonFixture.Events();
+            RibbonFixture.Click(f.Body, new Point(b.Right - 7, b.Bottom - 5));
+            dropDown = (EnhancedDropDownControl)typeof(RibbonGallery).GetField("dropDownControl", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(gallery);
+            Assert.Equal(dropDown.Width - 28, ((RibbonGalleryControl)dropDown.Content).ItemSize.Width);
             dropDown.Dispose();
         }
     }
