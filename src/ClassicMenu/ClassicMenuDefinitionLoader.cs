@@ -66,7 +66,6 @@ namespace GarreTix.Ribbon.ClassicMenu
             var icon = XmlUtils.GetValue(xMenu.Attribute("icon"));
             var visible = XmlUtils.GetBooleanValue(xMenu.Attribute("visible"), true);
             var menu = new Menu(name, caption);
-            menu.Name = name;
             menu.Visible = visible;
             menu.Reference = reference;
             menu.Context = context;
@@ -104,8 +103,7 @@ namespace GarreTix.Ribbon.ClassicMenu
             var name = XmlUtils.GetValue(xItem.Attribute("name"));
             var caption = XmlUtils.GetValue(xItem.Attribute("caption")) ?? name;
             var visible = XmlUtils.GetBooleanValue(xItem.Attribute("visible"), true);
-            var command = new MenuCommandItem(name, caption, visible);
-            return command;
+            return new MenuCommandItem(name, caption, visible);
         }
 
         private ContextPart LoadContextPart(XElement xItem)
