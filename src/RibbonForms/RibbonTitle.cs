@@ -236,19 +236,19 @@ public class RibbonTitle : UserControl, IZoomable
             // The icon is square, and its size is the title bar height less one frame border at
             // the top and one at the bottom. For example, a 37 pixel bar with 4 pixel borders
             // gives a 29 pixel icon.
-            var num = OwnerForm.CustomTitleBarHeight - SystemInformation.FrameBorderSize.Height * 2;
+            var iconSize = OwnerForm.CustomTitleBarHeight - SystemInformation.FrameBorderSize.Height * 2;
             if (OwnerForm.WindowState == FormWindowState.Maximized)
             {
                 // When maximized, the window edge sits off screen. The icon shrinks by one more
                 // border and moves down by one border to stay inside the visible area.
-                num -= SystemInformation.FrameBorderSize.Height;
+                iconSize -= SystemInformation.FrameBorderSize.Height;
                 iconBounds = new Rectangle(SystemInformation.FrameBorderSize.Width,
-                    SystemInformation.FrameBorderSize.Height + SystemInformation.FrameBorderSize.Height, num, num);
+                    SystemInformation.FrameBorderSize.Height + SystemInformation.FrameBorderSize.Height, iconSize, iconSize);
             }
             else
             {
-                iconBounds = new Rectangle(SystemInformation.FrameBorderSize.Width, SystemInformation.FrameBorderSize.Height, num,
-                    num);
+                iconBounds = new Rectangle(SystemInformation.FrameBorderSize.Width, SystemInformation.FrameBorderSize.Height, iconSize,
+                    iconSize);
             }
         }
 
@@ -258,39 +258,39 @@ public class RibbonTitle : UserControl, IZoomable
         ribbonBarBody.Left = iconBounds.Right + 4;
         ribbonBarBody.Height = Height;
         ribbonBarBody.UpdateLayout();
-        var x1 = ribbonBarBody.Right + 4;
-        var x2 = minimizeButton.Bounds.X;
+        var captionLeft = ribbonBarBody.Right + 4;
+        var captionRight = minimizeButton.Bounds.X;
         if (associatedRibbon != null)
         {
             // Only visible contextual tab groups count. The first and last give the span that
             // their headers cover across the title bar.
-            var collapsedGroup1 = associatedRibbon.Content.TabGroups.Where(x => x.Visible).FirstOrDefault();
-            var collapsedGroup2 = associatedRibbon.Content.TabGroups.Where(x => x.Visible).LastOrDefault();
-            if (collapsedGroup1 != null)
+            var firstGroup = associatedRibbon.Content.TabGroups.Where(x => x.Visible).FirstOrDefault();
+            var lastGroup = associatedRibbon.Content.TabGroups.Where(x => x.Visible).LastOrDefault();
+            if (firstGroup != null)
             {
                 // Group bounds are relative to the ribbon header. headerX moves them to where
                 // DrawContextTabGroupHeaders draws the headers.
                 var headerX = associatedRibbon.Bounds.X + associatedRibbon.Header.Bounds.X - Bounds.X;
-                var num1 = collapsedGroup1.Bounds.Left + headerX - 10;
-                var num2 = collapsedGroup2.Bounds.Right + headerX + 10;
-                var num3 = num1 - x1;
-                var num4 = x2 - num2;
+                var headersLeft = firstGroup.Bounds.Left + headerX - 10;
+                var headersRight = lastGroup.Bounds.Right + headerX + 10;
+                var leftGap = headersLeft - captionLeft;
+                var rightGap = captionRight - headersRight;
                 // The caption goes in whichever free gap is wider. That is either the gap between
                 // the command buttons and the first group header, or the gap between the last
                 // header and the minimize button. The 10 pixels on each side keep the text clear
                 // of the headers.
-                if (num3 > num4)
+                if (leftGap > rightGap)
                 {
-                    x2 = num1;
+                    captionRight = headersLeft;
                 }
                 else
                 {
-                    x1 = num2;
+                    captionLeft = headersRight;
                 }
             }
         }
 
-        captionBounds = new Rectangle(x1, 0, x2 - x1, Height);
+        captionBounds = new Rectangle(captionLeft, 0, captionRight - captionLeft, Height);
     }
 
     /// <summary>
