@@ -329,8 +329,8 @@ public class RibbonTitle : UserControl, IZoomable
     {
         // The symbol is a square one third of the button height, centered in the button. For
         // example, a 37 pixel high button gives a 12 pixel symbol.
-        var num = button.Bounds.Height / 3;
-        var rectangle = Rectangle.Round(DrawingUtils.GetBoundsWithinBounds(new SizeF(num, num), button.Bounds, false,
+        var symbolSize = button.Bounds.Height / 3;
+        var rectangle = Rectangle.Round(DrawingUtils.GetBoundsWithinBounds(new SizeF(symbolSize, symbolSize), button.Bounds, false,
             ContentAlignment.MiddleCenter));
         using var path = symbolFunc(rectangle);
         // The button shows as hovered when the pointer is over it and nothing is pressed. It also
@@ -719,22 +719,22 @@ public class RibbonTitle : UserControl, IZoomable
     {
         // The stroke is 2 pixels thick. The twelve points trace the outline of an X made of two
         // diagonal bars that meet at the center.
-        var num = 2;
-        var lineOffset = num / 2;
+        var thickness = 2;
+        var lineOffset = thickness / 2;
         var xMid = bounds.X + bounds.Width / 2;
         var yMid = bounds.Y + bounds.Height / 2;
         PointF[] array = new PointF[12]
         {
             new PointF(bounds.X, bounds.Y),
-            new PointF(bounds.X + num, bounds.Y),
+            new PointF(bounds.X + thickness, bounds.Y),
             new PointF(xMid, yMid - lineOffset),
-            new PointF(bounds.Right - num, bounds.Y),
+            new PointF(bounds.Right - thickness, bounds.Y),
             new PointF(bounds.Right, bounds.Y),
             new PointF(xMid + lineOffset, yMid),
             new PointF(bounds.Right, bounds.Bottom),
-            new PointF(bounds.Right - num, bounds.Bottom),
+            new PointF(bounds.Right - thickness, bounds.Bottom),
             new PointF(xMid, yMid + lineOffset),
-            new PointF(bounds.X + num, bounds.Bottom),
+            new PointF(bounds.X + thickness, bounds.Bottom),
             new PointF(bounds.X, bounds.Bottom),
             new PointF(xMid - lineOffset, yMid)
         };
@@ -747,14 +747,14 @@ public class RibbonTitle : UserControl, IZoomable
     private GraphicsPath GetMinimizeSymbol(Rectangle bounds)
     {
         // The minimize symbol is a bar 2 pixels thick, centered vertically.
-        var x1 = 2 / 2;
-        var num = bounds.Y + bounds.Height / 2;
+        var lineOffset = 1;
+        var yMid = bounds.Y + bounds.Height / 2;
         PointF[] array = new PointF[4]
         {
-            new PointF(bounds.X, num - x1),
-            new PointF(bounds.Right, num - x1),
-            new PointF(bounds.Right, num + x1),
-            new PointF(bounds.X, num + x1)
+            new PointF(bounds.X, yMid - lineOffset),
+            new PointF(bounds.Right, yMid - lineOffset),
+            new PointF(bounds.Right, yMid + lineOffset),
+            new PointF(bounds.X, yMid + lineOffset)
         };
         array = array.Select(x => new PointF(x.X + 0.5f, x.Y + 0.5f)).ToArray();
         var graphicsPath = new GraphicsPath();
@@ -764,43 +764,43 @@ public class RibbonTitle : UserControl, IZoomable
 
     private GraphicsPath GetMaximizeSymbol(Rectangle bounds)
     {
-        var x = 2;
+        var thickness = 2;
         var graphicsPath = new GraphicsPath();
         graphicsPath.AddRectangle(new RectangleF(bounds.X, bounds.Y, bounds.Width, bounds.Height));
         // The inner rectangle cuts a hole in the outer one under the default alternate fill. The
         // top is left 4 pixels thick, which gives the window its title edge.
-        graphicsPath.AddRectangle(new RectangleF(bounds.X + x, bounds.Y + x * 2, bounds.Width - x * 2,
-            bounds.Height - x * 3));
+        graphicsPath.AddRectangle(new RectangleF(bounds.X + thickness, bounds.Y + thickness * 2, bounds.Width - thickness * 2,
+            bounds.Height - thickness * 3));
         return graphicsPath;
     }
 
     private GraphicsPath GetRestoreSymbol(Rectangle bounds)
     {
-        var num1 = 2;
+        var thickness = 2;
         // The back window is offset by one third of the symbol size. Its outline is traced as one
         // polygon, and the front window is drawn as an outer rectangle with a hole, like the
         // maximize symbol.
-        var num4 = bounds.Height / 3;
+        var offset = bounds.Height / 3;
         var graphicsPath = new GraphicsPath();
         graphicsPath.AddPolygon(new PointF[11]
         {
-            new PointF(bounds.X + num4, bounds.Y + num4),
-            new PointF(bounds.X + num4, bounds.Y),
+            new PointF(bounds.X + offset, bounds.Y + offset),
+            new PointF(bounds.X + offset, bounds.Y),
             new PointF(bounds.Right, bounds.Y),
-            new PointF(bounds.Right, bounds.Bottom - num4),
-            new PointF(bounds.Right - num4, bounds.Bottom - num4),
-            new PointF(bounds.Right - num4, bounds.Bottom - num4 - num1),
-            new PointF(bounds.Right - num1, bounds.Bottom - num4 - num1),
-            new PointF(bounds.Right - num1, bounds.Y + num1 * 2),
-            new PointF(bounds.X + num4 + num1, bounds.Y + num1 * 2),
-            new PointF(bounds.X + num4 + num1, bounds.Y + num4),
-            new PointF(bounds.X + num4, bounds.Y + num4)
+            new PointF(bounds.Right, bounds.Bottom - offset),
+            new PointF(bounds.Right - offset, bounds.Bottom - offset),
+            new PointF(bounds.Right - offset, bounds.Bottom - offset - thickness),
+            new PointF(bounds.Right - thickness, bounds.Bottom - offset - thickness),
+            new PointF(bounds.Right - thickness, bounds.Y + thickness * 2),
+            new PointF(bounds.X + offset + thickness, bounds.Y + thickness * 2),
+            new PointF(bounds.X + offset + thickness, bounds.Y + offset),
+            new PointF(bounds.X + offset, bounds.Y + offset)
         });
         graphicsPath.CloseFigure();
-        graphicsPath.AddRectangle(new RectangleF(bounds.X, bounds.Y + num4, bounds.Width - num4,
-            bounds.Height - num4));
-        graphicsPath.AddRectangle(new RectangleF(bounds.X + num1, bounds.Y + num1 * 2 + num4,
-            bounds.Width - num1 * 2 - num4, bounds.Height - num1 * 3 - num4));
+        graphicsPath.AddRectangle(new RectangleF(bounds.X, bounds.Y + offset, bounds.Width - offset,
+            bounds.Height - offset));
+        graphicsPath.AddRectangle(new RectangleF(bounds.X + thickness, bounds.Y + thickness * 2 + offset,
+            bounds.Width - thickness * 2 - offset, bounds.Height - thickness * 3 - offset));
         return graphicsPath;
     }
 
