@@ -475,32 +475,32 @@ public class RibbonTitle : UserControl, IZoomable
         }
         else
         {
-            // Message 132 is WM_NCHITTEST. Answering -1 (HTTRANSPARENT) for any point outside the
+            // For WM_NCHITTEST, answering -1 (HTTRANSPARENT) for any point outside the
             // caption buttons passes the hit test on to the window beneath, so the owner form can
             // handle dragging and resizing over this strip.
-            if (m.Msg == 132)
+            if (m.Msg == GarreTix.Common.Gui.Utils.Win32.WM_NCHITTEST)
             {
                 // LParam holds screen coordinates: the low 16 bits are X and the high 16 bits are
                 // Y. The low word is masked without a sign, so a point left of or above the
                 // primary screen comes out as a large positive value.
-                var point1 = new Point(m.LParam.ToInt32() & ushort.MaxValue, m.LParam.ToInt32() >> 16);
-                var point2 = PointToClient(point1);
+                var screenPoint = new Point(m.LParam.ToInt32() & ushort.MaxValue, m.LParam.ToInt32() >> 16);
+                var clientPoint = PointToClient(screenPoint);
                 // This brings back into range a coordinate that the unsigned low word pushed up by
                 // 65536. For example, screen X of -10 is read as 65526, and the client X then
                 // lands above 65536.
-                if (point2.X >= 65536)
+                if (clientPoint.X >= 65536)
                 {
-                    point2.X -= 65536;
+                    clientPoint.X -= 65536;
                 }
 
-                if (point2.Y >= 65536)
+                if (clientPoint.Y >= 65536)
                 {
-                    point2.Y -= 65536;
+                    clientPoint.Y -= 65536;
                 }
 
                 // When glass is on, GetButtonAt always returns null. Every hit test is then passed
                 // through, and the caption buttons get no mouse input from this control.
-                if (GetButtonAt(point2) == null)
+                if (GetButtonAt(clientPoint) == null)
                 {
                     m.Result = (IntPtr)(-1);
                     return;
