@@ -538,7 +538,7 @@ public class RibbonTitle : UserControl, IZoomable
         base.OnMouseMove(e);
         // The previous hover button is kept so that both the old area and the new area are
         // repainted.
-        var hoverButton = this.hoverButton;
+        var previousHoverButton = this.hoverButton;
         this.hoverButton = GetButtonAt(e.Location);
         // While a button is held down, hover sticks only to that button. Moving onto another
         // button does not highlight it.
@@ -547,9 +547,9 @@ public class RibbonTitle : UserControl, IZoomable
             this.hoverButton = null;
         }
 
-        if (hoverButton != null)
+        if (previousHoverButton != null)
         {
-            Invalidate(hoverButton.Bounds);
+            Invalidate(previousHoverButton.Bounds);
         }
 
         if (this.hoverButton == null)
@@ -563,11 +563,11 @@ public class RibbonTitle : UserControl, IZoomable
     protected override void OnMouseLeave(EventArgs e)
     {
         base.OnMouseLeave(e);
-        var hoverButton = this.hoverButton;
+        var previousHoverButton = this.hoverButton;
         this.hoverButton = null;
-        if (hoverButton != null)
+        if (previousHoverButton != null)
         {
-            Invalidate(hoverButton.Bounds);
+            Invalidate(previousHoverButton.Bounds);
         }
 
         if (this.hoverButton == null)
