@@ -690,11 +690,11 @@ public class RibbonTitle : UserControl, IZoomable
             return;
         }
 
-        using (var solidBrush1 = new SolidBrush(OwnerForm.IsActive
+        using (var textBrush = new SolidBrush(OwnerForm.IsActive
                    ? associatedRibbon.Style.ContextGroupForeColor
                    : associatedRibbon.Style.InactiveFormContextGroupForeColor))
         {
-            using (var solidBrush2 = new SolidBrush(associatedRibbon.Style.ContextGroupBackgroundColor))
+            using (var backBrush = new SolidBrush(associatedRibbon.Style.ContextGroupBackgroundColor))
             {
                 // Group bounds are relative to the ribbon header. This offset moves them into this
                 // control's coordinates, so each header sits above its tabs.
@@ -702,14 +702,14 @@ public class RibbonTitle : UserControl, IZoomable
                 foreach (var ctg in associatedRibbon.Content.TabGroups.Where(x => x.Visible))
                 {
                     var r = new Rectangle(ctg.Bounds.X + headerX, 0, ctg.Bounds.Width, Height);
-                    g.FillRectangle(solidBrush2, r);
+                    g.FillRectangle(backBrush, r);
                     // A 4 pixel strip in the group's own context color marks the top of each
                     // header.
                     using var contextBrush = new SolidBrush(ctg.ContextColor);
                     g.FillRectangle(contextBrush,
                         new Rectangle(r.X, r.Y, r.Width, 4));
                     g.TextRenderingHint = TextRenderingHint.AntiAliasGridFit;
-                    g.DrawString(ctg.Caption, Font, solidBrush1, r, RibbonRenderer.CenterSf);
+                    g.DrawString(ctg.Caption, Font, textBrush, r, RibbonRenderer.CenterSf);
                 }
             }
         }
