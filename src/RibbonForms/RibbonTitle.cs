@@ -630,9 +630,9 @@ public class RibbonTitle : UserControl, IZoomable
             // On glass the surface is cleared to transparent. The caption is drawn with glowing
             // glass text instead of DrawString.
             graphics.Clear(Color.Transparent);
-            if (ParentForm is RibbonForm && lastAccentColorUpdate != ((RibbonForm)ParentForm).LastAccentColorUpdate)
+            if (OwnerForm != null && lastAccentColorUpdate != OwnerForm.LastAccentColorUpdate)
             {
-                lastAccentColorUpdate = ((RibbonForm)ParentForm).LastAccentColorUpdate;
+                lastAccentColorUpdate = OwnerForm.LastAccentColorUpdate;
             }
         }
 
