@@ -986,7 +986,7 @@ namespace GarreTix.Ribbon.RibbonForms
     {
       // That one key combination skips the ribbon shortcut handling and goes straight to the base
       // class.
-      if (ribbonBar != null && ribbonBar.Visible && keyData != (Keys.RButton | Keys.RButton | Keys.ShiftKey | Keys.Alt))
+      if (ribbonBar != null && ribbonBar.Visible && keyData != (Keys.Menu | Keys.Alt))
       {
         //First check ribbon bar
         if (ribbonBar.ProcessShortcutKeys(keyData))
