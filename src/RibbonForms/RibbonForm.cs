@@ -680,18 +680,18 @@ namespace GarreTix.Ribbon.RibbonForms
 
 				// The bottom-right corner gets a 20-pixel grip area, tested before the 1-pixel
 				// edges so that the grip wins where they overlap.
-				if (clientPoint.X >= this.ClientSize.Width - 1 - 20)
+				if (clientPoint.X >= this.ClientSize.Width - sizingBorderWidth - 20)
 				{
-					if (clientPoint.Y >= this.ClientSize.Height - 1 - 20)
+					if (clientPoint.Y >= this.ClientSize.Height - sizingBorderWidth - 20)
 					{
 						m.Result = (IntPtr)Win32.HTBOTTOMRIGHT;
 						return;
 					}
 				}
 
-				if (clientPoint.X < 1)
+				if (clientPoint.X < sizingBorderWidth)
 				{
-					if (clientPoint.Y >= this.ClientSize.Height - 1)
+					if (clientPoint.Y >= this.ClientSize.Height - sizingBorderWidth)
 					{
 						m.Result = (IntPtr)Win32.HTBOTTOMLEFT;
 						return;
@@ -700,40 +700,40 @@ namespace GarreTix.Ribbon.RibbonForms
 
 				// Corners are tested before the plain edges; if these tests came after the edge
 				// tests, a corner would only resize one way.
-				if (clientPoint.X < 1 && clientPoint.Y < 1)
+				if (clientPoint.X < sizingBorderWidth && clientPoint.Y < sizingBorderWidth)
 				{
 					m.Result = (IntPtr)Win32.HTTOPLEFT;
 					return;
 				}
 
-				if (clientPoint.X >= this.ClientSize.Width - 1 && clientPoint.Y < 1)
+				if (clientPoint.X >= this.ClientSize.Width - sizingBorderWidth && clientPoint.Y < sizingBorderWidth)
 				{
 					m.Result = (IntPtr)Win32.HTTOPRIGHT;
 					return;
 				}
 
-				if (clientPoint.X < 1)
+				if (clientPoint.X < sizingBorderWidth)
 				{
-					if (clientPoint.Y >= this.ClientSize.Height - 1)
+					if (clientPoint.Y >= this.ClientSize.Height - sizingBorderWidth)
 					{
 						m.Result = (IntPtr)Win32.HTTOPLEFT;
 						return;
 					}
 				}
 
-				if (clientPoint.X < 1)
+				if (clientPoint.X < sizingBorderWidth)
 				{
 					m.Result = (IntPtr)Win32.HTLEFT;
 					return;
 				}
 
-				if (clientPoint.X >= this.ClientSize.Width - 1)
+				if (clientPoint.X >= this.ClientSize.Width - sizingBorderWidth)
 				{
 					m.Result = (IntPtr)Win32.HTRIGHT;
 					return;
 				}
 
-				if (clientPoint.Y >= this.ClientSize.Height - 1)
+				if (clientPoint.Y >= this.ClientSize.Height - sizingBorderWidth)
 				{
 					m.Result = (IntPtr)Win32.HTBOTTOM;
 					return;
