@@ -236,19 +236,19 @@ public class RibbonTitle : UserControl, IZoomable
             // The icon is square, and its size is the title bar height less one frame border at
             // the top and one at the bottom. For example, a 37 pixel bar with 4 pixel borders
             // gives a 29 pixel icon.
-            var num = OwnerForm.CustomTitleBarHeight - SystemInformation.FrameBorderSize.Height * 2;
+            var iconSize = OwnerForm.CustomTitleBarHeight - SystemInformation.FrameBorderSize.Height * 2;
             if (OwnerForm.WindowState == FormWindowState.Maximized)
             {
                 // When maximized, the window edge sits off screen. The icon shrinks by one more
                 // border and moves down by one border to stay inside the visible area.
-                num -= SystemInformation.FrameBorderSize.Height;
+                iconSize -= SystemInformation.FrameBorderSize.Height;
                 iconBounds = new Rectangle(SystemInformation.FrameBorderSize.Width,
-                    SystemInformation.FrameBorderSize.Height + SystemInformation.FrameBorderSize.Height, num, num);
+                    SystemInformation.FrameBorderSize.Height + SystemInformation.FrameBorderSize.Height, iconSize, iconSize);
             }
             else
             {
-                iconBounds = new Rectangle(SystemInformation.FrameBorderSize.Width, SystemInformation.FrameBorderSize.Height, num,
-                    num);
+                iconBounds = new Rectangle(SystemInformation.FrameBorderSize.Width, SystemInformation.FrameBorderSize.Height, iconSize,
+                    iconSize);
             }
         }
 
@@ -258,39 +258,39 @@ public class RibbonTitle : UserControl, IZoomable
         ribbonBarBody.Left = iconBounds.Right + 4;
         ribbonBarBody.Height = Height;
         ribbonBarBody.UpdateLayout();
-        var x1 = ribbonBarBody.Right + 4;
-        var x2 = minimizeButton.Bounds.X;
+        var captionLeft = ribbonBarBody.Right + 4;
+        var captionRight = minimizeButton.Bounds.X;
         if (associatedRibbon != null)
         {
             // Only visible contextual tab groups count. The first and last give the span that
             // their headers cover across the title bar.
-            var collapsedGroup1 = associatedRibbon.Content.TabGroups.Where(x => x.Visible).FirstOrDefault();
-            var collapsedGroup2 = associatedRibbon.Content.TabGroups.Where(x => x.Visible).LastOrDefault();
-            if (collapsedGroup1 != null)
+            var firstGroup = associatedRibbon.Content.TabGroups.Where(x => x.Visible).FirstOrDefault();
+            var lastGroup = associatedRibbon.Content.TabGroups.Where(x => x.Visible).LastOrDefault();
+            if (firstGroup != null)
             {
                 // Group bounds are relative to the ribbon header. headerX moves them to where
                 // DrawContextTabGroupHeaders draws the headers.
                 var headerX = associatedRibbon.Bounds.X + associatedRibbon.Header.Bounds.X - Bounds.X;
-                var num1 = collapsedGroup1.Bounds.Left + headerX - 10;
-                var num2 = collapsedGroup2.Bounds.Right + headerX + 10;
-                var num3 = num1 - x1;
-                var num4 = x2 - num2;
+                var headersLeft = firstGroup.Bounds.Left + headerX - 10;
+                var headersRight = lastGroup.Bounds.Right + headerX + 10;
+                var leftGap = headersLeft - captionLeft;
+                var rightGap = captionRight - headersRight;
                 // The caption goes in whichever free gap is wider. That is either the gap between
                 // the command buttons and the first group header, or the gap between the last
                 // header and the minimize button. The 10 pixels on each side keep the text clear
                 // of the headers.
-                if (num3 > num4)
+                if (leftGap > rightGap)
                 {
-                    x2 = num1;
+                    captionRight = headersLeft;
                 }
                 else
                 {
-                    x1 = num2;
+                    captionLeft = headersRight;
                 }
             }
         }
 
-        captionBounds = new Rectangle(x1, 0, x2 - x1, Height);
+        captionBounds = new Rectangle(captionLeft, 0, captionRight - captionLeft, Height);
     }
 
     /// <summary>
@@ -329,8 +329,8 @@ public class RibbonTitle : UserControl, IZoomable
     {
         // The symbol is a square one third of the button height, centered in the button. For
         // example, a 37 pixel high button gives a 12 pixel symbol.
-        var num = button.Bounds.Height / 3;
-        var rectangle = Rectangle.Round(DrawingUtils.GetBoundsWithinBounds(new SizeF(num, num), button.Bounds, false,
+        var symbolSize = button.Bounds.Height / 3;
+        var rectangle = Rectangle.Round(DrawingUtils.GetBoundsWithinBounds(new SizeF(symbolSize, symbolSize), button.Bounds, false,
             ContentAlignment.MiddleCenter));
         using var path = symbolFunc(rectangle);
         // The button shows as hovered when the pointer is over it and nothing is pressed. It also
@@ -475,32 +475,32 @@ public class RibbonTitle : UserControl, IZoomable
         }
         else
         {
-            // Message 132 is WM_NCHITTEST. Answering -1 (HTTRANSPARENT) for any point outside the
+            // For WM_NCHITTEST, answering -1 (HTTRANSPARENT) for any point outside the
             // caption buttons passes the hit test on to the window beneath, so the owner form can
             // handle dragging and resizing over this strip.
-            if (m.Msg == 132)
+            if (m.Msg == GarreTix.Common.Gui.Utils.Win32.WM_NCHITTEST)
             {
                 // LParam holds screen coordinates: the low 16 bits are X and the high 16 bits are
                 // Y. The low word is masked without a sign, so a point left of or above the
                 // primary screen comes out as a large positive value.
-                var point1 = new Point(m.LParam.ToInt32() & ushort.MaxValue, m.LParam.ToInt32() >> 16);
-                var point2 = PointToClient(point1);
+                var screenPoint = new Point(m.LParam.ToInt32() & ushort.MaxValue, m.LParam.ToInt32() >> 16);
+                var clientPoint = PointToClient(screenPoint);
                 // This brings back into range a coordinate that the unsigned low word pushed up by
                 // 65536. For example, screen X of -10 is read as 65526, and the client X then
                 // lands above 65536.
-                if (point2.X >= 65536)
+                if (clientPoint.X >= 65536)
                 {
-                    point2.X -= 65536;
+                    clientPoint.X -= 65536;
                 }
 
-                if (point2.Y >= 65536)
+                if (clientPoint.Y >= 65536)
                 {
-                    point2.Y -= 65536;
+                    clientPoint.Y -= 65536;
                 }
 
                 // When glass is on, GetButtonAt always returns null. Every hit test is then passed
                 // through, and the caption buttons get no mouse input from this control.
-                if (GetButtonAt(point2) == null)
+                if (GetButtonAt(clientPoint) == null)
                 {
                     m.Result = (IntPtr)(-1);
                     return;
@@ -538,7 +538,7 @@ public class RibbonTitle : UserControl, IZoomable
         base.OnMouseMove(e);
         // The previous hover button is kept so that both the old area and the new area are
         // repainted.
-        var hoverButton = this.hoverButton;
+        var previousHoverButton = this.hoverButton;
         this.hoverButton = GetButtonAt(e.Location);
         // While a button is held down, hover sticks only to that button. Moving onto another
         // button does not highlight it.
@@ -547,9 +547,9 @@ public class RibbonTitle : UserControl, IZoomable
             this.hoverButton = null;
         }
 
-        if (hoverButton != null)
+        if (previousHoverButton != null)
         {
-            Invalidate(hoverButton.Bounds);
+            Invalidate(previousHoverButton.Bounds);
         }
 
         if (this.hoverButton == null)
@@ -563,11 +563,11 @@ public class RibbonTitle : UserControl, IZoomable
     protected override void OnMouseLeave(EventArgs e)
     {
         base.OnMouseLeave(e);
-        var hoverButton = this.hoverButton;
+        var previousHoverButton = this.hoverButton;
         this.hoverButton = null;
-        if (hoverButton != null)
+        if (previousHoverButton != null)
         {
-            Invalidate(hoverButton.Bounds);
+            Invalidate(previousHoverButton.Bounds);
         }
 
         if (this.hoverButton == null)
@@ -630,9 +630,9 @@ public class RibbonTitle : UserControl, IZoomable
             // On glass the surface is cleared to transparent. The caption is drawn with glowing
             // glass text instead of DrawString.
             graphics.Clear(Color.Transparent);
-            if (ParentForm is RibbonForm && lastAccentColorUpdate != ((RibbonForm)ParentForm).LastAccentColorUpdate)
+            if (OwnerForm != null && lastAccentColorUpdate != OwnerForm.LastAccentColorUpdate)
             {
-                lastAccentColorUpdate = ((RibbonForm)ParentForm).LastAccentColorUpdate;
+                lastAccentColorUpdate = OwnerForm.LastAccentColorUpdate;
             }
         }
 
@@ -690,11 +690,11 @@ public class RibbonTitle : UserControl, IZoomable
             return;
         }
 
-        using (var solidBrush1 = new SolidBrush(OwnerForm.IsActive
+        using (var textBrush = new SolidBrush(OwnerForm.IsActive
                    ? associatedRibbon.Style.ContextGroupForeColor
                    : associatedRibbon.Style.InactiveFormContextGroupForeColor))
         {
-            using (var solidBrush2 = new SolidBrush(associatedRibbon.Style.ContextGroupBackgroundColor))
+            using (var backBrush = new SolidBrush(associatedRibbon.Style.ContextGroupBackgroundColor))
             {
                 // Group bounds are relative to the ribbon header. This offset moves them into this
                 // control's coordinates, so each header sits above its tabs.
@@ -702,14 +702,14 @@ public class RibbonTitle : UserControl, IZoomable
                 foreach (var ctg in associatedRibbon.Content.TabGroups.Where(x => x.Visible))
                 {
                     var r = new Rectangle(ctg.Bounds.X + headerX, 0, ctg.Bounds.Width, Height);
-                    g.FillRectangle(solidBrush2, r);
+                    g.FillRectangle(backBrush, r);
                     // A 4 pixel strip in the group's own context color marks the top of each
                     // header.
                     using var contextBrush = new SolidBrush(ctg.ContextColor);
                     g.FillRectangle(contextBrush,
                         new Rectangle(r.X, r.Y, r.Width, 4));
                     g.TextRenderingHint = TextRenderingHint.AntiAliasGridFit;
-                    g.DrawString(ctg.Caption, Font, solidBrush1, r, RibbonRenderer.CenterSf);
+                    g.DrawString(ctg.Caption, Font, textBrush, r, RibbonRenderer.CenterSf);
                 }
             }
         }
@@ -719,22 +719,22 @@ public class RibbonTitle : UserControl, IZoomable
     {
         // The stroke is 2 pixels thick. The twelve points trace the outline of an X made of two
         // diagonal bars that meet at the center.
-        var num = 2;
-        var lineOffset = num / 2;
+        var thickness = 2;
+        var lineOffset = thickness / 2;
         var xMid = bounds.X + bounds.Width / 2;
         var yMid = bounds.Y + bounds.Height / 2;
         PointF[] array = new PointF[12]
         {
             new PointF(bounds.X, bounds.Y),
-            new PointF(bounds.X + num, bounds.Y),
+            new PointF(bounds.X + thickness, bounds.Y),
             new PointF(xMid, yMid - lineOffset),
-            new PointF(bounds.Right - num, bounds.Y),
+            new PointF(bounds.Right - thickness, bounds.Y),
             new PointF(bounds.Right, bounds.Y),
             new PointF(xMid + lineOffset, yMid),
             new PointF(bounds.Right, bounds.Bottom),
-            new PointF(bounds.Right - num, bounds.Bottom),
+            new PointF(bounds.Right - thickness, bounds.Bottom),
             new PointF(xMid, yMid + lineOffset),
-            new PointF(bounds.X + num, bounds.Bottom),
+            new PointF(bounds.X + thickness, bounds.Bottom),
             new PointF(bounds.X, bounds.Bottom),
             new PointF(xMid - lineOffset, yMid)
         };
@@ -747,14 +747,14 @@ public class RibbonTitle : UserControl, IZoomable
     private GraphicsPath GetMinimizeSymbol(Rectangle bounds)
     {
         // The minimize symbol is a bar 2 pixels thick, centered vertically.
-        var x1 = 2 / 2;
-        var num = bounds.Y + bounds.Height / 2;
+        var lineOffset = 1;
+        var yMid = bounds.Y + bounds.Height / 2;
         PointF[] array = new PointF[4]
         {
-            new PointF(bounds.X, num - x1),
-            new PointF(bounds.Right, num - x1),
-            new PointF(bounds.Right, num + x1),
-            new PointF(bounds.X, num + x1)
+            new PointF(bounds.X, yMid - lineOffset),
+            new PointF(bounds.Right, yMid - lineOffset),
+            new PointF(bounds.Right, yMid + lineOffset),
+            new PointF(bounds.X, yMid + lineOffset)
         };
         array = array.Select(x => new PointF(x.X + 0.5f, x.Y + 0.5f)).ToArray();
         var graphicsPath = new GraphicsPath();
@@ -764,43 +764,43 @@ public class RibbonTitle : UserControl, IZoomable
 
     private GraphicsPath GetMaximizeSymbol(Rectangle bounds)
     {
-        var x = 2;
+        var thickness = 2;
         var graphicsPath = new GraphicsPath();
         graphicsPath.AddRectangle(new RectangleF(bounds.X, bounds.Y, bounds.Width, bounds.Height));
         // The inner rectangle cuts a hole in the outer one under the default alternate fill. The
         // top is left 4 pixels thick, which gives the window its title edge.
-        graphicsPath.AddRectangle(new RectangleF(bounds.X + x, bounds.Y + x * 2, bounds.Width - x * 2,
-            bounds.Height - x * 3));
+        graphicsPath.AddRectangle(new RectangleF(bounds.X + thickness, bounds.Y + thickness * 2, bounds.Width - thickness * 2,
+            bounds.Height - thickness * 3));
         return graphicsPath;
     }
 
     private GraphicsPath GetRestoreSymbol(Rectangle bounds)
     {
-        var num1 = 2;
+        var thickness = 2;
         // The back window is offset by one third of the symbol size. Its outline is traced as one
         // polygon, and the front window is drawn as an outer rectangle with a hole, like the
         // maximize symbol.
-        var num4 = bounds.Height / 3;
+        var offset = bounds.Height / 3;
         var graphicsPath = new GraphicsPath();
         graphicsPath.AddPolygon(new PointF[11]
         {
-            new PointF(bounds.X + num4, bounds.Y + num4),
-            new PointF(bounds.X + num4, bounds.Y),
+            new PointF(bounds.X + offset, bounds.Y + offset),
+            new PointF(bounds.X + offset, bounds.Y),
             new PointF(bounds.Right, bounds.Y),
-            new PointF(bounds.Right, bounds.Bottom - num4),
-            new PointF(bounds.Right - num4, bounds.Bottom - num4),
-            new PointF(bounds.Right - num4, bounds.Bottom - num4 - num1),
-            new PointF(bounds.Right - num1, bounds.Bottom - num4 - num1),
-            new PointF(bounds.Right - num1, bounds.Y + num1 * 2),
-            new PointF(bounds.X + num4 + num1, bounds.Y + num1 * 2),
-            new PointF(bounds.X + num4 + num1, bounds.Y + num4),
-            new PointF(bounds.X + num4, bounds.Y + num4)
+            new PointF(bounds.Right, bounds.Bottom - offset),
+            new PointF(bounds.Right - offset, bounds.Bottom - offset),
+            new PointF(bounds.Right - offset, bounds.Bottom - offset - thickness),
+            new PointF(bounds.Right - thickness, bounds.Bottom - offset - thickness),
+            new PointF(bounds.Right - thickness, bounds.Y + thickness * 2),
+            new PointF(bounds.X + offset + thickness, bounds.Y + thickness * 2),
+            new PointF(bounds.X + offset + thickness, bounds.Y + offset),
+            new PointF(bounds.X + offset, bounds.Y + offset)
         });
         graphicsPath.CloseFigure();
-        graphicsPath.AddRectangle(new RectangleF(bounds.X, bounds.Y + num4, bounds.Width - num4,
-            bounds.Height - num4));
-        graphicsPath.AddRectangle(new RectangleF(bounds.X + num1, bounds.Y + num1 * 2 + num4,
-            bounds.Width - num1 * 2 - num4, bounds.Height - num1 * 3 - num4));
+        graphicsPath.AddRectangle(new RectangleF(bounds.X, bounds.Y + offset, bounds.Width - offset,
+            bounds.Height - offset));
+        graphicsPath.AddRectangle(new RectangleF(bounds.X + thickness, bounds.Y + thickness * 2 + offset,
+            bounds.Width - thickness * 2 - offset, bounds.Height - thickness * 3 - offset));
         return graphicsPath;
     }
 
