@@ -662,9 +662,9 @@ namespace GarreTix.Ribbon.RibbonControl {
             // drop-down's own focus loss, and then reaches this method. If the close happened less
             // than 50 ms ago for the same button, the click counts as a toggle-off and nothing
             // reopens.
-            if (lastDropDownControl is EnhancedDropDownControl ddc
-                && ddc.Content is IDropDownPanel ddccont
-                && ddccont.Button == panel.Button
+            if (lastDropDownControl is EnhancedDropDownControl lastDropDown
+                && lastDropDown.Content is IDropDownPanel lastPanel
+                && lastPanel.Button == panel.Button
                 && ownedDropDownClosedTime != DateTime.MinValue
                 && DateTime.Now.Subtract(ownedDropDownClosedTime).TotalMilliseconds < 50) {
                 lastDropDownControl = null;
@@ -729,9 +729,9 @@ namespace GarreTix.Ribbon.RibbonControl {
             // This is the same toggle-off guard as in ShowDropDown, matched on the source ribbon
             // group. A new FloatingRibbonGroup instance is built for each show, so the instances
             // themselves cannot be compared.
-            if (lastGroupDropDownControl is EnhancedDropDownControl ddc
-                && ddc.Content is FloatingRibbonGroup frg
-                && frg.OriginalRibbonGroup == floatingGroup.OriginalRibbonGroup
+            if (lastGroupDropDownControl is EnhancedDropDownControl lastGroupDropDown
+                && lastGroupDropDown.Content is FloatingRibbonGroup lastFloatingGroup
+                && lastFloatingGroup.OriginalRibbonGroup == floatingGroup.OriginalRibbonGroup
                 && ownedGroupDropDownClosedTime != DateTime.MinValue
                 && DateTime.Now.Subtract(ownedGroupDropDownClosedTime).TotalMilliseconds < 50) {
                 lastGroupDropDownControl = null;
