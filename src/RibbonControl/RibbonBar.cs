@@ -1008,10 +1008,10 @@ namespace GarreTix.Ribbon.RibbonControl {
         /// header's screen bottom is converted back relative to the form's client origin.
         /// </summary>
         private Rectangle GetPageBounds() {
-            var ribbonArea = this.ParentForm.ClientRectangle;
-            var screenRibbonArea = this.ParentForm.RectangleToScreen(this.ParentForm.ClientRectangle);
-            var ret = ribbonArea;
-            ret.Y = header.Parent.RectangleToScreen(header.Bounds).Bottom - screenRibbonArea.Y;
+            var clientArea = this.ParentForm.ClientRectangle;
+            var screenClientArea = this.ParentForm.RectangleToScreen(this.ParentForm.ClientRectangle);
+            var ret = clientArea;
+            ret.Y = header.Parent.RectangleToScreen(header.Bounds).Bottom - screenClientArea.Y;
             ret.Height -= ret.Y;
             return ret;
         }
