@@ -904,8 +904,7 @@ namespace GarreTix.Ribbon.RibbonControl {
         protected override bool ProcessCmdKey(ref Message msg, Keys keyData) {
 
 
-            bool result = base.ProcessCmdKey(ref msg, keyData);
-            return result;
+            return base.ProcessCmdKey(ref msg, keyData);
         }
 
 
@@ -1223,7 +1222,6 @@ namespace GarreTix.Ribbon.RibbonControl {
             groupHeaderHeight = (int)(groupHeaderHeight * zoom);
             textBoxHeight = (int)(textBoxHeight * zoom);
             this.zoom = zoom;
-            var style = Style;
             // The header is docked to the top, so setting its height is enough to move the body
             // down.
             header.Height = tabHeaderSize;
