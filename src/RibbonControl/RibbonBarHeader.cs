@@ -450,7 +450,7 @@ namespace GarreTix.Ribbon.RibbonControl
           {
             // The gap between tabs is folded into the width, since x below advances with no
             // tabOffsetX.
-            bounds.Width += (int)(this.tabOffsetX - eachWidth);
+            bounds.Width += this.tabOffsetX - eachWidth;
           }
           item.HeaderBounds = bounds;
           x += bounds.Width;
