@@ -662,7 +662,7 @@ namespace GarreTix.Ribbon.RibbonControl
 
             int totalWidth = 0;
             int rowCount = 1;
-            int rowOmmitCount = 0;
+            int itemsSinceSeparator = 0;
             foreach (RibbonItem item in items)
             {
                 if (item.Visible)
@@ -672,7 +672,7 @@ namespace GarreTix.Ribbon.RibbonControl
                         item.IsTemporarilyHidden = false;
                         if (item is RibbonSeparator)
                         {
-                            if (rowOmmitCount == 0)
+                            if (itemsSinceSeparator == 0)
                             {
                                 item.IsTemporarilyHidden = true;
                                 continue;
@@ -680,12 +680,12 @@ namespace GarreTix.Ribbon.RibbonControl
                             else
                             {
                                 item.IsTemporarilyHidden = false;
-                                rowOmmitCount = 0;
+                                itemsSinceSeparator = 0;
                             }
                         }
                         else
                         {
-                            rowOmmitCount++;
+                            itemsSinceSeparator++;
                         }
 
                         item.Location = new Point(x, y);
@@ -751,7 +751,7 @@ namespace GarreTix.Ribbon.RibbonControl
             int currentWidth = 0;
 
             int initY = y;
-            int rowOmmitCount = 0;
+            int itemsSinceSeparator = 0;
             foreach (RibbonItem item in items)
             {
                 if (item.Visible)
@@ -761,7 +761,7 @@ namespace GarreTix.Ribbon.RibbonControl
                         item.IsTemporarilyHidden = false;
                         if (item is RibbonSeparator)
                         {
-                            if (rowOmmitCount > 0)
+                            if (itemsSinceSeparator > 0)
                             {
                                 x += currentWidth + HorizontalItemOffset;
 
@@ -769,7 +769,7 @@ namespace GarreTix.Ribbon.RibbonControl
                                 // currentWidth is reset to 1, not 0, so a column holding only a
                                 // separator still adds width when the next column begins.
                                 currentWidth = 1;
-                                rowOmmitCount = 0;
+                                itemsSinceSeparator = 0;
                                 item.IsTemporarilyHidden = false;
                             }
                             else
@@ -780,7 +780,7 @@ namespace GarreTix.Ribbon.RibbonControl
                         }
                         else
                         {
-                            rowOmmitCount++;
+                            itemsSinceSeparator++;
                         }
 
                         // In the compacted ribbon, galleries get tight spacing and a width of two
