@@ -472,7 +472,7 @@ namespace GarreTix.Ribbon.RibbonControl
             int imageDimension = Math.Min(collapsedBounds.Width, collapsedBounds.Height) - 6;
             Rectangle imageRect = new Rectangle(collapsedBounds.X + ((collapsedBounds.Width - imageDimension) / 2), collapsedBounds.Y + 3, imageDimension, imageDimension);
 
-            Rectangle imageInfateRect = DrawingUtils.InflateRectangle(imageRect, -10);
+            Rectangle iconRect = DrawingUtils.InflateRectangle(imageRect, -10);
 
             using (Pen borderPen = new Pen(RibbonBar.Style.GroupBorderColor, 1f))
             {
@@ -481,7 +481,7 @@ namespace GarreTix.Ribbon.RibbonControl
 
             if (icon != null)
             {
-                g.DrawImage(icon, Rectangle.Round(imageInfateRect));
+                g.DrawImage(icon, Rectangle.Round(iconRect));
             }
 
             // The label starts 2 px below the image. The bottom 10 px is left for the down arrow
@@ -552,16 +552,16 @@ namespace GarreTix.Ribbon.RibbonControl
             }
         }
 
-        private void DrawGroupBackground(Graphics g, Rectangle fullBounds)
+        private void DrawGroupBackground(Graphics g, Rectangle bounds)
         {
             // The hovered group uses the hover background in both the full and collapsed modes.
             if (RibbonBar.Body.HoverGroup == this)
             {
-                RibbonBar.Renderer.DrawHoverGroupBackground(g, fullBounds);
+                RibbonBar.Renderer.DrawHoverGroupBackground(g, bounds);
             }
             else
             {
-                RibbonBar.Renderer.DrawGroupBackground(g, fullBounds);
+                RibbonBar.Renderer.DrawGroupBackground(g, bounds);
             }
         }
 
