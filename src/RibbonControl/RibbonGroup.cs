@@ -974,10 +974,10 @@ namespace GarreTix.Ribbon.RibbonControl
         /// </summary>
         private bool IsInGroupOfThreeButtons(List<RibbonItem> items, int index)
         {
-            int largeCount = 0;
-            int smallCount = 0;
+            int largeAfter = 0;
+            int smallAfter = 0;
 
-            bool odd = false;
+            bool metSmall = false;
             for (int i = index + 1; i < items.Count; i++)
             {
                 if (!(items[i] is RibbonButton))
@@ -988,19 +988,19 @@ namespace GarreTix.Ribbon.RibbonControl
 
                 if (button.DefaultDisplayType == ButtonDisplayType.LargeIcon)
                 {
-                    if (odd) break;
-                    largeCount++;
+                    if (metSmall) break;
+                    largeAfter++;
                 }
                 else if (button.DefaultDisplayType == ButtonDisplayType.SmallIcon || button.DefaultDisplayType == ButtonDisplayType.SmallIconWithLabel)
                 {
-                    smallCount++;
-                    odd = true;
+                    smallAfter++;
+                    metSmall = true;
                 }
             }
 
-            int largeCount2 = 0;
-            int smallCount2 = 0;
-            odd = false;
+            int largeBefore = 0;
+            int smallBefore = 0;
+            metSmall = false;
             for (int i = index - 1; i >= 0; i--)
             {
                 if (!(items[i] is RibbonButton))
@@ -1011,21 +1011,21 @@ namespace GarreTix.Ribbon.RibbonControl
 
                 if (button.DefaultDisplayType == ButtonDisplayType.LargeIcon)
                 {
-                    if (odd) break;
-                    largeCount2++;
+                    if (metSmall) break;
+                    largeBefore++;
                 }
                 else if (button.DefaultDisplayType == ButtonDisplayType.SmallIcon || button.DefaultDisplayType == ButtonDisplayType.SmallIconWithLabel)
                 {
-                    smallCount2++;
-                    odd = true;
+                    smallBefore++;
+                    metSmall = true;
                 }
             }
 
             // Only the large buttons after the item and the small buttons before it are taken
             // modulo 3. For example, two large buttons following gives rowParity 2, so the method
             // returns true and the caller drops preferLarge.
-            int rowParity = largeCount % 3;
-            int smallParity = smallCount2 % 3;
+            int rowParity = largeAfter % 3;
+            int smallParity = smallBefore % 3;
 
             // With 1 large button after, one large button before is enough. With 0 (or 3, 6…)
             // large buttons after, two large before or any leftover small button before is enough.
@@ -1035,14 +1035,14 @@ namespace GarreTix.Ribbon.RibbonControl
             }
             else if (rowParity == 1)
             {
-                if (largeCount2 >= 1)
+                if (largeBefore >= 1)
                 {
                     return true;
                 }
             }
             else
             {
-                if (largeCount2 >= 2)
+                if (largeBefore >= 2)
                 {
                     return true;
                 }
