@@ -220,8 +220,8 @@ namespace GarreTix.Ribbon.RibbonControl
 				// shrinks from there.
 				Parallel.ForEach(groups.SelectMany(x => x.Items), x =>
 				{
-					if (x is RibbonGallery g2)
-						g2.GalleryItemsCount = 5;
+					if (x is RibbonGallery gallery)
+						gallery.GalleryItemsCount = 5;
 				});
 
 				int contentWidth = 0;
@@ -248,9 +248,9 @@ namespace GarreTix.Ribbon.RibbonControl
 			var galleries = groups.SelectMany(x => x.Items).OfType<RibbonGallery>().Where(x => x.Visible).ToList();
 			if (galleries.Count > 0)
 			{
-				int galleryOffset = galleries.Min(x => x.ItemWidth);
+				int narrowestItemWidth = galleries.Min(x => x.ItemWidth);
 				// Growth is tried only when the leftover width exceeds the narrowest gallery item.
-				if (BodyBounds.Width - contentWidth > galleryOffset)
+				if (BodyBounds.Width - contentWidth > narrowestItemWidth)
 				{
 					int galleryIndex = 0;
 					int extraSpace = BodyBounds.Width - contentWidth;
@@ -310,10 +310,10 @@ namespace GarreTix.Ribbon.RibbonControl
 		/// </summary>
 		private bool AdjustSizes(IOrderedEnumerable<RibbonGroup> orderedGroups)
 		{
-			RibbonGallery alphaGallery = orderedGroups.SelectMany(x => x.Items.OfType<RibbonGallery>()).OrderByDescending(x => x.GalleryItemsCount).FirstOrDefault();
-			if (alphaGallery != null && alphaGallery.GalleryItemsCount > 1)
+			RibbonGallery largestGallery = orderedGroups.SelectMany(x => x.Items.OfType<RibbonGallery>()).OrderByDescending(x => x.GalleryItemsCount).FirstOrDefault();
+			if (largestGallery != null && largestGallery.GalleryItemsCount > 1)
 			{
-				alphaGallery.GalleryItemsCount--;
+				largestGallery.GalleryItemsCount--;
 				return true;
 			}
 
