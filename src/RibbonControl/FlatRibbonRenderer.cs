@@ -26,7 +26,6 @@ namespace GarreTix.Ribbon.RibbonControl
 
         public override void DrawPressedHeaderButton(Graphics g, Rectangle bounds)
         {
-            Region saveRegion = g.Clip;
             using (SolidBrush brush = new SolidBrush(Style.HeaderPressedBackgroundColor1))
             using (Pen pen = new Pen(Style.HeaderPressedBorderColor))
             {
@@ -229,8 +228,7 @@ namespace GarreTix.Ribbon.RibbonControl
 
         public override void DrawRibbonHeader(Graphics g, Rectangle headerBounds, Rectangle activeTabBounds)
         {
-            Pen headerPen = new Pen(Style.BorderColor, 1) { LineJoin = LineJoin.Round };
-            using (Pen pen = headerPen)
+            using (Pen pen = new Pen(Style.BorderColor, 1) { LineJoin = LineJoin.Round })
             {
                 if (activeTabBounds.IsEmpty)
                 {
@@ -430,7 +428,6 @@ namespace GarreTix.Ribbon.RibbonControl
 
         public override void DrawTabHeaderWithOpenMenu(Graphics g, Rectangle bounds)
         {
-            Region saveRegion = g.Clip;
             // A tab whose menu is open is painted like a checked button.
             using (SolidBrush brush = new SolidBrush(Style.CheckedBackgroundColor1))
             using (Pen pen = new Pen(Style.CheckedBorderColor))
