@@ -186,15 +186,13 @@ namespace GarreTix.Ribbon.RibbonControl
 
         public override void DrawRibbonHeader(Graphics g, Rectangle headerBounds, Rectangle activeTabBounds)
         {
-            Pen pen = new Pen(base.Style.BorderColor, 2f);
-            pen.LineJoin = LineJoin.Round;
-            using (Pen pen2 = pen)
+            using (Pen pen = new Pen(base.Style.BorderColor, 2f) { LineJoin = LineJoin.Round })
             {
                 // With no active tab, only a flat line is drawn. It sits at y =
                 // headerBounds.Height, not Bottom, so it lines up only when headerBounds.Y is 0.
                 if (activeTabBounds.IsEmpty)
                 {
-                    g.DrawLine(pen2, headerBounds.X, headerBounds.Height, headerBounds.Width, headerBounds.Height);
+                    g.DrawLine(pen, headerBounds.X, headerBounds.Height, headerBounds.Width, headerBounds.Height);
                 }
                 else
                 {
@@ -202,7 +200,7 @@ namespace GarreTix.Ribbon.RibbonControl
                     // tab fills share the same shape.
                     using (GraphicsPath tabsOutlinePath = this.GetTabsOutlinePath(headerBounds, activeTabBounds, 5))
                     {
-                        g.DrawPath(pen2, tabsOutlinePath);
+                        g.DrawPath(pen, tabsOutlinePath);
                     }
                 }
             }
