@@ -248,15 +248,15 @@ namespace GarreTix.Ribbon.RibbonControl
             }
             // This arc lies left of the tab's left edge and sweeps 0 to 90 degrees. It is the
             // outward flare joining the baseline to the tab's left side.
-            path.AddArc(new RectangleF(activeTabBounds.Left - roundWidth, activeTabBounds.Bottom - roundWidth, (float) roundWidth, (float) roundWidth), 0f, 90f);
+            path.AddArc(new RectangleF(activeTabBounds.Left - roundWidth, activeTabBounds.Bottom - roundWidth, roundWidth, roundWidth), 0f, 90f);
             path.AddLine(new PointF(activeTabBounds.Left, activeTabBounds.Bottom - (roundWidth / 2)), new PointF(activeTabBounds.Left, activeTabBounds.Top + (roundWidth / 2)));
-            path.AddArc(new RectangleF(activeTabBounds.Left, activeTabBounds.Top, (float) roundWidth, (float) roundWidth), 180f, 90f);
+            path.AddArc(new RectangleF(activeTabBounds.Left, activeTabBounds.Top, roundWidth, roundWidth), 180f, 90f);
             path.AddLine(new PointF(activeTabBounds.Left + (roundWidth / 2), activeTabBounds.Top), new PointF(activeTabBounds.Right - (roundWidth / 2), activeTabBounds.Top));
-            path.AddArc(new RectangleF(activeTabBounds.Right - roundWidth, activeTabBounds.Top, (float) roundWidth, (float) roundWidth), 270f, 90f);
+            path.AddArc(new RectangleF(activeTabBounds.Right - roundWidth, activeTabBounds.Top, roundWidth, roundWidth), 270f, 90f);
             path.AddLine(new PointF(activeTabBounds.Right, activeTabBounds.Top + (roundWidth / 2)), new PointF(activeTabBounds.Right, activeTabBounds.Bottom - (roundWidth / 2)));
             // This is the mirror of the left flare: it lies right of the tab's right edge and
             // sweeps from 90 degrees.
-            path.AddArc(new RectangleF(activeTabBounds.Right, activeTabBounds.Bottom - roundWidth, (float) roundWidth, (float) roundWidth), 90f, 90f);
+            path.AddArc(new RectangleF(activeTabBounds.Right, activeTabBounds.Bottom - roundWidth, roundWidth, roundWidth), 90f, 90f);
             // The right baseline piece is only added when there is room after the flare, so a tab
             // touching the right end does not draw a backwards line.
             if ((activeTabBounds.Right + (roundWidth / 2)) < headerBounds.Right)
@@ -319,13 +319,13 @@ namespace GarreTix.Ribbon.RibbonControl
             // The bottom edge runs half a corner past both sides, right to left, so the outward
             // flare arcs that follow connect to it.
             path.AddLine(bounds.Right + (roundWidth / 2), bounds.Bottom, bounds.Left - (roundWidth / 2), bounds.Bottom);
-            path.AddArc(new RectangleF(bounds.Left - roundWidth, bounds.Bottom - roundWidth, (float) roundWidth, (float) roundWidth), 0f, 90f);
+            path.AddArc(new RectangleF(bounds.Left - roundWidth, bounds.Bottom - roundWidth, roundWidth, roundWidth), 0f, 90f);
             path.AddLine(new PointF(bounds.Left, bounds.Bottom - (roundWidth / 2)), new PointF(bounds.Left, bounds.Top + (roundWidth / 2)));
-            path.AddArc(new RectangleF(bounds.Left, bounds.Top, (float) roundWidth, (float) roundWidth), 180f, 90f);
+            path.AddArc(new RectangleF(bounds.Left, bounds.Top, roundWidth, roundWidth), 180f, 90f);
             path.AddLine(new PointF(bounds.Left + (roundWidth / 2), bounds.Top), new PointF(bounds.Right - (roundWidth / 2), bounds.Top));
-            path.AddArc(new RectangleF(bounds.Right - roundWidth, bounds.Top, (float) roundWidth, (float) roundWidth), 270f, 90f);
+            path.AddArc(new RectangleF(bounds.Right - roundWidth, bounds.Top, roundWidth, roundWidth), 270f, 90f);
             path.AddLine(new PointF(bounds.Right, bounds.Top + (roundWidth / 2)), new PointF(bounds.Right, bounds.Bottom - (roundWidth / 2)));
-            path.AddArc(new RectangleF(bounds.Right, bounds.Bottom - roundWidth, (float) roundWidth, (float) roundWidth), 90f, 90f);
+            path.AddArc(new RectangleF(bounds.Right, bounds.Bottom - roundWidth, roundWidth, roundWidth), 90f, 90f);
             return path;
         }
 
