@@ -233,11 +233,11 @@ namespace GarreTix.Ribbon.RibbonControl.ShortcutKeys
 			}
 			if (target.Name != null)
 			{
-				foreach (char singleKey in target.Name.ToCharArray())
+				foreach (char firstKey in target.Name.ToCharArray())
 				{
-					foreach (char singleKey2 in target.Name.ToCharArray())
+					foreach (char secondKey in target.Name.ToCharArray())
 					{
-						string key = singleKey.ToString().ToUpper() + singleKey2.ToString().ToUpper();
+						string key = firstKey.ToString().ToUpper() + secondKey.ToString().ToUpper();
 						if (!activeShortcutKeys.ContainsKey(key))
 						{
 							RegisterKey(key, target);
@@ -246,11 +246,11 @@ namespace GarreTix.Ribbon.RibbonControl.ShortcutKeys
 					}
 				}
 			}
-			foreach (char singleKey in allKeys)
+			foreach (char firstKey in allKeys)
 			{
-				foreach (char singleKey2 in allKeys)
+				foreach (char secondKey in allKeys)
 				{
-					string key = singleKey.ToString().ToUpper() + singleKey2.ToString().ToUpper();
+					string key = firstKey.ToString().ToUpper() + secondKey.ToString().ToUpper();
 					if (!activeShortcutKeys.ContainsKey(key))
 					{
 						RegisterKey(key, target);
