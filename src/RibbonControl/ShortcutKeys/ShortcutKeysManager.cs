@@ -348,8 +348,7 @@ namespace GarreTix.Ribbon.RibbonControl.ShortcutKeys
 			// target.
 			if (!target.CanBeActivated) return;
 			keys = keys.ToUpper();
-			var sk = new RegisteredShortcutKeys(target, keys);
-			activeShortcutKeys.Add(keys, sk);
+			activeShortcutKeys.Add(keys, new RegisteredShortcutKeys(target, keys));
 		}
 
 		#endregion Private Methods
