@@ -201,10 +201,10 @@ namespace GarreTix.Ribbon.RibbonControl
             }
         }
 
-        public void OpenSubPage(RibbonPageMenuItem hoverItem)
+        public void OpenSubPage(RibbonPageMenuItem item)
         {
-            SelectedItem = hoverItem;
-            owner.ShowContent(hoverItem.Content);
+            SelectedItem = item;
+            owner.ShowContent(item.Content);
         }
 
         protected override void OnMouseMove(MouseEventArgs e)
