@@ -662,9 +662,9 @@ namespace GarreTix.Ribbon.RibbonControl {
             // drop-down's own focus loss, and then reaches this method. If the close happened less
             // than 50 ms ago for the same button, the click counts as a toggle-off and nothing
             // reopens.
-            if (lastDropDownControl is EnhancedDropDownControl ddc
-                && ddc.Content is IDropDownPanel ddccont
-                && ddccont.Button == panel.Button
+            if (lastDropDownControl is EnhancedDropDownControl lastDropDown
+                && lastDropDown.Content is IDropDownPanel lastPanel
+                && lastPanel.Button == panel.Button
                 && ownedDropDownClosedTime != DateTime.MinValue
                 && DateTime.Now.Subtract(ownedDropDownClosedTime).TotalMilliseconds < 50) {
                 lastDropDownControl = null;
@@ -729,9 +729,9 @@ namespace GarreTix.Ribbon.RibbonControl {
             // This is the same toggle-off guard as in ShowDropDown, matched on the source ribbon
             // group. A new FloatingRibbonGroup instance is built for each show, so the instances
             // themselves cannot be compared.
-            if (lastGroupDropDownControl is EnhancedDropDownControl ddc
-                && ddc.Content is FloatingRibbonGroup frg
-                && frg.OriginalRibbonGroup == floatingGroup.OriginalRibbonGroup
+            if (lastGroupDropDownControl is EnhancedDropDownControl lastGroupDropDown
+                && lastGroupDropDown.Content is FloatingRibbonGroup lastFloatingGroup
+                && lastFloatingGroup.OriginalRibbonGroup == floatingGroup.OriginalRibbonGroup
                 && ownedGroupDropDownClosedTime != DateTime.MinValue
                 && DateTime.Now.Subtract(ownedGroupDropDownClosedTime).TotalMilliseconds < 50) {
                 lastGroupDropDownControl = null;
@@ -904,8 +904,7 @@ namespace GarreTix.Ribbon.RibbonControl {
         protected override bool ProcessCmdKey(ref Message msg, Keys keyData) {
 
 
-            bool result = base.ProcessCmdKey(ref msg, keyData);
-            return result;
+            return base.ProcessCmdKey(ref msg, keyData);
         }
 
 
@@ -1008,10 +1007,10 @@ namespace GarreTix.Ribbon.RibbonControl {
         /// header's screen bottom is converted back relative to the form's client origin.
         /// </summary>
         private Rectangle GetPageBounds() {
-            var ribbonArea = this.ParentForm.ClientRectangle;
-            var screenRibbonArea = this.ParentForm.RectangleToScreen(this.ParentForm.ClientRectangle);
-            var ret = ribbonArea;
-            ret.Y = header.Parent.RectangleToScreen(header.Bounds).Bottom - screenRibbonArea.Y;
+            var clientArea = this.ParentForm.ClientRectangle;
+            var screenClientArea = this.ParentForm.RectangleToScreen(this.ParentForm.ClientRectangle);
+            var ret = clientArea;
+            ret.Y = header.Parent.RectangleToScreen(header.Bounds).Bottom - screenClientArea.Y;
             ret.Height -= ret.Y;
             return ret;
         }
@@ -1223,7 +1222,6 @@ namespace GarreTix.Ribbon.RibbonControl {
             groupHeaderHeight = (int)(groupHeaderHeight * zoom);
             textBoxHeight = (int)(textBoxHeight * zoom);
             this.zoom = zoom;
-            var style = Style;
             // The header is docked to the top, so setting its height is enough to move the body
             // down.
             header.Height = tabHeaderSize;

@@ -472,7 +472,7 @@ namespace GarreTix.Ribbon.RibbonControl
             int imageDimension = Math.Min(collapsedBounds.Width, collapsedBounds.Height) - 6;
             Rectangle imageRect = new Rectangle(collapsedBounds.X + ((collapsedBounds.Width - imageDimension) / 2), collapsedBounds.Y + 3, imageDimension, imageDimension);
 
-            Rectangle imageInfateRect = DrawingUtils.InflateRectangle(imageRect, -10);
+            Rectangle iconRect = DrawingUtils.InflateRectangle(imageRect, -10);
 
             using (Pen borderPen = new Pen(RibbonBar.Style.GroupBorderColor, 1f))
             {
@@ -481,7 +481,7 @@ namespace GarreTix.Ribbon.RibbonControl
 
             if (icon != null)
             {
-                g.DrawImage(icon, Rectangle.Round(imageInfateRect));
+                g.DrawImage(icon, Rectangle.Round(iconRect));
             }
 
             // The label starts 2 px below the image. The bottom 10 px is left for the down arrow
@@ -552,16 +552,16 @@ namespace GarreTix.Ribbon.RibbonControl
             }
         }
 
-        private void DrawGroupBackground(Graphics g, Rectangle fullBounds)
+        private void DrawGroupBackground(Graphics g, Rectangle bounds)
         {
             // The hovered group uses the hover background in both the full and collapsed modes.
             if (RibbonBar.Body.HoverGroup == this)
             {
-                RibbonBar.Renderer.DrawHoverGroupBackground(g, fullBounds);
+                RibbonBar.Renderer.DrawHoverGroupBackground(g, bounds);
             }
             else
             {
-                RibbonBar.Renderer.DrawGroupBackground(g, fullBounds);
+                RibbonBar.Renderer.DrawGroupBackground(g, bounds);
             }
         }
 
@@ -662,7 +662,7 @@ namespace GarreTix.Ribbon.RibbonControl
 
             int totalWidth = 0;
             int rowCount = 1;
-            int rowOmmitCount = 0;
+            int itemsSinceSeparator = 0;
             foreach (RibbonItem item in items)
             {
                 if (item.Visible)
@@ -672,7 +672,7 @@ namespace GarreTix.Ribbon.RibbonControl
                         item.IsTemporarilyHidden = false;
                         if (item is RibbonSeparator)
                         {
-                            if (rowOmmitCount == 0)
+                            if (itemsSinceSeparator == 0)
                             {
                                 item.IsTemporarilyHidden = true;
                                 continue;
@@ -680,12 +680,12 @@ namespace GarreTix.Ribbon.RibbonControl
                             else
                             {
                                 item.IsTemporarilyHidden = false;
-                                rowOmmitCount = 0;
+                                itemsSinceSeparator = 0;
                             }
                         }
                         else
                         {
-                            rowOmmitCount++;
+                            itemsSinceSeparator++;
                         }
 
                         item.Location = new Point(x, y);
@@ -751,7 +751,7 @@ namespace GarreTix.Ribbon.RibbonControl
             int currentWidth = 0;
 
             int initY = y;
-            int rowOmmitCount = 0;
+            int itemsSinceSeparator = 0;
             foreach (RibbonItem item in items)
             {
                 if (item.Visible)
@@ -761,7 +761,7 @@ namespace GarreTix.Ribbon.RibbonControl
                         item.IsTemporarilyHidden = false;
                         if (item is RibbonSeparator)
                         {
-                            if (rowOmmitCount > 0)
+                            if (itemsSinceSeparator > 0)
                             {
                                 x += currentWidth + HorizontalItemOffset;
 
@@ -769,7 +769,7 @@ namespace GarreTix.Ribbon.RibbonControl
                                 // currentWidth is reset to 1, not 0, so a column holding only a
                                 // separator still adds width when the next column begins.
                                 currentWidth = 1;
-                                rowOmmitCount = 0;
+                                itemsSinceSeparator = 0;
                                 item.IsTemporarilyHidden = false;
                             }
                             else
@@ -780,7 +780,7 @@ namespace GarreTix.Ribbon.RibbonControl
                         }
                         else
                         {
-                            rowOmmitCount++;
+                            itemsSinceSeparator++;
                         }
 
                         // In the compacted ribbon, galleries get tight spacing and a width of two
@@ -974,10 +974,10 @@ namespace GarreTix.Ribbon.RibbonControl
         /// </summary>
         private bool IsInGroupOfThreeButtons(List<RibbonItem> items, int index)
         {
-            int largeCount = 0;
-            int smallCount = 0;
+            int largeAfter = 0;
+            int smallAfter = 0;
 
-            bool odd = false;
+            bool metSmall = false;
             for (int i = index + 1; i < items.Count; i++)
             {
                 if (!(items[i] is RibbonButton))
@@ -988,19 +988,19 @@ namespace GarreTix.Ribbon.RibbonControl
 
                 if (button.DefaultDisplayType == ButtonDisplayType.LargeIcon)
                 {
-                    if (odd) break;
-                    largeCount++;
+                    if (metSmall) break;
+                    largeAfter++;
                 }
                 else if (button.DefaultDisplayType == ButtonDisplayType.SmallIcon || button.DefaultDisplayType == ButtonDisplayType.SmallIconWithLabel)
                 {
-                    smallCount++;
-                    odd = true;
+                    smallAfter++;
+                    metSmall = true;
                 }
             }
 
-            int largeCount2 = 0;
-            int smallCount2 = 0;
-            odd = false;
+            int largeBefore = 0;
+            int smallBefore = 0;
+            metSmall = false;
             for (int i = index - 1; i >= 0; i--)
             {
                 if (!(items[i] is RibbonButton))
@@ -1011,21 +1011,21 @@ namespace GarreTix.Ribbon.RibbonControl
 
                 if (button.DefaultDisplayType == ButtonDisplayType.LargeIcon)
                 {
-                    if (odd) break;
-                    largeCount2++;
+                    if (metSmall) break;
+                    largeBefore++;
                 }
                 else if (button.DefaultDisplayType == ButtonDisplayType.SmallIcon || button.DefaultDisplayType == ButtonDisplayType.SmallIconWithLabel)
                 {
-                    smallCount2++;
-                    odd = true;
+                    smallBefore++;
+                    metSmall = true;
                 }
             }
 
             // Only the large buttons after the item and the small buttons before it are taken
             // modulo 3. For example, two large buttons following gives rowParity 2, so the method
             // returns true and the caller drops preferLarge.
-            int rowParity = largeCount % 3;
-            int smallParity = smallCount2 % 3;
+            int rowParity = largeAfter % 3;
+            int smallParity = smallBefore % 3;
 
             // With 1 large button after, one large button before is enough. With 0 (or 3, 6…)
             // large buttons after, two large before or any leftover small button before is enough.
@@ -1035,14 +1035,14 @@ namespace GarreTix.Ribbon.RibbonControl
             }
             else if (rowParity == 1)
             {
-                if (largeCount2 >= 1)
+                if (largeBefore >= 1)
                 {
                     return true;
                 }
             }
             else
             {
-                if (largeCount2 >= 2)
+                if (largeBefore >= 2)
                 {
                     return true;
                 }

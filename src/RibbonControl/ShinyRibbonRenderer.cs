@@ -186,15 +186,13 @@ namespace GarreTix.Ribbon.RibbonControl
 
         public override void DrawRibbonHeader(Graphics g, Rectangle headerBounds, Rectangle activeTabBounds)
         {
-            Pen pen = new Pen(base.Style.BorderColor, 2f);
-            pen.LineJoin = LineJoin.Round;
-            using (Pen pen2 = pen)
+            using (Pen pen = new Pen(base.Style.BorderColor, 2f) { LineJoin = LineJoin.Round })
             {
                 // With no active tab, only a flat line is drawn. It sits at y =
                 // headerBounds.Height, not Bottom, so it lines up only when headerBounds.Y is 0.
                 if (activeTabBounds.IsEmpty)
                 {
-                    g.DrawLine(pen2, headerBounds.X, headerBounds.Height, headerBounds.Width, headerBounds.Height);
+                    g.DrawLine(pen, headerBounds.X, headerBounds.Height, headerBounds.Width, headerBounds.Height);
                 }
                 else
                 {
@@ -202,7 +200,7 @@ namespace GarreTix.Ribbon.RibbonControl
                     // tab fills share the same shape.
                     using (GraphicsPath tabsOutlinePath = this.GetTabsOutlinePath(headerBounds, activeTabBounds, 5))
                     {
-                        g.DrawPath(pen2, tabsOutlinePath);
+                        g.DrawPath(pen, tabsOutlinePath);
                     }
                 }
             }
@@ -250,15 +248,15 @@ namespace GarreTix.Ribbon.RibbonControl
             }
             // This arc lies left of the tab's left edge and sweeps 0 to 90 degrees. It is the
             // outward flare joining the baseline to the tab's left side.
-            path.AddArc(new RectangleF(activeTabBounds.Left - roundWidth, activeTabBounds.Bottom - roundWidth, (float) roundWidth, (float) roundWidth), 0f, 90f);
+            path.AddArc(new RectangleF(activeTabBounds.Left - roundWidth, activeTabBounds.Bottom - roundWidth, roundWidth, roundWidth), 0f, 90f);
             path.AddLine(new PointF(activeTabBounds.Left, activeTabBounds.Bottom - (roundWidth / 2)), new PointF(activeTabBounds.Left, activeTabBounds.Top + (roundWidth / 2)));
-            path.AddArc(new RectangleF(activeTabBounds.Left, activeTabBounds.Top, (float) roundWidth, (float) roundWidth), 180f, 90f);
+            path.AddArc(new RectangleF(activeTabBounds.Left, activeTabBounds.Top, roundWidth, roundWidth), 180f, 90f);
             path.AddLine(new PointF(activeTabBounds.Left + (roundWidth / 2), activeTabBounds.Top), new PointF(activeTabBounds.Right - (roundWidth / 2), activeTabBounds.Top));
-            path.AddArc(new RectangleF(activeTabBounds.Right - roundWidth, activeTabBounds.Top, (float) roundWidth, (float) roundWidth), 270f, 90f);
+            path.AddArc(new RectangleF(activeTabBounds.Right - roundWidth, activeTabBounds.Top, roundWidth, roundWidth), 270f, 90f);
             path.AddLine(new PointF(activeTabBounds.Right, activeTabBounds.Top + (roundWidth / 2)), new PointF(activeTabBounds.Right, activeTabBounds.Bottom - (roundWidth / 2)));
             // This is the mirror of the left flare: it lies right of the tab's right edge and
             // sweeps from 90 degrees.
-            path.AddArc(new RectangleF(activeTabBounds.Right, activeTabBounds.Bottom - roundWidth, (float) roundWidth, (float) roundWidth), 90f, 90f);
+            path.AddArc(new RectangleF(activeTabBounds.Right, activeTabBounds.Bottom - roundWidth, roundWidth, roundWidth), 90f, 90f);
             // The right baseline piece is only added when there is room after the flare, so a tab
             // touching the right end does not draw a backwards line.
             if ((activeTabBounds.Right + (roundWidth / 2)) < headerBounds.Right)
@@ -321,13 +319,13 @@ namespace GarreTix.Ribbon.RibbonControl
             // The bottom edge runs half a corner past both sides, right to left, so the outward
             // flare arcs that follow connect to it.
             path.AddLine(bounds.Right + (roundWidth / 2), bounds.Bottom, bounds.Left - (roundWidth / 2), bounds.Bottom);
-            path.AddArc(new RectangleF(bounds.Left - roundWidth, bounds.Bottom - roundWidth, (float) roundWidth, (float) roundWidth), 0f, 90f);
+            path.AddArc(new RectangleF(bounds.Left - roundWidth, bounds.Bottom - roundWidth, roundWidth, roundWidth), 0f, 90f);
             path.AddLine(new PointF(bounds.Left, bounds.Bottom - (roundWidth / 2)), new PointF(bounds.Left, bounds.Top + (roundWidth / 2)));
-            path.AddArc(new RectangleF(bounds.Left, bounds.Top, (float) roundWidth, (float) roundWidth), 180f, 90f);
+            path.AddArc(new RectangleF(bounds.Left, bounds.Top, roundWidth, roundWidth), 180f, 90f);
             path.AddLine(new PointF(bounds.Left + (roundWidth / 2), bounds.Top), new PointF(bounds.Right - (roundWidth / 2), bounds.Top));
-            path.AddArc(new RectangleF(bounds.Right - roundWidth, bounds.Top, (float) roundWidth, (float) roundWidth), 270f, 90f);
+            path.AddArc(new RectangleF(bounds.Right - roundWidth, bounds.Top, roundWidth, roundWidth), 270f, 90f);
             path.AddLine(new PointF(bounds.Right, bounds.Top + (roundWidth / 2)), new PointF(bounds.Right, bounds.Bottom - (roundWidth / 2)));
-            path.AddArc(new RectangleF(bounds.Right, bounds.Bottom - roundWidth, (float) roundWidth, (float) roundWidth), 90f, 90f);
+            path.AddArc(new RectangleF(bounds.Right, bounds.Bottom - roundWidth, roundWidth, roundWidth), 90f, 90f);
             return path;
         }
 
