@@ -1,6 +1,5 @@
 using GarreTix.Common;
 using GarreTix.Common.Drawing;
-using GarreTix.Ribbon.RibbonControl;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -47,10 +46,10 @@ namespace GarreTix.Ribbon.RibbonControl
       // subscribers are called.
       this.RibbonBar.OnRibbonGalleryItemSelected(new RibbonGalleryEventArgs(this, e.Item));
       if (this.DefaultAction != null)
-        this.DefaultAction(new ActionInput((object) this, e.Item));
+        this.DefaultAction(new ActionInput(this, e.Item));
       if (this.ItemSelected == null)
         return;
-      this.ItemSelected((object) this, e);
+      this.ItemSelected(this, e);
     }
 
     protected RibbonGallery() => this.Initialize();
@@ -64,7 +63,7 @@ namespace GarreTix.Ribbon.RibbonControl
     }
 
     public RibbonGallery(RibbonGallery ribbonGallery)
-      : base((RibbonItem) ribbonGallery)
+      : base(ribbonGallery)
     {
       this.Initialize();
       this.ItemSelected = ribbonGallery.ItemSelected;
@@ -73,8 +72,8 @@ namespace GarreTix.Ribbon.RibbonControl
       this.itemOffset = ribbonGallery.itemOffset;
       this.padding = ribbonGallery.padding;
       this.galleryItemsCount = ribbonGallery.galleryItemsCount;
-      this.itemInfos = new List<RibbonGalleryItemInfo>((IEnumerable<RibbonGalleryItemInfo>) this.itemInfos);
-      this.groups = new List<RibbonGalleryGroup>((IEnumerable<RibbonGalleryGroup>) ribbonGallery.groups);
+      this.itemInfos = new List<RibbonGalleryItemInfo>(this.itemInfos);
+      this.groups = new List<RibbonGalleryGroup>(ribbonGallery.groups);
       this.dataProvider = ribbonGallery.dataProvider;
       this.loadedVersion = ribbonGallery.loadedVersion;
       this.dropDownItemWidth = ribbonGallery.dropDownItemWidth;
@@ -84,15 +83,15 @@ namespace GarreTix.Ribbon.RibbonControl
     private void Initialize()
     {
       this.StretchVertically = true;
-      this.downButton.Paint = (Action<RibbonSpecialButton, Graphics>) ((button, g) => this.DrawDownButton(button, g));
-      this.upButton.Paint = (Action<RibbonSpecialButton, Graphics>) ((button, g) => this.DrawUpButton(button, g));
-      this.dropDownButton.Paint = (Action<RibbonSpecialButton, Graphics>) ((button, g) => this.DrawDropDownButton(button, g));
-      this.downButton.Click += new RibbonSpecialButton.ClickEventHandler(this.DownButton_Click);
-      this.upButton.Click += new RibbonSpecialButton.ClickEventHandler(this.UpButton_Click);
-      this.dropDownButton.Click += new RibbonSpecialButton.ClickEventHandler(this.DropDownButton_Click);
-      this.controls.Add((IRibbonHitControl) this.downButton);
-      this.controls.Add((IRibbonHitControl) this.upButton);
-      this.controls.Add((IRibbonHitControl) this.dropDownButton);
+      this.downButton.Paint = (button, g) => this.DrawDownButton(button, g);
+      this.upButton.Paint = (button, g) => this.DrawUpButton(button, g);
+      this.dropDownButton.Paint = (button, g) => this.DrawDropDownButton(button, g);
+      this.downButton.Click += this.DownButton_Click;
+      this.upButton.Click += this.UpButton_Click;
+      this.dropDownButton.Click += this.DropDownButton_Click;
+      this.controls.Add(this.downButton);
+      this.controls.Add(this.upButton);
+      this.controls.Add(this.dropDownButton);
       this.UpdateButtons();
     }
 
@@ -112,7 +111,7 @@ namespace GarreTix.Ribbon.RibbonControl
         if (this.dropDownControl != null)
         {
           this.dropDownControl.Dispose();
-          this.dropDownControl = (EnhancedDropDownControl) null;
+          this.dropDownControl = null;
         }
         Rectangle bounds = this.Bounds;
         Point screenLocation = this.PointToScreen(new Point(bounds.X, bounds.Bottom));
@@ -125,9 +124,9 @@ namespace GarreTix.Ribbon.RibbonControl
         // Example: a 200-wide gallery gives a 300-wide pop-up and 280 usable pixels. With width
         // 80, floor(280/88)=3 columns, so each item is 280/3-8=85 wide. A wider item still gets
         // one column, the usable width less the gap.
-        ribbonGalleryControl.ItemSize = new Size(availableWidth / Math.Max((int) Math.Floor((double) ((float) availableWidth / (float) (this.DropDownItemWidth + 8))), 1) - 8, this.DropDownItemHeight);
-        this.dropDownControl = new EnhancedDropDownControl((Control) ribbonGalleryControl);
-        this.dropDownControl.Closed += new ToolStripDropDownClosedEventHandler(this.DropDownControl_Closed);
+        ribbonGalleryControl.ItemSize = new Size(availableWidth / Math.Max((int) Math.Floor(availableWidth / (float) (this.DropDownItemWidth + 8)), 1) - 8, this.DropDownItemHeight);
+        this.dropDownControl = new EnhancedDropDownControl(ribbonGalleryControl);
+        this.dropDownControl.Closed += this.DropDownControl_Closed;
         ribbonGalleryControl.Owner = this.dropDownControl;
         this.dropDownControl.Width = dropDownWidth;
         // The height fits every row, with 8 pixels of gap per row, but never exceeds two thirds of
@@ -255,11 +254,11 @@ namespace GarreTix.Ribbon.RibbonControl
         // Returns the index of the last page, not a count. Example: 10 items at 4 per page gives
         // ceil(2.5)-1=2. Null groups, or groups without an item list, count as zero items, and an
         // empty gallery gives 0.
-        return this.Groups == null || this.Groups.Count == 0 ? 0 : (int) Math.Ceiling((double) ((float) this.Groups.Sum<RibbonGalleryGroup>((Func<RibbonGalleryGroup, int>) (x =>
+        return this.Groups == null || this.Groups.Count == 0 ? 0 : (int) Math.Ceiling(this.Groups.Sum(x =>
         {
           List<IRibbonGalleryItem> items = x?.Items;
           return items == null ? 0 : items.Count;
-        })) / (float) this.GalleryItemsCount)) - 1;
+        }) / (float) this.GalleryItemsCount) - 1;
       }
     }
 
@@ -369,7 +368,7 @@ namespace GarreTix.Ribbon.RibbonControl
         this.itemInfos.Capacity = groups.Count;
         int itemHeight = this.ItemHeight;
         int offsetX = 0;
-        List<IRibbonGalleryItem> ribbonGalleryItemList = groups.Where<RibbonGalleryGroup>((Func<RibbonGalleryGroup, bool>) (i => i != null)).SelectMany<RibbonGalleryGroup, IRibbonGalleryItem>((Func<RibbonGalleryGroup, IEnumerable<IRibbonGalleryItem>>) (i => i.Items)).ToList<IRibbonGalleryItem>();
+        List<IRibbonGalleryItem> ribbonGalleryItemList = groups.Where(i => i != null).SelectMany(i => i.Items).ToList();
         // Example: page 2 with 4 items per page shows flat items 8 to 11. The loop stops early at
         // the end of the list.
         int firstIndex = Math.Max(this.currentPage * this.GalleryItemsCount, 0);
@@ -393,11 +392,11 @@ namespace GarreTix.Ribbon.RibbonControl
 
     private int CountGalleryRows(int width)
     {
-      int itemsPerRow = (int) Math.Floor((double) ((float) width / (float) this.itemWidth));
+      int itemsPerRow = (int) Math.Floor(width / (float) this.itemWidth);
       int itemCount = 0;
       if (this.Groups != null)
-        itemCount = this.Groups.Sum<RibbonGalleryGroup>((Func<RibbonGalleryGroup, int>) (x => x.Items.Count));
-      return (int) Math.Ceiling((double) ((float) itemCount / (float) itemsPerRow));
+        itemCount = this.Groups.Sum(x => x.Items.Count);
+      return (int) Math.Ceiling(itemCount / (float) itemsPerRow);
     }
 
     public override void Draw(PaintEventArgs e, PaintContext context)
@@ -417,7 +416,7 @@ namespace GarreTix.Ribbon.RibbonControl
         {
           // The hover highlight is drawn larger than the item by itemOffset, so it covers the gap
           // around the item.
-          Rectangle bounds = Rectangle.Round(DrawingUtils.InflateRectangle((RectangleF) itemInfo.Bounds, (SizeF) this.itemOffset));
+          Rectangle bounds = Rectangle.Round(DrawingUtils.InflateRectangle(itemInfo.Bounds, this.itemOffset));
           this.RibbonBar.Renderer.DrawHoverItem(graphics, bounds);
         }
         itemInfo.Draw(e, this.RibbonBar.Style.ItemFont, this.RibbonBar);
@@ -460,16 +459,16 @@ namespace GarreTix.Ribbon.RibbonControl
     {
       base.MouseLeave();
       // Clears the hover so the next paint shows no highlight.
-      this.hoverItem = (IRibbonHitControl) null;
+      this.hoverItem = null;
     }
 
     private void UpdateHoverInfo(MouseEventArgs e)
     {
-      this.hoverItem = (IRibbonHitControl) null;
+      this.hoverItem = null;
       foreach (RibbonGalleryItemInfo itemInfo in this.itemInfos)
       {
         if (itemInfo.Contains(e.Location))
-          this.hoverItem = (IRibbonHitControl) itemInfo;
+          this.hoverItem = itemInfo;
       }
       // The buttons are tested after the items, so a button wins when both contain the point.
       foreach (IRibbonHitControl control in this.controls)
@@ -489,6 +488,6 @@ namespace GarreTix.Ribbon.RibbonControl
     /// </summary>
     protected override void DoDefaultAction() => this.ClickDropDownButton();
 
-    public override RibbonItem Clone() => (RibbonItem) new RibbonGallery(this);
+    public override RibbonItem Clone() => new RibbonGallery(this);
   }
 }
