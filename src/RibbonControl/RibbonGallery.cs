@@ -354,35 +354,35 @@ namespace GarreTix.Ribbon.RibbonControl
         return;
       // Existing info objects are reused for items still shown, so their per-item state survives a
       // relayout. When the same item appears twice, the first info object is kept.
-      Dictionary<IRibbonGalleryItem, RibbonGalleryItemInfo> dictionary = new Dictionary<IRibbonGalleryItem, RibbonGalleryItemInfo>();
+      Dictionary<IRibbonGalleryItem, RibbonGalleryItemInfo> previousInfos = new Dictionary<IRibbonGalleryItem, RibbonGalleryItemInfo>();
       // itemInfos is rebuilt under its SyncRoot, so readers locking the same object never see it
       // half filled.
       lock (((ICollection) this.itemInfos).SyncRoot)
       {
         foreach (RibbonGalleryItemInfo itemInfo in this.itemInfos)
         {
-          if (!dictionary.ContainsKey(itemInfo.Item))
-            dictionary.Add(itemInfo.Item, itemInfo);
+          if (!previousInfos.ContainsKey(itemInfo.Item))
+            previousInfos.Add(itemInfo.Item, itemInfo);
         }
         this.itemInfos.Clear();
         this.itemInfos.Capacity = groups.Count;
         int itemHeight = this.ItemHeight;
         int offsetX = 0;
-        List<IRibbonGalleryItem> ribbonGalleryItemList = groups.Where(i => i != null).SelectMany(i => i.Items).ToList();
+        List<IRibbonGalleryItem> allItems = groups.Where(i => i != null).SelectMany(i => i.Items).ToList();
         // Example: page 2 with 4 items per page shows flat items 8 to 11. The loop stops early at
         // the end of the list.
         int firstIndex = Math.Max(this.currentPage * this.GalleryItemsCount, 0);
-        for (int index = firstIndex; index < Math.Min(ribbonGalleryItemList.Count, firstIndex + this.GalleryItemsCount); ++index)
+        for (int index = firstIndex; index < Math.Min(allItems.Count, firstIndex + this.GalleryItemsCount); ++index)
         {
-          IRibbonGalleryItem key = ribbonGalleryItemList[index];
-          RibbonGalleryItemInfo ribbonGalleryItemInfo = !dictionary.ContainsKey(key) ? new RibbonGalleryItemInfo(key) : dictionary[key];
-          this.itemInfos.Add(ribbonGalleryItemInfo);
+          IRibbonGalleryItem item = allItems[index];
+          RibbonGalleryItemInfo info = !previousInfos.ContainsKey(item) ? new RibbonGalleryItemInfo(item) : previousInfos[item];
+          this.itemInfos.Add(info);
           // Items are placed left to right, each itemWidth wide and inset by padding plus half the
           // offset. Example: padding 2 and offset 8 put the first item at X+6 and the next one 88
           // pixels further on.
-          Rectangle rectangle = new Rectangle(offsetX + this.Bounds.X + this.padding + this.itemOffset.Width / 2, this.Bounds.Y + this.padding + this.itemOffset.Height / 2, this.itemWidth, itemHeight);
-          ribbonGalleryItemInfo.Bounds = rectangle;
-          offsetX += rectangle.Width + this.itemOffset.Width;
+          Rectangle itemBounds = new Rectangle(offsetX + this.Bounds.X + this.padding + this.itemOffset.Width / 2, this.Bounds.Y + this.padding + this.itemOffset.Height / 2, this.itemWidth, itemHeight);
+          info.Bounds = itemBounds;
+          offsetX += itemBounds.Width + this.itemOffset.Width;
         }
       }
       // The page is clamped again because the data may have shrunk while it was being read.
