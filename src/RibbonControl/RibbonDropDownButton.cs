@@ -213,7 +213,6 @@ namespace GarreTix.Ribbon.RibbonControl
         {
             Graphics g = e.Graphics;
 
-            var rectF = new Rectangle(Bounds.X, Bounds.Y, Bounds.Width, Bounds.Height);
             // Pressed look needs both the mouse held and the pointer over this button; either
             // alone gives the hover look.
             if (IsMouseDown && context.HoverItem == this)
@@ -224,7 +223,7 @@ namespace GarreTix.Ribbon.RibbonControl
             DrawButtonContent(g, Bounds);
 
             if (PermanentlyNotAvailable)
-                RibbonBar.Renderer.DrawPermanentlyNotAvialable(g, rectF);
+                RibbonBar.Renderer.DrawPermanentlyNotAvialable(g, Bounds);
         }
 
         protected void DrawButtonContent(Graphics g, RectangleF drawingBounds)

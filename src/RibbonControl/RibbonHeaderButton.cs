@@ -25,17 +25,16 @@ namespace GarreTix.Ribbon.RibbonControl
         {
             Graphics gfx = e.Graphics;
             RectangleF itemBounds = HeaderBounds;
-            Rectangle r = new Rectangle(HeaderBounds.X, HeaderBounds.Y, HeaderBounds.Width, HeaderBounds.Height);
 
             if (Owner.HoverTab == this && Owner.IsMouseDown)
             {
-                RibbonBar.Renderer.DrawPressedHeaderButton(gfx, r);
+                RibbonBar.Renderer.DrawPressedHeaderButton(gfx, HeaderBounds);
                 // Shifts the icon one pixel right and down while pressed to give a pushed-in look.
                 itemBounds.Offset(1, 1);
             }
             else if (Owner.HoverTab == this)
             {
-                RibbonBar.Renderer.DrawHoverHeaderButton(gfx, r);
+                RibbonBar.Renderer.DrawHoverHeaderButton(gfx, HeaderBounds);
             }
             
             // Icon rectangle is computed even without an image; drawing is skipped when the image

@@ -161,14 +161,12 @@ namespace GarreTix.Ribbon.RibbonControl
 		{
 			Graphics g = e.Graphics;
 
-			// Float copy is used only for the label rectangle; r is the integer copy the renderer
-			// takes.
+			// Float copy is used only for the label rectangle; the renderer takes Bounds itself.
 			RectangleF rect = Bounds;
-			Rectangle r = new Rectangle(Bounds.X, Bounds.Y, Bounds.Width, Bounds.Height);
 
 			if (isHover)
 			{
-				RibbonBar.Renderer.DrawMenuHover(g, r);
+				RibbonBar.Renderer.DrawMenuHover(g, Bounds);
 			}
 
 			RectangleF labelBounds = Rectangle.Empty;
@@ -197,7 +195,7 @@ namespace GarreTix.Ribbon.RibbonControl
 			// The unavailable overlay is drawn after the text so it covers it.
 			if (item.PermanentlyNotAvailable)
 			{
-				RibbonBar.Renderer.DrawPermanentlyNotAvialable(g, r);
+				RibbonBar.Renderer.DrawPermanentlyNotAvialable(g, Bounds);
 			}
 		}
 		#endregion

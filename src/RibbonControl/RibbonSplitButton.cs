@@ -45,7 +45,6 @@ namespace GarreTix.Ribbon.RibbonControl
             // Float copy so the pressed state can shift the content by one pixel without moving
             // ButtonBounds.
             RectangleF buttonRect = ButtonBounds;
-            Rectangle r = new Rectangle(Bounds.X, Bounds.Y, Bounds.Width, Bounds.Height);
 
             if (IsChecked)
             {
