@@ -228,26 +228,23 @@ namespace GarreTix.Ribbon.RibbonControl
 					// forces a new measurement.
 					if (this.calculatedWidth == null || this.widthCalculatedForFont != this.RibbonBar.Style.ItemFont)
 					{
-						int calculatedWidth;
 						SizeF textSize = g.MeasureString(this.Label, this.RibbonBar.Style.ItemFont);
-						float width = textSize.Width;
 						if (this.Label.Contains(" "))
 						{
-							float twoLineLableWidth =
+							float twoLineLabelWidth =
 								this.GetTwoLineTextWidth(g, this.Label, this.RibbonBar.Style.ItemFont);
 							// A label with a space is laid out over two lines. The button is as
 							// wide as the wider of the label and the large icon, plus 4 pixels of
 							// margin. For a two-line width of 38.6 and an icon 32 wide, the result
 							// is 38 + 4 = 42.
-							calculatedWidth = (int)Math.Max(twoLineLableWidth, this.ImageSize.Width) + 4;
+							this.calculatedWidth = (int)Math.Max(twoLineLabelWidth, this.ImageSize.Width) + 4;
 							this.hasMultiLineLabel = true;
 						}
 						else
 						{
-							calculatedWidth = (int)Math.Max(width, this.ImageSize.Width) + 4;
+							this.calculatedWidth = (int)Math.Max(textSize.Width, this.ImageSize.Width) + 4;
 							this.hasMultiLineLabel = false;
 						}
-						this.calculatedWidth = calculatedWidth;
 						this.widthCalculatedForFont = this.RibbonBar.Style.ItemFont;
 					}
 					// A large button fills the height of its group below the header, less the
@@ -275,8 +272,7 @@ namespace GarreTix.Ribbon.RibbonControl
 						SizeF textSize = g.MeasureString(this.Label, this.RibbonBar.Style.ItemFont);
 						// The width is rounded up here, while the menu item cases below truncate
 						// it.
-						int calculatedWidth = (int)Math.Ceiling(textSize.Width);
-						this.calculatedSmallWidth = calculatedWidth;
+						this.calculatedSmallWidth = (int)Math.Ceiling(textSize.Width);
 						this.smallWidthCalculatedForFont = this.RibbonBar.Style.ItemFont;
 					}
 					this.Size = new Size(this.ImageSize.Width + 8 + (this.calculatedSmallWidth ?? 1), this.ImageSize.Height + 4);
@@ -290,8 +286,7 @@ namespace GarreTix.Ribbon.RibbonControl
 					if (this.calculatedSmallWidth == null || this.smallWidthCalculatedForFont != this.RibbonBar.Style.ItemFont)
 					{
 						SizeF textSize = g.MeasureString(this.Label, this.RibbonBar.Style.ItemFont);
-						int calculatedWidth = (int)textSize.Width;
-						this.calculatedSmallWidth = calculatedWidth;
+						this.calculatedSmallWidth = (int)textSize.Width;
 						this.smallWidthCalculatedForFont = this.RibbonBar.Style.ItemFont;
 					}
 					this.Size = new Size(this.ImageSize.Width + 10 + (this.calculatedSmallWidth ?? 1), this.ImageSize.Height + 4);
@@ -301,8 +296,7 @@ namespace GarreTix.Ribbon.RibbonControl
 					if (this.calculatedSmallWidth == null || this.smallWidthCalculatedForFont != this.RibbonBar.Style.ItemFont)
 					{
 						SizeF textSize = g.MeasureString(this.Label, this.RibbonBar.Style.ItemFont);
-						int calculatedWidth = (int)textSize.Width;
-						this.calculatedSmallWidth = calculatedWidth;
+						this.calculatedSmallWidth = (int)textSize.Width;
 						this.smallWidthCalculatedForFont = this.RibbonBar.Style.ItemFont;
 					}
 					this.Size = new Size(this.ImageSize.Width + 15 + (this.calculatedSmallWidth ?? 1), this.ImageSize.Height + 4);
@@ -312,8 +306,7 @@ namespace GarreTix.Ribbon.RibbonControl
 					if (this.calculatedSmallWidth == null || this.smallWidthCalculatedForFont != this.RibbonBar.Style.ItemFont)
 					{
 						SizeF textSize = g.MeasureString(this.Label, this.RibbonBar.Style.ItemFont);
-						int calculatedWidth = (int)textSize.Width;
-						this.calculatedSmallWidth = calculatedWidth;
+						this.calculatedSmallWidth = (int)textSize.Width;
 						this.smallWidthCalculatedForFont = this.RibbonBar.Style.ItemFont;
 					}
 					this.Size = new Size(this.ImageSize.Width + 20 + (this.calculatedSmallWidth ?? 1), this.ImageSize.Height + 4);
