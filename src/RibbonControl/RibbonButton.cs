@@ -323,7 +323,7 @@ namespace GarreTix.Ribbon.RibbonControl
 		/// </summary>
 		private float GetTwoLineTextWidth(Graphics g, string text, Font font)
 		{
-			float minimumSecondLineWidth = float.MaxValue;
+			float narrowestWidth = float.MaxValue;
 			int searchPoint = text.Length;
 			// LastIndexOf searches backwards from searchPoint. The decrement at the end of the
 			// loop moves past the space just found, so each space is visited once. The -1 check
@@ -335,15 +335,15 @@ namespace GarreTix.Ribbon.RibbonControl
 				// Derived buttons can reserve extra room on the second line for a glyph drawn
 				// after the text. The base class adds nothing.
 				secondLineWidth += this.GetSecondLineAdditionSpaceWidth();
-				float totalWidth = Math.Max(firstLineWidth, secondLineWidth);
-				minimumSecondLineWidth = Math.Min(minimumSecondLineWidth, totalWidth);
+				float widerLineWidth = Math.Max(firstLineWidth, secondLineWidth);
+				narrowestWidth = Math.Min(narrowestWidth, widerLineWidth);
 				searchPoint--;
 			}
-			if (minimumSecondLineWidth == float.MaxValue)
+			if (narrowestWidth == float.MaxValue)
 			{
 				return 0;
 			}
-			return minimumSecondLineWidth;
+			return narrowestWidth;
 		}
 
 		protected virtual float GetSecondLineAdditionSpaceWidth()
