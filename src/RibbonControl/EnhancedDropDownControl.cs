@@ -10,7 +10,7 @@ namespace GarreTix.Ribbon.RibbonControl
     {
         private readonly ToolStripControlHost host;
         private Form ownerForm;
-        private bool handingOnKey;
+        private bool handlingKey;
 
         public EnhancedDropDownControl(Control content)
         {
@@ -47,18 +47,18 @@ namespace GarreTix.Ribbon.RibbonControl
         /// </summary>
         protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
         {
-            if (handingOnKey)
+            if (handlingKey)
             {
                 return false;
             }
-            handingOnKey = true;
+            handlingKey = true;
             try
             {
                 return Content.PreProcessMessage(ref msg) || base.ProcessCmdKey(ref msg, keyData);
             }
             finally
             {
-                handingOnKey = false;
+                handlingKey = false;
             }
         }
 
