@@ -384,22 +384,22 @@ namespace GarreTix.Ribbon.RibbonControl
 			base.CalculateLayout(g, context);
 
 			// Button column width is three quarters of the height, e.g. height 20 gives 15.
-			int fullWidth = bounds.Height / 4 * 3;
-			int half;
+			int buttonWidth = bounds.Height / 4 * 3;
+			int buttonHeight;
 
 			if (Image == null)
 			{
 				#region Set the LabelBounds and TextBounds
 				if (!String.IsNullOrWhiteSpace(Label))
 				{
-					SizeF tempSize =
+					SizeF labelSize =
 						g.MeasureString(Label, RibbonBar.Style.ItemFont);
 
 					labelBounds =
 						new Rectangle(
 							Bounds.X,
 							Bounds.Y,
-							(int)tempSize.Width + 2,
+							(int)labelSize.Width + 2,
 							Bounds.Height);
 				}
 				else
@@ -411,7 +411,7 @@ namespace GarreTix.Ribbon.RibbonControl
 				textBounds = new Rectangle(
 					bounds.X + labelBounds.Width + 2,
 					bounds.Y,
-					bounds.Width - fullWidth - labelBounds.Width - 2,
+					bounds.Width - buttonWidth - labelBounds.Width - 2,
 					bounds.Height - 2);
 				#endregion
 			}
@@ -421,16 +421,16 @@ namespace GarreTix.Ribbon.RibbonControl
 					new Rectangle(
 						bounds.X + ImageSize.Width + 2,
 						bounds.Y,
-						bounds.Width - ImageSize.Width - 2 - fullWidth,
+						bounds.Width - ImageSize.Width - 2 - buttonWidth,
 						bounds.Height - 2);
 			}
 
-			//calculate the halved width
-			half = textBounds.Height / 2;
+			//calculate the button height
+			buttonHeight = textBounds.Height / 2;
 
 			#region Calculate the button and text boxes bounds
-			upButtonBounds = new Rectangle(bounds.Right - fullWidth, bounds.Y, fullWidth, half);
-			downButtonBounds = new Rectangle(bounds.Right - fullWidth, bounds.Y + half, fullWidth, half);
+			upButtonBounds = new Rectangle(bounds.Right - buttonWidth, bounds.Y, buttonWidth, buttonHeight);
+			downButtonBounds = new Rectangle(bounds.Right - buttonWidth, bounds.Y + buttonHeight, buttonWidth, buttonHeight);
 			// The editor frame covers the text and the button column together.
 			editorBounds = Rectangle.FromLTRB(textBounds.X, textBounds.Y, upButtonBounds.Right, textBounds.Bottom);
 			#endregion
