@@ -170,8 +170,8 @@ namespace GarreTix.Ribbon.RibbonControl
       Color color = this.dropDownButton.Enabled ? this.RibbonBar.Style.ItemForeColor : this.RibbonBar.Style.DisabledItemForeColor;
       Size size = new Size(10, 10);
       Rectangle bounds = this.dropDownButton.Bounds;
-      Rectangle boundsWithinBounds = DrawingUtils.GetBoundsWithinBounds(size, bounds, false, ContentAlignment.MiddleCenter);
-      CommonShapes.DrawDropDownArrow(g, color, boundsWithinBounds);
+      Rectangle arrowBounds = DrawingUtils.GetBoundsWithinBounds(size, bounds, false, ContentAlignment.MiddleCenter);
+      CommonShapes.DrawDropDownArrow(g, color, arrowBounds);
     }
 
     private void DrawDownButton(RibbonSpecialButton button, Graphics g)
@@ -179,8 +179,8 @@ namespace GarreTix.Ribbon.RibbonControl
       Color color = this.downButton.Enabled ? this.RibbonBar.Style.ItemForeColor : this.RibbonBar.Style.DisabledItemForeColor;
       Size size = new Size(10, 10);
       Rectangle bounds = this.downButton.Bounds;
-      Rectangle boundsWithinBounds = DrawingUtils.GetBoundsWithinBounds(size, bounds, false, ContentAlignment.MiddleCenter);
-      CommonShapes.DrawDownArrow(g, color, boundsWithinBounds);
+      Rectangle arrowBounds = DrawingUtils.GetBoundsWithinBounds(size, bounds, false, ContentAlignment.MiddleCenter);
+      CommonShapes.DrawDownArrow(g, color, arrowBounds);
     }
 
     private void DrawUpButton(RibbonSpecialButton button, Graphics g)
@@ -188,8 +188,8 @@ namespace GarreTix.Ribbon.RibbonControl
       Color color = this.upButton.Enabled ? this.RibbonBar.Style.ItemForeColor : this.RibbonBar.Style.DisabledItemForeColor;
       Size size = new Size(10, 10);
       Rectangle bounds = this.upButton.Bounds;
-      Rectangle boundsWithinBounds = DrawingUtils.GetBoundsWithinBounds(size, bounds, false, ContentAlignment.MiddleCenter);
-      CommonShapes.DrawUpArrow(g, color, boundsWithinBounds);
+      Rectangle arrowBounds = DrawingUtils.GetBoundsWithinBounds(size, bounds, false, ContentAlignment.MiddleCenter);
+      CommonShapes.DrawUpArrow(g, color, arrowBounds);
     }
 
     /// <summary>How many items in the gallery to render at a time.</summary>
