@@ -33,10 +33,10 @@ namespace GarreTix.Ribbon.RibbonControl
                 LineAlignment = StringAlignment.Center,
                 Alignment = StringAlignment.Near
             })
-            using (var newFont = new Font(font, FontStyle.Bold))
+            using (var boldFont = new Font(font, FontStyle.Bold))
             using (var foreBrush = new SolidBrush(ribbon.Style.GalleryItemForeColor))
             {
-                g.DrawString(Group.Caption, newFont, foreBrush, Bounds, format);
+                g.DrawString(Group.Caption, boldFont, foreBrush, Bounds, format);
             }
         }
 
